@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Thumbnail is 0, so an unset capture type means thumbnail.
+/// </summary>
+public enum AN_CameraCaptureType  {
+	Thumbnail = 0,
+	FullSizePhoto = 1
+	
+}

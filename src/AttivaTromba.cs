@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+
+public class AttivaTromba : MonoBehaviour {
+
+    public GameObject trombetta;
+    public GameObject effettoAria;
+    private GameControllerTromba gameControllerTromba;
+    private arController010 gameControllerTromba2;
+
+    void Awake(){
+        ResetTromba();
+    }
+
+    void Start () {
+        // Level "010" uses GameControllerTromba; any other level uses arController010 found under
+        // the AR scene root.
+        if(Application.loadedLevelName == "010")
+            gameControllerTromba = GameObject.Find("zController").GetComponent<GameControllerTromba>();
+        else
+            gameControllerTromba2 = GameObject.Find("RootScene/10/zController").GetComponent<arController010>();
+    }
+    
+    void OnCollisionEnter(Collision collision) {        
+        if(collision.gameObject.tag == "Sfera")
+        {
+            trombetta.animation.Play();
+            effettoAria.particleSystem.Play();
+            // Pre-simulating one second makes the puff appear fully formed instead of growing from
+            // nothing.
+            effettoAria.particleSystem.Simulate(1,true,true);
+            effettoAria.SetActive(true);
+            if(Application.loadedLevelName == "010"){
+                gameControllerTromba.spaventati = true;
+                gameControllerTromba.audio.PlayOneShot(gameControllerTromba.audioTromba);
+            }
+            else
+            {
+                // Looked up again on each hit by a shorter path than in Start, replacing the
+                // reference found there.
+                gameControllerTromba2 = GameObject.Find("zController").GetComponent<arController010>();
+                gameControllerTromba2.audio.PlayOneShot(gameControllerTromba2.audioTromba);
+            }
+            // Each hit starts its own two-second shutoff, so an early timer can cut a later puff
+            // short.
+            StartCoroutine(SpegniTromba());
+        }
+    }
+
+    IEnumerator SpegniTromba(){
+        yield return new WaitForSeconds(2);
+        trombetta.animation.Stop();
+        effettoAria.particleSystem.Stop();
+        effettoAria.SetActive(false);
+    }
+
+    /// <summary>
+    /// Called from Awake so the trumpet starts still and the air effect hidden.
+    /// </summary>
+    public void ResetTromba(){
+        trombetta.animation.Stop();
+        effettoAria.particleSystem.Stop();
+        effettoAria.SetActive(false);
+    }   
+}

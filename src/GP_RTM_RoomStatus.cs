@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum GP_RTM_RoomStatus {
+	/// <summary>
+	/// -1, below every room status, which all start at 0.
+	/// </summary>
+	ROOM_VARIANT_DEFAULT = -1,
+	ROOM_STATUS_INVITING = 0,
+	ROOM_STATUS_AUTO_MATCHING = 1,
+	ROOM_STATUS_CONNECTING = 2,
+	ROOM_STATUS_ACTIVE = 3
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayRisata : MonoBehaviour {
+
+	 public void shootSound(){
+		// Plays the clip on this object's AudioSource.
+		audio.Play();
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class TxtAiuto : MonoBehaviour {
+	
+	public GameControllerTromba gameController;
+	
+
+	// Use this for initialization
+	void Start () {
+		
+		
+		gameController=GameObject.Find("zController").GetComponent<GameControllerTromba>();
+	
+	}
+	
+	
+	
+	void OnMouseDown(){
+		
+		gameController.GestioneSuggerimenti();
+		
+		
+		
+	}
+
+}

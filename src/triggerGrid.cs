@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class triggerGrid : MonoBehaviour
+{
+	private seCondShooter seco;
+	
+	void Start ()
+	{
+		seco = GameObject.Find("SecondShooter").GetComponent<seCondShooter>();
+	}
+}
