@@ -1,0 +1,49 @@
+// Stand-in for the Unity engine: AudioSource; nothing is heard, each play is printed as "audio: <object> plays <clip>".
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        float playTime;
+        bool playing, paused;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isPlaying { get { return playing && !paused; } }
+        public float time { get { return playTime; } set { playTime = value; } }
+
+        public void Play()
+        {
+            if (clip == null) return;
+            playing = true;
+            paused = false;
+            playTime = 0f;
+            Host.Print("audio: " + name + " plays " + clip.name);
+        }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { Play(); }
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip != null) Host.Print("audio: " + name + " plays " + clip.name);
+        }
+        public void Stop() { playing = paused = false; playTime = 0f; }
+        public void Pause() { paused = true; }
+        public void UnPause() { paused = false; }
+
+        internal override void EngineEnable() { if (playOnAwake && !playing) Play(); }
+        internal override void EngineDisable() { Stop(); }
+
+        internal override void EngineUpdate()
+        {
+            if (!playing || paused || clip == null) return;
+            playTime += Time.unscaledDeltaTime * pitch;
+            if (playTime < clip.length) return;
+            if (loop && clip.length > 0) playTime %= clip.length;
+            else Stop();
+        }
+    }
+}

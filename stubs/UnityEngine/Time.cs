@@ -1,0 +1,38 @@
+// Stand-in for the Unity engine: Time, advanced by a fixed frame step that the host sets, so runs repeat.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        static float frameTime, unscaled, delta, unscaledDelta, levelLoadTime;
+        static bool inFixed;
+
+        // Seconds of one frame (real time); the host sets it.
+        internal static float FrameStep = 1f / 30f;
+
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime { get; private set; }
+        public static int frameCount { get; private set; }
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+
+        public static float time { get { return inFixed ? fixedTime : frameTime; } }
+        public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
+        public static float smoothDeltaTime { get { return delta; } }
+        public static float unscaledTime { get { return unscaled; } }
+        public static float unscaledDeltaTime { get { return unscaledDelta; } }
+        public static float realtimeSinceStartup { get { return unscaled; } }
+        public static float timeSinceLevelLoad { get { return frameTime - levelLoadTime; } }
+
+        internal static void BeginFrame()
+        {
+            frameCount++;
+            unscaledDelta = FrameStep;
+            unscaled += FrameStep;
+            delta = FrameStep * timeScale;
+            frameTime += delta;
+        }
+        internal static void BeginFixed() { fixedTime += fixedDeltaTime; inFixed = true; }
+        internal static void EndFixed() { inFixed = false; }
+        internal static void LevelLoaded() { levelLoadTime = frameTime; }
+    }
+}
