@@ -20,7 +20,7 @@ namespace UnionAssets.FLE {
 
 	/// <summary>
 	/// Listeners by event name, called in the order they were added. A listener may take the
-	/// CEvent or nothing.
+	/// CEvent or nothing. Listeners of destroyed objects (an earlier session's rig) are dropped.
 	/// </summary>
 	public class EventDispatcherBase {
 		private readonly Dictionary<string, List<System.Delegate>> listeners = new Dictionary<string, List<System.Delegate>>();
@@ -37,7 +37,8 @@ namespace UnionAssets.FLE {
 			List<System.Delegate> list;
 			if (!listeners.TryGetValue(eventName, out list)) return;
 			CEvent e = new CEvent(eventName, data, this);
-			// A copy, so that a listener may add listeners while this runs.
+			// A listener of a destroyed object hears no more; the copy lets a listener add listeners.
+			list.RemoveAll(d => d.Target is UnityEngine.Object && !(UnityEngine.Object)d.Target);
 			foreach (System.Delegate d in list.ToArray()) {
 				EventHandlerFunction plain = d as EventHandlerFunction;
 				if (plain != null) plain();

@@ -2,29 +2,36 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using Newtonsoft.Json.Linq;
+using System.Text;
 
 namespace PreviewLabs {
 	/// <summary>
 	/// Values keep their type (string, int, float, bool); a getter of another type answers its
 	/// default. Nothing reaches the file until Flush, so a second start reads only what was flushed.
+	/// The file, PreviewLabsPlayerPrefs.txt, has one entry a line, sorted by key: key TAB type
+	/// (s, i, f or b) TAB value, with backslash, tab and line breaks escaped.
 	/// </summary>
 	public static class PlayerPrefs {
-		private const string FileName = "PreviewLabsPlayerPrefs.json";
+		private const string FileName = "PreviewLabsPlayerPrefs.txt";
 		private static Dictionary<string, object> prefs;
 		private static string loadedFrom;
+		private static string loadedStamp;
 
 		private static string FilePath {
 			get { return Path.Combine(UnityEngine.Application.persistentDataPath, FileName); }
 		}
 
-		/// <summary>The prefs of the file at persistentDataPath, read again when that path changes.</summary>
+		/// <summary>
+		/// The prefs of the file at persistentDataPath, read again when that path changes or when the
+		/// file is not as this class last read or wrote it (another start wrote or removed it).
+		/// </summary>
 		private static Dictionary<string, object> Prefs {
 			get {
 				string path = FilePath;
-				if (prefs == null || loadedFrom != path) {
+				if (prefs == null || loadedFrom != path || loadedStamp != Stamp(path)) {
 					prefs = Load(path);
 					loadedFrom = path;
+					loadedStamp = Stamp(path);
 				}
 				return prefs;
 			}
@@ -75,40 +82,48 @@ namespace PreviewLabs {
 		}
 
 		public static void Flush() {
-			JObject o = new JObject();
-			foreach (KeyValuePair<string, object> kv in Prefs) {
-				o[kv.Key] = new JArray(TypeCode(kv.Value), ToText(kv.Value));
+			StringBuilder sb = new StringBuilder();
+			foreach (KeyValuePair<string, object> kv in GetAll()) {
+				sb.Append(Escape(kv.Key)).Append('\t').Append(TypeCode(kv.Value)).Append('\t').Append(Escape(ToText(kv.Value))).Append('\n');
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
-			File.WriteAllText(loadedFrom, o.ToString());
+			File.WriteAllText(loadedFrom, sb.ToString(), Encoding.UTF8);
+			loadedStamp = Stamp(loadedFrom);
 		}
 
 		/// <summary>Every pref as key and value, sorted by key (for the Player's "prefs" command and tests).</summary>
 		public static SortedDictionary<string, object> GetAll() {
-			return new SortedDictionary<string, object>(Prefs);
+			return new SortedDictionary<string, object>(Prefs, System.StringComparer.Ordinal);
+		}
+
+		private static string Stamp(string path) {
+			FileInfo f = new FileInfo(path);
+			return f.Exists ? f.LastWriteTimeUtc.Ticks + ":" + f.Length : "none";
 		}
 
 		private static Dictionary<string, object> Load(string path) {
 			Dictionary<string, object> d = new Dictionary<string, object>();
 			if (!File.Exists(path)) return d;
-			foreach (KeyValuePair<string, JToken> kv in JObject.Parse(File.ReadAllText(path))) {
-				string type = (string)kv.Value[0];
-				string text = (string)kv.Value[1];
-				switch (type) {
-					case "int": d[kv.Key] = int.Parse(text, CultureInfo.InvariantCulture); break;
-					case "float": d[kv.Key] = float.Parse(text, CultureInfo.InvariantCulture); break;
-					case "bool": d[kv.Key] = text == "true"; break;
-					default: d[kv.Key] = text; break;
+			foreach (string line in File.ReadAllLines(path, Encoding.UTF8)) {
+				string[] parts = line.Split('\t');
+				if (parts.Length != 3) continue;
+				string key = Unescape(parts[0]);
+				string text = Unescape(parts[2]);
+				switch (parts[1]) {
+					case "i": d[key] = int.Parse(text, CultureInfo.InvariantCulture); break;
+					case "f": d[key] = float.Parse(text, CultureInfo.InvariantCulture); break;
+					case "b": d[key] = text == "true"; break;
+					default: d[key] = text; break;
 				}
 			}
 			return d;
 		}
 
 		private static string TypeCode(object v) {
-			if (v is int) return "int";
-			if (v is float) return "float";
-			if (v is bool) return "bool";
-			return "string";
+			if (v is int) return "i";
+			if (v is float) return "f";
+			if (v is bool) return "b";
+			return "s";
 		}
 
 		private static string ToText(object v) {
@@ -116,6 +131,23 @@ namespace PreviewLabs {
 			if (v is float) return ((float)v).ToString("R", CultureInfo.InvariantCulture);
 			if (v is bool) return (bool)v ? "true" : "false";
 			return (string)v;
+		}
+
+		private static string Escape(string s) {
+			return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\r", "\\r").Replace("\n", "\\n");
+		}
+
+		private static string Unescape(string s) {
+			StringBuilder sb = new StringBuilder();
+			for (int i = 0; i < s.Length; i++) {
+				if (s[i] != '\\' || i + 1 == s.Length) {
+					sb.Append(s[i]);
+					continue;
+				}
+				char c = s[++i];
+				sb.Append(c == 't' ? '\t' : c == 'r' ? '\r' : c == 'n' ? '\n' : c);
+			}
+			return sb.ToString();
 		}
 	}
 }
