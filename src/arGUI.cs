@@ -114,11 +114,6 @@ public class arGUI : MonoBehaviour {
 		loadAnim.gameObject.SetActive(false);
 		guiAttivo = false;
 		skipButton.enabled = false;
-		// focusModeSet is still false here because Start sets it later, so this branch does not
-		// run from Awake.
-		if(focusModeSet) {
-			guiFuoco.enabled = false;
-		}
 
 		// Raccoglie tutti gli audiosource in gioco
 		allAudio = Object.FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
@@ -126,6 +121,9 @@ public class arGUI : MonoBehaviour {
 
 	void Start() {
 		focusModeSet = CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO);
+		if(focusModeSet) {
+			guiFuoco.enabled = false;
+		}
 		if(!focusModeSet) {
 			Debug.Log("Failed to set focus mode (unsupported mode).");
 		}
