@@ -52,9 +52,9 @@ namespace WackAttackPlayer
         // An object built outside the scene (a prefab): Instantiate copies it.
         public static GameObject Prefab(string name, params Type[] components)
         {
-            var go = new GameObject(name);
+            var go = Host.NewPrefab(name);
             foreach (var t in components) go.AddComponent(t);
-            return Host.MakePrefab(go);
+            return go;
         }
 
         // The Main Camera at a position, looking at a point.
@@ -132,7 +132,7 @@ namespace WackAttackPlayer
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        // Gives every empty art field of a component (textures, clips, skins, fonts, materials, styles, contents)
+        // Gives every empty art field of a component (textures, clips, skins, fonts, materials)
         // a blank placeholder named after the field, as the scene would have given it its art.
         public static T Fill<T>(T component) where T : Component
         {
@@ -155,8 +155,6 @@ namespace WackAttackPlayer
             if (type == typeof(GUISkin)) return Skin(name);
             if (type == typeof(Font)) return Font(name);
             if (type == typeof(Material)) return Mat(name);
-            if (type == typeof(GUIStyle)) return new GUIStyle { name = name };
-            if (type == typeof(GUIContent)) return new GUIContent(name);
             return null;
         }
     }

@@ -161,6 +161,13 @@ namespace WackAttackPlayer
                     if (e >= 0) n = GUI.Recorded.Count + e;
                 }
                 if (n < 0) { Console.WriteLine("no control: " + what); return; }
+                // A text drawn over a button (a label on it) presses the topmost button under the text, as a tap there would.
+                if (n < GUI.Recorded.Count && !Pressable(GUI.Recorded[n]))
+                {
+                    Vector2 c = GUI.Recorded[n].Rect.center;
+                    int b = GUI.Recorded.FindLastIndex(r => Pressable(r) && r.Rect.Contains(c));
+                    if (b >= 0) n = b;
+                }
             }
             if (n < GUI.Recorded.Count)
             {
@@ -175,6 +182,8 @@ namespace WackAttackPlayer
             }
             else Console.WriteLine("no control: " + what);
         }
+
+        static bool Pressable(GUIRecord r) { return r.Kind == "Button" || r.Kind == "RepeatButton" || r.Kind == "Toggle"; }
 
         static void Type(int n, string text)
         {

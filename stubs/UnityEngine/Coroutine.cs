@@ -106,10 +106,23 @@ namespace UnityEngine
             {
                 case Wait.Frame: return phase == Wait.Frame && Time.frameCount >= resumeFrame;
                 case Wait.Seconds: return phase == Wait.Frame && Time.frameCount >= resumeFrame && Time.time >= resumeTime;
-                case Wait.Done: return phase == Wait.Frame && (bool)doneProperty.GetValue(doneObject, null);
+                case Wait.Done: return phase == Wait.Frame && Finished(doneObject, doneProperty);
                 case Wait.Routine: return false;
                 default: return wait == phase;
             }
+        }
+
+        // A request yielded to a coroutine (WWW) gets up to Host.NetworkWait seconds of real time to finish,
+        // so that it always ends within the frame after it started and runs repeat.
+        static bool Finished(object request, PropertyInfo isDone)
+        {
+            var until = DateTime.UtcNow.AddSeconds(Host.NetworkWait);
+            while (!(bool)isDone.GetValue(request, null))
+            {
+                if (DateTime.UtcNow > until) return false;
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
         }
 
         // Resumes every coroutine whose wait is over in this phase of the frame (Frame: after Update).

@@ -70,6 +70,7 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return trans;
             var c = (Component)Activator.CreateInstance(type, true);
+            if (c is MonoBehaviour) Serialization.InitFields(c, 0);
             c.Attach(this);
             ComponentList.Add(c);
             Lifecycle.ComponentAdded(c);

@@ -16,6 +16,8 @@ namespace UnityEngine
         // Every exception a script threw inside a message or coroutine (Unity logs them and goes on).
         public static readonly List<Exception> Errors = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
+        // Real seconds a frame waits for a request (WWW) that a coroutine yielded, before going on without it.
+        public static float NetworkWait = 10f;
         // Called after each scene has been built and awoken (name).
         public static event Action<string> SceneLoaded;
 
@@ -80,6 +82,14 @@ namespace UnityEngine
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             cam.transform.position = new Vector3(0, 1, -10);
+        }
+
+        // A new object outside the scene (the root of a prefab): its components never wake; Instantiate copies it.
+        public static GameObject NewPrefab(string name)
+        {
+            var go = new GameObject(name, false);
+            go.isAsset = true;
+            return go;
         }
 
         // Takes a built object out of the scene: it becomes an asset that Instantiate copies (a prefab).

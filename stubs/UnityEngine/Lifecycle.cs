@@ -72,7 +72,8 @@ namespace UnityEngine
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             Host.Errors.Add(e);
-            Debug.LogError(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace);
+            string at = (e.StackTrace ?? "").Split('\n')[0].Trim();
+            Debug.LogError(e.GetType().Name + ": " + e.Message + " " + at);
         }
 
         // ---- activation ----

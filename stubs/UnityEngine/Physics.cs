@@ -200,7 +200,8 @@ namespace UnityEngine
             hit = new RaycastHit();
             Bounds b = c.bounds;
             float d;
-            if (!b.IntersectRay(ray, out d) || d > maxDistance) return false;
+            // As Unity: a ray that starts inside a collider does not detect it.
+            if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance) return false;
             Vector3 p = ray.GetPoint(d);
             Vector3 n = -ray.direction;
             float best = float.MaxValue;
@@ -264,12 +265,13 @@ namespace UnityEngine
 
             var cols = Colliders().ToArray();
             var boxes = cols.Select(c => c.bounds).ToArray();
+            var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<Pair>();
             for (int i = 0; i < cols.Length; i++)
                 for (int j = i + 1; j < cols.Length; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rbb = bodies[j];
                     if (ra == null && rbb == null) continue;
                     if (ra != null && ra == rbb) continue;
                     if (!boxes[i].Intersects(boxes[j])) continue;
