@@ -130,12 +130,13 @@ public class MultiplayerTaccheScript : MonoBehaviour
 				int division = Mathf.FloorToInt ((float)(diff + unixTimeRiporto) / secondsToWait);
 				
 				for (int i = 0; i < division; ++i) {
-					// Refill stops one below maxTacche, so the equality check below only holds if
-					// the count already started at the cap.
-					if (1 + tacchedapp < maxTacche)
+					if (tacchedapp < maxTacche)
 						tacchedapp++;
 				}
 				
+				// Sommo i secondi riportati dall'avvio precedente dell'app
+				if (salva)
+					unixTimeRiporto = (int)((diff + unixTimeRiporto) % secondsToWait);
 				if (tacchedapp == maxTacche)
 					unixTimeRiporto = 0;
 				
@@ -152,6 +153,7 @@ public class MultiplayerTaccheScript : MonoBehaviour
 	
 	private void TimeSetup () 
 	{
+		if (nkagn.mplast_update == "0000-00-00 00:00:00") return; // no recharge saved yet: nothing to count from
 		//Converto la stringa proveniente dal server per calcolare i secondi
 		DateTime dtLast = Convert.ToDateTime (nkagn.mplast_update);
 		unixTimeUser = dtLast.Subtract (new DateTime (1970, 1, 1));
@@ -164,9 +166,6 @@ public class MultiplayerTaccheScript : MonoBehaviour
 		// Ottengo la differenza in secondi tra l'ultimo aggiornamento e il tempo server
 		double diff =  unixTimeDaServer.Subtract (unixTimeUser).TotalSeconds;
 
-		// Sommo i secondi riportati dall'avvio precedente dell'app
-		double mymodance = (diff + unixTimeRiporto) % timeToRefillOne;
-		unixTimeRiporto = (int)mymodance;
 
 		return;
 	}

@@ -236,7 +236,9 @@ public class NetworkGalvalixBased : MonoBehaviour {
 			for (int i=0; i<fr; i++){
 				friendsSuggest[i,0] = ajaxsync["msg"][i][0].ToString().Replace("\"", string.Empty);
 				friendsSuggest[i,1] = ajaxsync["msg"][i][1].ToString().Replace("\"", string.Empty);
-				friendsSuggest[i,2] = ajaxsync["msg"][i][2].ToString().Replace("\"", string.Empty);
+				//the third column is an avatar index: a social profile picture (URL) shows avatar 0
+				int avatar;
+				friendsSuggest[i,2] = int.TryParse(ajaxsync["msg"][i][2].ToString().Replace("\"", string.Empty), out avatar) ? avatar.ToString() : "0";
 			}
 		}
 		isLoading = false;

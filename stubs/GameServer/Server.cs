@@ -57,6 +57,8 @@ namespace GameServer {
 		private int lastId;
 		private const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
 		private const string ObbPath = "assets/wackotest/and/13.main.obb";
+		// The scene bundles that DownloadManager fetches from the expansion file's folder.
+		private const string BundleFolder = "assets/wackotest/and/";
 
 		public static int FreePort() {
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -136,7 +138,7 @@ namespace GameServer {
 				type = "text/html";
 				return Encoding.UTF8.GetBytes("<html><body>ok</body></html>");
 			}
-			if (path.EndsWith(ObbPath)) {
+			if (path.EndsWith(ObbPath) || (path.StartsWith(BundleFolder) && path.EndsWith(".assetBundle"))) {
 				type = "application/octet-stream";
 				byte[] obb = new byte[4096];
 				for (int i = 0; i < obb.Length; i++) obb[i] = (byte)(i % 251);
@@ -265,7 +267,7 @@ namespace GameServer {
 			int days;
 			int.TryParse(F(f, "days", "0"), out days);
 			DateTime limit = Clock().AddDays(-days);
-			List<Message> rows = Messages.Where(m => m.Game == game && m.Status == status && (days <= 0 || m.PostDate <= limit)).ToList();
+			List<Message> rows = Messages.Where(m => m.Game == game && m.Status == status && (m.UserFrom == mine || m.UserTo == mine) && (days <= 0 || m.PostDate <= limit)).ToList();
 			JObject users = new JObject();
 			foreach (Message m in rows) {
 				foreach (string id in new[] { m.UserFrom, m.UserTo }) {
