@@ -25,6 +25,7 @@ public class arTrackableHandler : MonoBehaviour {
 		root = GameObject.Find("RootScene").transform.Find(nGioco.ToString()).gameObject;
 		// La scena della carta resta spenta finche' la carta non e' inquadrata
 		root.SetActive(false);
+		Mostra(false);
 
 		trackable = Trackable.Card(NumeroCarta());
 		trackable.Found += Trovata;
@@ -47,12 +48,19 @@ public class arTrackableHandler : MonoBehaviour {
 		trovata = true;
 		arGui.TrackedCard(nGioco, forza);
 		root.SetActive(true);
+		Mostra(true);
 	}
 
 	private void Persa () {
 		if(!trovata) return;
 		trovata = false;
 		root.SetActive(false);
+		Mostra(false);
 		arGui.UntrackedCard();
+	}
+
+	// Come il gestore di Vuforia: i renderer sotto la carta (targetTaken li legge) si vedono solo con la carta inquadrata
+	private void Mostra (bool visibile) {
+		foreach(Renderer r in GetComponentsInChildren<Renderer>(true)) r.enabled = visibile;
 	}
 }
