@@ -549,10 +549,7 @@ public class GameController8 : MonoBehaviour
 		{
 			if(hitGlobale.transform.tag == "Bicchiere")
 			{
-				// StopCoroutine on a fresh iterator does not stop the one already running, so a
-				// pending PosInizialeCuscino can still move the pillow away 0.5 s after the
-				// earlier release.
-				StopCoroutine(PosInizialeCuscino());
+				StopCoroutine("PosInizialeCuscino");
 				myCuscino.transform.position = new Vector3(hitGlobale.transform.position.x, hitGlobale.transform.position.y - 1, hitGlobale.transform.position.z);
 				myCuscino.animation.Play();
 
@@ -709,7 +706,7 @@ public class GameController8 : MonoBehaviour
 		
 		if (myCuscino.transform.position != posPullCuscino)
 		{
-			StartCoroutine(PosInizialeCuscino());
+			StartCoroutine("PosInizialeCuscino");
 		}
 	}
 	

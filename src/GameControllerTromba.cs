@@ -784,9 +784,7 @@ public class GameControllerTromba : MonoBehaviour
 	
 	private void VerificaLivello(){
 		
-		// The index goes up to 7 when it starts at 6; it is set back to 6 only on a later call
-		// when it is already above 6.
-		if(livelloSelezionato <= 6){
+		if(livelloSelezionato < 6){
 			livelloSelezionato++;
 		}else{
 			livelloSelezionato=6;

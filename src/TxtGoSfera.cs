@@ -8,8 +8,7 @@ public class TxtGoSfera : MonoBehaviour {
 	void Start () {
 		
 		
-		// Looks up "zGameController", not "zController" as the other scripts do.
-		gameController=GameObject.Find("zGameController").GetComponent<GameControllerTromba>();
+		gameController=GameObject.Find("zController").GetComponent<GameControllerTromba>();
 		
 	}
 	
