@@ -79,7 +79,7 @@ public class ControlelrMousePacco : MonoBehaviour {
 						}
 						gameControllerPacco.NuovoArrivoPrimario();
 						gameControllerPacco.GestioneSemaforo(3);
-					}else if(tempPosizone.x - tempPosizone2.x < 10){
+					}else if(Mathf.Abs(tempPosizone.x - tempPosizone2.x) < 10){
 						ray = CameraPrincipale.ScreenPointToRay(tempPosizone2);
 						// The tap ray checks layer 14 for hazards and then, separately, layer 13
 						// for the character.

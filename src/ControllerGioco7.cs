@@ -1056,9 +1056,6 @@ public class ControllerGioco7 : MonoBehaviour {
 		// an upward kick.
 		velocity3 = Vector3.up * 45;
 
-		// contoAllaRovescia still holds the previous level's value here because SetParamentri runs
-		// later, so a level change from 3 to 4 starts with 40 seconds instead of 30.
-		tempo = contoAllaRovescia;
 		basta = true;
 		puoiSaltare = true;
 		lampeggio = true;
@@ -1118,6 +1115,7 @@ public class ControllerGioco7 : MonoBehaviour {
 		// SetParamentri must run after the flags above are cleared, since it turns the camera,
 		// sponge and paper back on per level, and before PosizionaTasti, which reads nTasti.
 		SetParamentri();
+		tempo = contoAllaRovescia;
 		
 		Pool();
 		PoolCartaSpugna();

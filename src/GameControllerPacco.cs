@@ -824,19 +824,18 @@ public class GameControllerPacco : MonoBehaviour {
 			// The guard keeps a repeated call from retriggering the hide animation until
 			// SporgiWacko clears it.
 			wackoAnimNascosto = true;
-			// posizioneWacko is a byte, so "<= 0" only matches 0. Side 0 hides toward
-			// wackoNascostoDx, so the Sx/Dx names of the trigger and target are crossed.
+			// posizioneWacko is a byte, so "<= 0" only matches 0.
 			if(posizioneWacko <= 0)
 			{
 				attivaLerpWacko = true;
 				wackoAnimator.SetBool("Idle",false);
 				wackoAnimator.SetTrigger("NascondiSx");
-				arrivoWacko = wackoNascostoDx;
+				arrivoWacko = wackoNascostoSx;
 			}else{
 				attivaLerpWacko = true;
 				wackoAnimator.SetBool("Idle",false);
 				wackoAnimator.SetTrigger("NascondiDx");
-				arrivoWacko = wackoNascostoSx;
+				arrivoWacko = wackoNascostoDx;
 			}
 		}
 	}
@@ -849,9 +848,9 @@ public class GameControllerPacco : MonoBehaviour {
 		wackoAnimNascosto = false;
 		if(posizioneWacko <= 0)
 		{
-			arrivoWacko = wackoEspostoDx;
-		}else{
 			arrivoWacko = wackoEspostoSx;
+		}else{
+			arrivoWacko = wackoEspostoDx;
 		}
 	}
 	public void spostaWacko(byte newPos)
@@ -921,9 +920,7 @@ public class GameControllerPacco : MonoBehaviour {
 	{
 		if(!gameOver)
 		{
-			// wackoNascosto is only ever set to false in this class, so this override depends on
-			// outside writers.
-			if(wackoNascosto) //Se in corso la schivata, forzo il semaforo rosso
+			if(wackoAnimNascosto) //Se in corso la schivata, forzo il semaforo rosso
 			{
 				stato = 3;
 			} 
@@ -1013,6 +1010,7 @@ public class GameControllerPacco : MonoBehaviour {
 		// Setting gameOver stops Update from running the timer, so GameOver is started only from
 		// FineLivelloGameOver.
 		gameOver = true; //Blocco il gioco
+		controlelrMousePacco.enabled = false;
 		StartCoroutine(FineLivelloGameOver());
 	}
 	

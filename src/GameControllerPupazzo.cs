@@ -375,6 +375,7 @@ void Update ()
 
 			if(tempoPartita<=0)
 			{
+				vittoria=true;
 				GameOver();
 			}
 
