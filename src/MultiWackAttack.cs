@@ -280,7 +280,7 @@ public class MultiWackAttack : MonoBehaviour {
 		scriptGui.PageSwitcher(7);
 	}
 
-	private int EvitaErroriAvatar(string avatarS) {
+	public int EvitaErroriAvatar(string avatarS) {
 		int avatar = 0;
 		if(avatarS.Length <= 2 && Int32.Parse(avatarS) <= (scriptGui.avatar.Length-1)) {
 			avatar = Int32.Parse(avatarS);
@@ -545,6 +545,7 @@ public class MultiWackAttack : MonoBehaviour {
 	
 	public IEnumerator LoggingIn(bool newAccount = false) {
 		string loginS = "login";
+		cachedNewAccount = newAccount;
 				
 		if(newAccount) {
 			loginS = "register";

@@ -693,8 +693,7 @@ public class WackoGUI : MonoBehaviour
 						else
 						{
 							zSystem.loginScript.SetCurrentUser(new string[] { user_email.ToLower(), string.Empty, user_password, "inApp", "0" });
-							StartCoroutine(multiScript.LoggingIn(false));
-							ownedCards = GetCards();
+							StartCoroutine(LogInCards());
 						}
 					}
 					else
@@ -812,9 +811,8 @@ public class WackoGUI : MonoBehaviour
 			GUI.DrawTexture(loginRect[17], login[2]);
 			GUI.DrawTexture(loginRect[18], login[2]);
 			TextShadowed(loginRect[23], "Modifica username", guiskin.label, textStyleColor[1]);
-			// The stored avatar is a numeric string and must parse to a valid index. Using the
-			// Facebook URL form here would throw.
-			GUI.DrawTexture(loginRect[26], avatar[int.Parse(nLogin.currentUser.avatar)]);
+			// The stored avatar is a numeric string; the Facebook URL form shows the first avatar.
+			GUI.DrawTexture(loginRect[26], avatar[multiScript.EvitaErroriAvatar(nLogin.currentUser.avatar)]);
 			TextShadowed(loginRect[27], nLogin.currentUser.username, guiskin.label, textStyleColor[1]);
 			usernameInput = GUI.TextField(loginRect[28], usernameInput, 32, guiskin.customStyles[2]);
 			usernameInput = usernameInput.Replace(Environment.NewLine, string.Empty).Replace(" ", string.Empty);
@@ -1799,6 +1797,13 @@ public class WackoGUI : MonoBehaviour
 	private IEnumerator ReadFre()
 	{
 		yield return StartCoroutine(multiScript.RecuperaAmici());
+	}
+
+	// The owned cards are counted again once the login (and its prefs download) is over.
+	private IEnumerator LogInCards()
+	{
+		yield return StartCoroutine(multiScript.LoggingIn(false));
+		ownedCards = GetCards();
 	}
 
 	private IEnumerator ReadMsg()

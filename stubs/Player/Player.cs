@@ -99,6 +99,7 @@ namespace WackAttackPlayer
                     case "up": Host.Up(F(w[1]), F(w[2])); Host.RunFrame(); break;
                     case "hit": Hit(rest); break;
                     case "key": Host.Key(w[1]); Host.RunFrame(); break;
+                    case "tilt": Host.SetAcceleration(new Vector3(F(w[1]), w.Length > 2 ? F(w[2]) : 0f, w.Length > 3 ? F(w[3]) : -1f)); Host.RunFrame(); break;
                     case "track": case "lose":
                         if (Tracker == null) Console.WriteLine("no tracker in this scene");
                         else { Tracker(int.Parse(w[1]), w[0] == "track"); Host.RunFrame(); }

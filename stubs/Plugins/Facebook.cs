@@ -93,7 +93,8 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 			text = "{\"request\":\"" + System.DateTime.Now.Ticks + "\",\"to\":[" + string.Join(",", to.ToArray()) + "]}";
 			Debug.Log("Facebook: app request '" + message + "' sent to " + to.Count + " friends");
 		}
-		dispatch("app_request_complete", new FBResult(text, null));
+		// The dialog answers when the user closes it: on the next frame, after the caller has gone on.
+		FacebookDialog.Later(() => dispatch("app_request_complete", new FBResult(text, null)));
 	}
 
 	/// <summary>Marks the page as liked by the signed-in user, as the user does on the page LoadLikes leads to.</summary>
@@ -140,6 +141,22 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 	private string ScoreText(string userId) {
 		FBScore score;
 		return scores.TryGetValue(userId, out score) ? score.value.ToString() : "0";
+	}
+}
+
+/// <summary>Runs the answers of dialogs on the next frame.</summary>
+public class FacebookDialog : MonoBehaviour {
+	private static readonly List<System.Action> pending = new List<System.Action>();
+
+	public static void Later(System.Action answer) {
+		pending.Add(answer);
+		if (GameObject.Find("FacebookDialog") == null) DontDestroyOnLoad(new GameObject("FacebookDialog", typeof(FacebookDialog)));
+	}
+
+	void Update() {
+		System.Action[] now = pending.ToArray();
+		pending.Clear();
+		foreach (System.Action a in now) a();
 	}
 }
 
