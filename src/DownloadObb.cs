@@ -14,8 +14,8 @@ public class DownloadObb : MonoBehaviour {
         if (expPath != null) {
             mainPath = GooglePlayDownloader.GetMainOBBPath(expPath);
             patchPath = GooglePlayDownloader.GetPatchOBBPath(expPath);
-            // Downloads only when a main or patch OBB path is null.
-            if (mainPath == null || patchPath == null)
+            // Downloads only when there is neither a main nor a patch OBB.
+            if (mainPath == null && patchPath == null)
                 StartCoroutine(DownloadViaWWW());
 
         } else {

@@ -18,7 +18,9 @@ namespace UnityEngine
 	{
 		public const string ServerVariable = "WACKATTACK_SERVER";
 
+		static readonly object sending = new object();
 		readonly string requestUrl;
+		readonly int startFrame;
 		volatile bool done;
 		volatile float progressValue;
 		byte[] result = new byte[0];
@@ -33,12 +35,23 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			requestUrl = url;
+			startFrame = Time.frameCount;
 			var worker = new Thread(() => Run(url, postData, headers)) { IsBackground = true, Name = "WWW " + url };
 			worker.Start();
 		}
 
 		public string url { get { return requestUrl; } }
-		public bool isDone { get { return done; } }
+		// Polled from a frame after the one it started in, a request gets up to Host.NetworkWait real seconds
+		// to finish, as a yielded one does, so that runs repeat.
+		public bool isDone
+		{
+			get
+			{
+				var until = DateTime.UtcNow.AddSeconds(Host.NetworkWait);
+				while (!done && Time.frameCount > startFrame && DateTime.UtcNow < until) Thread.Sleep(1);
+				return done;
+			}
+		}
 		public float progress { get { return done ? 1f : progressValue; } }
 		public string error { get { return done ? errorText : null; } }
 		public byte[] bytes { get { return done ? result : new byte[0]; } }
@@ -121,18 +134,22 @@ namespace UnityEngine
 						else if (string.Equals(h.Key, "Accept", StringComparison.OrdinalIgnoreCase)) req.Accept = h.Value;
 						else req.Headers[h.Key] = h.Value;
 					}
-				if (postData != null)
-				{
-					if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
-					req.ContentLength = postData.Length;
-					using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
-				}
 				HttpWebResponse resp;
-				try { resp = (HttpWebResponse)req.GetResponse(); }
-				catch (WebException we)
+				// One request is sent at a time: Mono's HttpWebRequest stalls for seconds when many are sent at once.
+				lock (sending)
 				{
-					resp = we.Response as HttpWebResponse;
-					if (resp == null) throw;
+					if (postData != null)
+					{
+						if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
+						req.ContentLength = postData.Length;
+						using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
+					}
+					try { resp = (HttpWebResponse)req.GetResponse(); }
+					catch (WebException we)
+					{
+						resp = we.Response as HttpWebResponse;
+						if (resp == null) throw;
+					}
 				}
 				using (resp)
 				{
