@@ -99,9 +99,9 @@ public class ControllerInput : MonoBehaviour
         // length, in percent of the screen height, that moves the target one row.
         stepSwipe = diffSwipe / (m.riga - 1);
 
-        // The horizontal span runs from posizioneInizialeRiga to the x position of the last cell,
+        // The horizontal span runs from posizioneInizialeColonna to the x position of the last cell,
         // and stepOrizzontale divides that span by the number of columns.
-        lunghezzaMatriceOrizzontale = Mathf.Abs(m.posizioneInizialeRiga) + Mathf.Abs(matriceGioco[         m.riga - 1, m.colonna - 1].transform.position.x);
+        lunghezzaMatriceOrizzontale = Mathf.Abs(m.posizioneInizialeColonna) + Mathf.Abs(matriceGioco[         m.riga - 1, m.colonna - 1].transform.position.x);
         stepOrizzontale = lunghezzaMatriceOrizzontale / m.colonna;
     }
 
@@ -334,7 +334,7 @@ public class ControllerInput : MonoBehaviour
                     { // metto il mirino in pos wackos solo la pimo volta 
 
                         float pos = wakos.transform.position.x - m.posizioneInizialeColonna + (m.spostamentosuColonna / 2);
-                        int colonna = (int)(pos / stepOrizzontale);
+                        colonnaMirino = (int)(pos / stepOrizzontale);
 
 
                         if (wakos.transform.position.x < m.posizioneInizialeColonna)
@@ -345,7 +345,7 @@ public class ControllerInput : MonoBehaviour
                         {
                             colonnaMirino = m.colonna - 1;
                         }
-                        myMirino.transform.position = matriceGioco[m.riga - 1, colonna].transform.position;
+                        myMirino.transform.position = matriceGioco[m.riga - 1, colonnaMirino].transform.position;
                         flagMirino = false;
                     }
 

@@ -288,7 +288,7 @@ public class GameController2Gioco2 : MonoBehaviour {
 
 	    cont++;
 
-        // The first call of a movement run seeds p from probIniziale.
+        // The first call after Restart seeds p from probIniziale.
         if(cont == 1)
             p = probIniziale;
 
@@ -360,20 +360,14 @@ public class GameController2Gioco2 : MonoBehaviour {
 	
 	void CalcolaProbabilita()
 	{
-	    // p grows by incrementoProb each time tempoMovimento crosses a whole second; on frames
-	    // where it does not, p, timer and cont reset to 0.
+	    // p grows by incrementoProb each time tempoMovimento crosses a whole second; Restart
+	    // resets p, timer and cont.
 	    tempoPrecedente = (int)tempoMovimento;
         tempoMovimento+=Time.deltaTime;
 
         if((int)tempoMovimento != tempoPrecedente)
         {
             p += incrementoProb;
-        }
-		else
-		{
-            p = 0;
-            tempoMovimento = 0;
-            cont = 0;
         }
 	}
 	

@@ -557,7 +557,7 @@ public class GameControllerGioco2 : MonoBehaviour
 				talchi[i].rigidbody.isKinematic = true;
 				talchi[i].transform.position = pullTalco;
 			}
-		transform.eulerAngles = new Vector3(0,0,90);
+		scatola.transform.eulerAngles = new Vector3(0,0,90);
 		timerTalco = 0;	
 		nextTalco = 0;
 		rateo = 0;		

@@ -18,7 +18,7 @@ public class RayButton : MonoBehaviour {
 	
 		thisCam = transform.GetComponent<Camera>();
 		kam = GameObject.Find("Finalpos").GetComponent<TelbeTorMover>();
-		sCS = GameObject.Find("SecondShooter").GetComponent<seCondShooter>();
+		sCS = GameObject.Find("zController").GetComponent<seCondShooter>();
 		cP = GameObject.Find("GUI").GetComponent<ControllerPausa>();
 		// The pause GUI is found while active and only then hidden, since GameObject.Find does not
 		// return inactive objects; it is shown again when play starts.

@@ -56,9 +56,7 @@ public class guiController : MonoBehaviour {
 		// Le scene dei giochi si chiamano "001".."010"
 		int.TryParse(Application.loadedLevelName, out nGioco);
 		sysScript = GameObject.Find("zSystem").GetComponent<SystemaScript>();
-		// Il gioco 001 ha il controller su "SecondShooter", gli altri su "zController"
-		zController = GameObject.Find("SecondShooter");
-		if(zController == null) zController = GameObject.Find("zController");
+		zController = GameObject.Find("zController");
 		Object[] camere = FindObjectsOfType(typeof(ScreenshotCamera));
 		if(camere.Length > 0) fotoCamera = camere[0] as ScreenshotCamera;
 		AccendiSpegniCountDown(false);

@@ -6,6 +6,6 @@ public class triggerGrid : MonoBehaviour
 	
 	void Start ()
 	{
-		seco = GameObject.Find("SecondShooter").GetComponent<seCondShooter>();
+		seco = GameObject.Find("zController").GetComponent<seCondShooter>();
 	}
 }

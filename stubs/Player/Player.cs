@@ -173,6 +173,7 @@ namespace WackAttackPlayer
             if (n < GUI.Recorded.Count)
             {
                 GUI.ClickIndex = n;
+                GUI.ClickTarget = GUI.Recorded[n];
                 Host.RunFrame();
             }
             else if (n - GUI.Recorded.Count < elements.Count)

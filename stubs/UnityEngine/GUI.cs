@@ -26,6 +26,9 @@ namespace UnityEngine
 		//   takes it as a number); it applies to one OnGUI pass only: EndFrame clears it.
 		public static List<GUIRecord> Recorded = new List<GUIRecord>();
 		public static int ClickIndex = -1;
+		// ClickTarget: the record the Player chose; when set, a control is pressed only if it has that kind
+		//   and text, at ClickIndex or at the target's rect (a frame may draw more or fewer controls before it).
+		public static GUIRecord ClickTarget;
 		public static Dictionary<int, string> Typed = new Dictionary<int, string>();
 
 		static readonly List<Vector2> offsets = new List<Vector2>();
@@ -75,6 +78,7 @@ namespace UnityEngine
 		{
 			offsets.Clear();
 			ClickIndex = -1;
+			ClickTarget = null;
 			Typed.Clear();
 		}
 
@@ -98,7 +102,12 @@ namespace UnityEngine
 			nextControlName = null;
 			return Recorded.Count - 1;
 		}
-		static bool Clicked(int ordinal) { return enabled && ClickIndex == ordinal; }
+		static bool Clicked(int ordinal)
+		{
+			GUIRecord r = Recorded[ordinal], t = ClickTarget;
+			if (t == null) return enabled && ClickIndex == ordinal;
+			return enabled && r.Kind == t.Kind && r.Text == t.Text && (ClickIndex == ordinal || r.Rect == t.Rect);
+		}
 		static bool TypedText(int ordinal, out string text)
 		{
 			text = null;
