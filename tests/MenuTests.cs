@@ -204,12 +204,12 @@ namespace WackAttackTests
         [Fact]
         public void FacebookLoginThenFriendsInviteAndChallenge()
         {
-            var friend = server.AddUser("one@test.it", "One", "x", "facebook", "https://graph.facebook.com/100000000000002/picture");
+            var friend = server.AddUser("one@test.it", "One", "x", "facebook", "https://graph.facebook.example/100000000000002/picture");
             friend.SocialAvatar = friend.Avatar;
             Start();
             Click("login con Facebook");
             Assert.Equal("facebook", server.FindUser(SPFacebook.TestUser.email).Social);
-            Assert.StartsWith("https://graph.facebook.com/", Login.currentUser.avatar);
+            Assert.StartsWith("https://graph.facebook.example/", Login.currentUser.avatar);
             OpenAccount();
             Assert.Empty(Host.Errors);
             Assert.Equal("[avatar0]", GUI.Recorded.First(r => r.Text.StartsWith("[avatar")).Text);

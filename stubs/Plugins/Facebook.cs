@@ -208,7 +208,7 @@ public class FacebookUserInfo {
 
 	/// <summary>The profile picture URL; size is the game's FacebookProfileImageSize, whose names are Facebook's picture types.</summary>
 	public string GetProfileUrl(System.Enum size) {
-		return "https://graph.facebook.com/" + id + "/picture?type=" + size;
+		return "https://graph.facebook.example/" + id + "/picture?type=" + size;
 	}
 }
 
