@@ -49,7 +49,6 @@ public class UM_BillingConnectionResult {
 
 public class UM_InAppProduct {
 	public string id;
-	public bool IsConsumable;
 }
 
 /// <summary>The products configured for the game; empty until something adds them.</summary>

@@ -6,15 +6,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum PlayMode { StopSameLayer = 0 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
-        public float frameRate { get; set; } = 30f;
     }
 
     // ---------------- Animator ----------------
@@ -45,11 +43,6 @@ namespace UnityEngine
             transitions.Add(new Transition { from = from == "Any" ? null : from, to = to, conditions = conditions, exitTime = conditions.Length == 0 ? 1f : -1f, duration = 0.1f });
             return this;
         }
-        public RuntimeAnimatorController AddExitTransition(string from, string to, float exitTime, params string[] conditions)
-        {
-            transitions.Add(new Transition { from = from, to = to, conditions = conditions, exitTime = exitTime, duration = 0.1f });
-            return this;
-        }
     }
 
     public struct AnimatorStateInfo
@@ -59,15 +52,12 @@ namespace UnityEngine
         public float length { get; internal set; }
         public float speed { get; internal set; }
         public bool loop { get; internal set; }
-        public int nameHash { get { return fullPathHash; } }
         public int fullPathHash { get; internal set; }
-        public int shortNameHash { get { return name == null ? 0 : Animator.StringToHash(name); } }
         public bool IsName(string n)
         {
             if (name == null) return false;
             return n == name || n.EndsWith("." + name);
         }
-        public bool IsTag(string tag) { return false; }
     }
 
     public class Animator : Behaviour
@@ -251,15 +241,11 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float weight { get; set; } = 1f;
-        public bool enabled { get { return playing; } set { playing = value; } }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip == null ? 0f : clip.length; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
-        public int layer { get; set; }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         List<AnimationState> states = new List<AnimationState>();
         List<string> queue = new List<string>();
@@ -267,7 +253,6 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
 
         internal override void AfterClone(Component source)
         {
@@ -282,10 +267,6 @@ namespace UnityEngine
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
         }
-        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-        public AnimationClip GetClip(string name) { var s = states.FirstOrDefault(x => x.name == name); return s == null ? null : s.clip; }
-        public int GetClipCount() { return states.Count; }
-        public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
         // A clip the scene never named gets a blank placeholder of one second.
         public AnimationState this[string name]
@@ -303,10 +284,8 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { return states.Any(s => s.playing); } }
-        public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.playing); }
 
         public bool Play() { return clip != null && Play(clip.name); }
-        public bool Play(PlayMode mode) { return Play(); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode)
         {
@@ -318,9 +297,6 @@ namespace UnityEngine
         }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-        public void Blend(string animation) { this[animation].playing = true; }
-        public void Blend(string animation, float targetWeight) { this[animation].playing = true; }
         public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
         public AnimationState PlayQueued(string animation, QueueMode queue)
         {
@@ -329,12 +305,7 @@ namespace UnityEngine
             return this[animation];
         }
         public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
         public void Stop() { foreach (var s in states) { s.playing = false; s.time = 0; } queue.Clear(); }
-        public void Stop(string name) { var s = states.FirstOrDefault(x => x.name == name); if (s != null) { s.playing = false; s.time = 0; } }
-        public void Rewind() { foreach (var s in states) s.time = 0; }
-        public void Rewind(string name) { this[name].time = 0; }
         public void Sample() { }
 
         internal override void EngineEnable()

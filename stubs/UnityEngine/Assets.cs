@@ -42,17 +42,7 @@ namespace UnityEngine
 			x = Mathf.Clamp(x, 0, w - 1); y = Mathf.Clamp(y, 0, h - 1);
 			return pixels == null ? Color.clear : pixels[y * w + x];
 		}
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, w, h, colors); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
-		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		// Nothing is drawn, so the screen reads as opaque black.
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -61,7 +51,6 @@ namespace UnityEngine
 				for (int i = 0; i < (int)source.width; i++)
 					SetPixel(destX + i, destY + j, Color.black);
 		}
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 
 		public bool LoadImage(byte[] data)
 		{
@@ -174,13 +163,11 @@ namespace UnityEngine
 		public float requestedFPS { get; set; }
 		public bool isPlaying { get; private set; }
 
-		public WebCamTexture() : this(devices[0].name, 640, 480, 30) { }
 		public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
 		{
 			this.deviceName = deviceName; w = requestedWidth; h = requestedHeight; this.requestedFPS = requestedFPS;
 		}
 		public void Play() { isPlaying = true; }
-		public void Pause() { isPlaying = false; }
 		public void Stop() { isPlaying = false; }
 	}
 
@@ -188,7 +175,6 @@ namespace UnityEngine
 	{
 		int samples, channels, frequency;
 		public float length { get { return frequency > 0 ? samples / (float)frequency : 0f; } }
-		public int channelCount { get { return channels; } }
 
 		// A silent clip of lengthSamples samples at frequency Hz.
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
@@ -199,16 +185,10 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 
-	public class Mesh : Object { }
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Shader : Object { }
 
 	public class Material : Object
 	{
@@ -218,7 +198,6 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = new Vector2(1f, 1f);
 
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name; shader = source.shader; mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
@@ -227,10 +206,8 @@ namespace UnityEngine
 		}
 		public Material() { }
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
@@ -241,23 +218,6 @@ namespace UnityEngine
 			var keys = new HashSet<string>(start.colors.Keys);
 			keys.UnionWith(end.colors.Keys);
 			foreach (string k in keys) colors[k] = Color.Lerp(start.GetColor(k), end.GetColor(k), t);
-		}
-	}
-
-	// There are no asset files: Load answers a blank placeholder of the asked type, named by its path.
-	public static class Resources
-	{
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o;
-			if (systemTypeInstance == typeof(Texture) || systemTypeInstance == typeof(Texture2D)) o = new Texture2D(1, 1);
-			else if (systemTypeInstance == typeof(AudioClip)) o = AudioClip.Create(path, 0, 1, 44100, false);
-			else if (systemTypeInstance == typeof(Material)) o = new Material();
-			else o = (Object)Activator.CreateInstance(systemTypeInstance == typeof(Object) ? typeof(Texture2D) : systemTypeInstance, true);
-			o.name = Path.GetFileName(path);
-			return o;
 		}
 	}
 }

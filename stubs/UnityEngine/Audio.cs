@@ -10,10 +10,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get { return playing && !paused; } }
-        public float time { get { return playTime; } set { playTime = value; } }
 
         public void Play()
         {
@@ -23,16 +21,12 @@ namespace UnityEngine
             playTime = 0f;
             Host.Print("audio: " + name + " plays " + clip.name);
         }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip != null) Host.Print("audio: " + name + " plays " + clip.name);
         }
         public void Stop() { playing = paused = false; playTime = 0f; }
-        public void Pause() { paused = true; }
-        public void UnPause() { paused = false; }
 
         internal override void EngineEnable() { if (playOnAwake && !playing) Play(); }
         internal override void EngineDisable() { Stop(); }

@@ -33,10 +33,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras
-        {
-            get { return GameObject.All.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled).ToArray(); }
-        }
 
         float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -57,7 +53,6 @@ namespace UnityEngine
             return FromCamera(new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z));
         }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 ViewportToScreenPoint(Vector3 p)
         {
             Rect r = pixelRect;

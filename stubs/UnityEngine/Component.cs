@@ -16,34 +16,12 @@ namespace UnityEngine
         public Transform transform { get { return owner == null ? null : owner.transform; } }
         public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.tag == t; }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return owner.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
-
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { owner.SendMessageUpwards(methodName); }
-        public void SendMessageUpwards(string methodName, object value) { owner.SendMessageUpwards(methodName, value); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { owner.SendMessageUpwards(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
 
         public Renderer renderer { get { return owner.renderer; } }
         public Collider collider { get { return owner.collider; } }
@@ -51,10 +29,7 @@ namespace UnityEngine
         public AudioSource audio { get { return owner.audio; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public Camera camera { get { return owner.camera; } }
-        public Light light { get { return owner.light; } }
         public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-        public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-        public ConstantForce constantForce { get { return owner.constantForce; } }
         public GUITexture guiTexture { get { return owner.guiTexture; } }
         public GUIText guiText { get { return owner.guiText; } }
 
@@ -81,7 +56,6 @@ namespace UnityEngine
                 Lifecycle.EnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled { get { return IsActiveAndEnabled; } }
         internal override bool IsActiveAndEnabled { get { return enabledFlag && !destroyed && base.IsActiveAndEnabled; } }
         internal void SetEnabledSilently(bool value) { enabledFlag = value; }
     }
@@ -100,8 +74,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Lifecycle.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Lifecycle.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Lifecycle.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Lifecycle.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Lifecycle.IsInvoking(this, methodName); }
 
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
@@ -113,7 +85,6 @@ namespace UnityEngine
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             return Coroutine.Start(this, routine, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName)
         {
             foreach (var c in coroutines.ToArray()) if (c.methodName == methodName) c.Stop();
@@ -122,7 +93,6 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.ToArray()) if (c.Routine == routine) c.Stop();
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines()
         {
             foreach (var c in coroutines.ToArray()) c.Stop();

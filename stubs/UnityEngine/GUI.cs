@@ -8,7 +8,7 @@ namespace UnityEngine
 	// after the offsets of the groups, scroll views and windows it sits in.
 	public class GUIRecord
 	{
-		public string Kind;     // "Button", "RepeatButton", "Label", "Box", "Texture", "TextField", "PasswordField", "Toggle", "Slider", "Window"
+		public string Kind;     // "Button", "Label", "Box", "Texture", "TextField", "PasswordField", "Toggle", "Slider", "Window"
 		public Rect Rect;
 		public string Text;     // the text shown; "[name]" for a texture or an image without text
 		public string Style;    // the GUIStyle's name, "" when it has none
@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		static readonly List<Vector2> offsets = new List<Vector2>();
 		static string nextControlName;
-		static string focusedControl = string.Empty;
 		static GUISkin currentSkin, defaultSkin;
 
 		public delegate void WindowFunction(int id);
@@ -51,7 +50,6 @@ namespace UnityEngine
 		public static bool enabled = true;
 		public static bool changed;
 		public static int depth;
-		public static string tooltip = string.Empty;
 
 		// Called by the host before the OnGUI pass of a frame.
 		public static void BeginFrame()
@@ -127,19 +125,12 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, style); }
 		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, TextOf(content), style); }
-		public static void Label(Rect position, Texture image) { Label(position, image, skin.label); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, TextOf(image), style); }
 
 		public static void Box(Rect position, string text) { Box(position, text, skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, style); }
-		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("Box", position, TextOf(content), style); }
-		public static void Box(Rect position, Texture image) { Box(position, image, skin.box); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Record("Box", position, TextOf(image), style); }
 
 		public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true, 0f); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image, scaleMode, alphaBlend, 0f); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
 		{
 			if (image == null) throw new ArgumentException("null texture passed to GUI.DrawTexture");
@@ -157,11 +148,6 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(Record("Button", position, text, style)); }
 		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Clicked(Record("Button", position, TextOf(content), style)); }
-		public static bool Button(Rect position, Texture image) { return Button(position, image, skin.button); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Clicked(Record("Button", position, TextOf(image), style)); }
-
-		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, text, skin.button); }
-		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return Clicked(Record("RepeatButton", position, text, style)); }
 
 		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, text, skin.toggle); }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style)
@@ -173,16 +159,11 @@ namespace UnityEngine
 
 		// ---- Text input ----
 		public static string TextField(Rect position, string text) { return TextField(position, text, -1, skin.textField); }
-		public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text, maxLength, skin.textField); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
 		{
 			return InputField("TextField", position, text, text, maxLength, style);
 		}
 
-		public static string PasswordField(Rect position, string password, char maskChar) { return PasswordField(position, password, maskChar, -1, skin.textField); }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength) { return PasswordField(position, password, maskChar, maxLength, skin.textField); }
-		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { return PasswordField(position, password, maskChar, -1, style); }
 		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style)
 		{
 			return InputField("PasswordField", position, password, new string(maskChar, password == null ? 0 : password.Length), maxLength, style);
@@ -218,12 +199,9 @@ namespace UnityEngine
 		}
 
 		public static void SetNextControlName(string name) { nextControlName = name; }
-		public static void FocusControl(string name) { focusedControl = name ?? string.Empty; }
-		public static string GetNameOfFocusedControl() { return focusedControl; }
 
 		// ---- Groups, scroll views, windows: their contents are drawn relative to their rect ----
 		public static void BeginGroup(Rect position) { PushOffset(position.position); }
-		public static void BeginGroup(Rect position, GUIStyle style) { PushOffset(position.position); }
 		public static void EndGroup() { PopOffset(); }
 
 		// Contents are laid out in viewRect's coordinates: viewRect's corner shows at position's corner, moved by the scroll.
@@ -239,16 +217,12 @@ namespace UnityEngine
 			return scrollPosition;
 		}
 		public static void EndScrollView() { PopOffset(); }
-		public static void EndScrollView(bool handleScrollWheel) { PopOffset(); }
 
 		// The window records itself, then its function draws the contents at once, offset by the window's rect.
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return DoWindow("Window", id, clientRect, func, text, skin.window); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return DoWindow("Window", id, clientRect, func, text, style); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return DoWindow("Window", id, clientRect, func, TextOf(content), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style) { return DoWindow("Window", id, clientRect, func, TextOf(content), style); }
 		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text) { return DoWindow("Window", id, clientRect, func, text, skin.window); }
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return DoWindow("Window", id, clientRect, func, text, style); }
-		public static Rect ModalWindow(int id, Rect clientRect, WindowFunction func, GUIContent content) { return DoWindow("Window", id, clientRect, func, TextOf(content), skin.window); }
 
 		static Rect DoWindow(string kind, int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
 		{
@@ -264,10 +238,6 @@ namespace UnityEngine
 
 		// Windows are drawn where they are called; stacking order has no effect without a renderer.
 		public static void BringWindowToFront(int windowID) { }
-		public static void BringWindowToBack(int windowID) { }
-		public static void FocusWindow(int windowID) { }
-		public static void DragWindow() { }
-		public static void DragWindow(Rect position) { }
 	}
 
 	public static class GUIUtility
@@ -282,15 +252,9 @@ namespace UnityEngine
 
 		public string text = string.Empty;
 		public Texture image;
-		public string tooltip = string.Empty;
 
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-		public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
-		public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
 	}
 
 	public class RectOffset
@@ -298,8 +262,6 @@ namespace UnityEngine
 		public int left, right, top, bottom;
 		public RectOffset() { }
 		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
 	}
 
 	public class GUIStyleState
@@ -310,29 +272,14 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public static readonly GUIStyle none = new GUIStyle();
-
 		public string name = string.Empty;
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset(), overflow = new RectOffset();
-		public Font font;
+		public GUIStyleState normal = new GUIStyleState();
+		public RectOffset padding = new RectOffset();
 		public int fontSize;
 		public TextAnchor alignment;
-		public bool wordWrap;
 		public float fixedWidth, fixedHeight;
-		public bool stretchWidth = true, stretchHeight;
 
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active); focused = Copy(other.focused);
-			padding = Copy(other.padding); margin = Copy(other.margin); border = Copy(other.border); overflow = Copy(other.overflow);
-			font = other.font; fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap;
-			fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight; stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
-		}
-		static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
-		static RectOffset Copy(RectOffset r) { return new RectOffset(r.left, r.right, r.top, r.bottom); }
 
 		public override string ToString() { return name; }
 	}
@@ -343,11 +290,8 @@ namespace UnityEngine
 	{
 		public Font font;
 		public GUIStyle box = Named("box"), label = Named("label"), button = Named("button"), toggle = Named("toggle"),
-			textField = Named("textfield"), textArea = Named("textarea"), window = Named("window"),
-			horizontalSlider = Named("horizontalslider"), horizontalSliderThumb = Named("horizontalsliderthumb"),
-			verticalSlider = Named("verticalslider"), verticalSliderThumb = Named("verticalsliderthumb"),
-			horizontalScrollbar = Named("horizontalscrollbar"), verticalScrollbar = Named("verticalscrollbar"),
-			scrollView = Named("scrollview");
+			textField = Named("textfield"), window = Named("window"),
+			horizontalSlider = Named("horizontalslider"), horizontalSliderThumb = Named("horizontalsliderthumb");
 		public GUIStyle[] customStyles;
 
 		public GUISkin()
@@ -357,22 +301,5 @@ namespace UnityEngine
 		}
 
 		static GUIStyle Named(string n) { return new GUIStyle { name = n }; }
-
-		public GUIStyle FindStyle(string styleName)
-		{
-			foreach (GUIStyle s in new[] { box, label, button, toggle, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
-				verticalSlider, verticalSliderThumb, horizontalScrollbar, verticalScrollbar, scrollView })
-				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-			if (customStyles != null)
-				foreach (GUIStyle s in customStyles)
-					if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-			return null;
-		}
-		public GUIStyle GetStyle(string styleName)
-		{
-			GUIStyle s = FindStyle(styleName);
-			if (s == null) Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
-			return s ?? GUIStyle.none;
-		}
 	}
 }

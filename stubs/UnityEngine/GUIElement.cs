@@ -7,7 +7,6 @@ namespace UnityEngine
 		public virtual Rect GetScreenRect() { return new Rect(0f, 0f, 0f, 0f); }
 
 		public bool HitTest(Vector3 screenPosition) { return GetScreenRect().Contains(screenPosition); }
-		public bool HitTest(Vector3 screenPosition, Camera camera) { return HitTest(screenPosition); }
 	}
 
 	public class GUITexture : GUIElement
@@ -15,7 +14,6 @@ namespace UnityEngine
 		public Texture texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
-		public RectOffset border = new RectOffset();
 
 		// As Unity: the transform's position in viewport units times the screen size, grown by its
 		// scale (a fraction of the screen, centred there), plus pixelInset.
@@ -33,9 +31,6 @@ namespace UnityEngine
 		public string text = string.Empty;
 		public Vector2 pixelOffset;
 		public int fontSize;
-		public Color color = Color.white;
-		public Material material;
-		public Font font;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 
 		// No font metrics here: each character counts as half the font size wide, each line as the font size high (16 when unset).

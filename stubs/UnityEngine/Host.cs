@@ -30,7 +30,6 @@ namespace UnityEngine
             if (!SceneNames.Contains(name)) SceneNames.Add(name);
             builders[name] = builder;
         }
-        public static IList<string> BuildOrder { get { return SceneNames.AsReadOnly(); } }
         public static string SceneName(int index) { return index >= 0 && index < SceneNames.Count ? SceneNames[index] : null; }
 
         internal static void RequestLevel(string name)
@@ -151,7 +150,6 @@ namespace UnityEngine
         public static void Move(float x, float y) { pointer.Enqueue(new KeyValuePair<Input.PointerEvent, Vector2>(Input.PointerEvent.Move, new Vector2(x, y))); }
         public static void Up(float x, float y) { pointer.Enqueue(new KeyValuePair<Input.PointerEvent, Vector2>(Input.PointerEvent.Up, new Vector2(x, y))); }
         public static void Tap(float x, float y) { Down(x, y); Up(x, y); }
-        public static int PendingInput { get { return pointer.Count; } }
         // Holds a key (KeyCode name, e.g. "Escape") down for the next frame.
         public static void Key(string keyCodeName) { keys.Add(keyCodeName); }
         public static void SetAxis(string axis, float value) { Input.Axes[axis] = value; }

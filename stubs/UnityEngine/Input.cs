@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
     public struct Touch
     {
@@ -27,10 +27,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector3 acceleration { get; internal set; } = new Vector3(0, 0, -1);
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool anyKey { get { return held || keysHeld.Count > 0; } }
-        public static bool anyKeyDown { get { return pressed || keysDown.Count > 0; } }
 
         public static int touchCount { get { return current.Length; } }
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
@@ -40,27 +36,13 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && released; }
 
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key.ToString()); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key.ToString()); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key.ToString()); }
-        public static bool GetKey(string name) { return keysHeld.Contains(KeyName(name)); }
-        public static bool GetKeyDown(string name) { return keysDown.Contains(KeyName(name)); }
-        public static bool GetKeyUp(string name) { return keysUp.Contains(KeyName(name)); }
-        public static bool GetButton(string name) { return GetAxisRaw(name) != 0; }
 
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
         public static float GetAxisRaw(string axisName)
         {
             float v;
             return Axes.TryGetValue(axisName, out v) ? v : 0f;
-        }
-
-        // Maps a string key name ("escape", "a", "space") to the KeyCode name the host records.
-        internal static string KeyName(string name)
-        {
-            if (name.Length == 1 && char.IsLetter(name[0])) return name.ToUpperInvariant();
-            if (name.Length == 1 && char.IsDigit(name[0])) return "Alpha" + name;
-            return name.Length == 0 ? name : char.ToUpperInvariant(name[0]) + name.Substring(1);
         }
 
         internal static void Reset()

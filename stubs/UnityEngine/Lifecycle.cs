@@ -235,10 +235,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name));
         }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return invokes.Any(i => i.mb == (object)mb && (name == null || i.name == name));
-        }
         static void ProcessInvokes()
         {
             foreach (var i in invokes.ToArray())

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			requestUrl = url;
@@ -40,7 +39,6 @@ namespace UnityEngine
 			worker.Start();
 		}
 
-		public string url { get { return requestUrl; } }
 		// Polled from a frame after the one it started in, a request gets up to Host.NetworkWait real seconds
 		// to finish, as a yielded one does, so that runs repeat.
 		public bool isDone
@@ -211,17 +209,6 @@ namespace UnityEngine
 			types.Add("text/plain; charset=\"" + e.WebName + "\"");
 		}
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			multipart = true;
-			names.Add(fieldName);
-			values.Add(contents);
-			fileNames.Add(fileName ?? fieldName + ".dat");
-			types.Add(mimeType ?? "application/octet-stream");
-		}
 
 		public Dictionary<string, string> headers
 		{

@@ -15,7 +15,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }
         public override int GetHashCode() { return id; }
@@ -32,9 +31,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) { return CloneObject(original, null, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return CloneObject(original, position, rotation, null); }
-        public static Object Instantiate(Object original, Transform parent) { return CloneObject(original, null, null, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)CloneObject(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)CloneObject(original, position, rotation, null); }
 
@@ -147,17 +143,13 @@ namespace UnityEngine
         }
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj)) return;
             Lifecycle.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Lifecycle.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
         internal virtual void DestroyInternal() { destroyed = true; }
-        internal bool IsDestroyed { get { return destroyed; } }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -166,8 +158,6 @@ namespace UnityEngine
         }
 
         // ---- Find ----
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -184,7 +174,4 @@ namespace UnityEngine
             return (Object[])result;
         }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

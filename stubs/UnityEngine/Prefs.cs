@@ -53,16 +53,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, 's', value ?? string.Empty); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
-		{
-			string v;
-			return TryGet(key, 'i', out v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-		}
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
@@ -77,8 +70,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Entries.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Entries.Remove(key)) Save(); }
-		public static void DeleteAll() { Entries.Clear(); Save(); }
 
 		public static void Save()
 		{

@@ -13,15 +13,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float time { get { return inFixed ? fixedTime : frameTime; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : delta; } }
-        public static float smoothDeltaTime { get { return delta; } }
         public static float unscaledTime { get { return unscaled; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float realtimeSinceStartup { get { return unscaled; } }
-        public static float timeSinceLevelLoad { get { return frameTime - levelLoadTime; } }
 
         internal static void BeginFrame()
         {
