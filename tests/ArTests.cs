@@ -1,37 +1,16 @@
 // The card scanner "AR_Start" through the Player: cards found and lost, their scenes, the way into the mini-games and back.
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
-using WackAttackPlayer;
 using Xunit;
 
 namespace WackAttackTests
 {
-    public class ArTests
+    public class ArTests : Session
     {
-        Player p;
-        string log = "";
+        void Start() { Start("AR_Start", 3); }
 
-        void Start()
-        {
-            p = new Player();
-            Host.DataPath = Path.Combine(Path.GetTempPath(), "ar-" + Guid.NewGuid().ToString("N"));
-            log += p.Start("AR_Start");
-            Do("frames 3");
-        }
-
-        void Do(params string[] commands) { foreach (var c in commands) log += p.Run(c); }
         static arGUI Gui { get { return GameObject.Find("GUI").GetComponent<arGUI>(); } }
         static SystemPlayerPrefs Prefs { get { return GameObject.Find("zSystem").GetComponent<SystemaScript>().ppScript; } }
         static bool Shown(string path) { var t = Host.FindAny(path); return t.gameObject.activeInHierarchy && t.GetComponent<GUIElement>().enabled; }
-
-        // Runs frames until the condition holds (false when it never did within the seconds given).
-        bool Until(Func<bool> done, float seconds)
-        {
-            for (int i = 0; i < seconds * 30; i++) { if (done()) return true; Do("frames 1"); }
-            return done();
-        }
 
         // Card 6 is game 2 at strength 3: its scene plays, the box shows game and strength, the card is owned and the power raised.
         [Fact]
@@ -121,7 +100,7 @@ namespace WackAttackTests
         {
             Start();
             Do("track 1", "wait 2.3", "lose 1", "frames 2", "track 1");
-            Assert.Equal(0, (int)Kit.Get(GameObject.Find("RootScene/1/zController").GetComponent<arController001>(), "tt"));
+            Assert.Equal(0, Get<int>(GameObject.Find("RootScene/1/zController").GetComponent<arController001>(), "tt"));
             Assert.True(Until(() => Gui.guiAttivo, 20), log);
             Assert.Empty(Host.Errors);
         }

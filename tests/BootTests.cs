@@ -5,43 +5,27 @@ using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
-using WackAttackPlayer;
 using Xunit;
 
 namespace WackAttackTests
 {
-    public class BootTests : IDisposable
+    public class BootTests : Session
     {
-        readonly Server server = new Server();
-        readonly string data = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
+        readonly Server server;
         readonly List<string> scenes = new List<string>();
-        Player p;
-        string log = "";
 
         public BootTests()
         {
-            server.Start(Server.FreePort());
-            Environment.SetEnvironmentVariable("WACKATTACK_SERVER", server.BaseUrl);
+            server = Serve();
             Host.SceneLoaded += scenes.Add;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Host.SceneLoaded -= scenes.Add;
-            server.Stop();
-            Environment.SetEnvironmentVariable("WACKATTACK_SERVER", null);
+            base.Dispose();
         }
 
-        void Start(string scene)
-        {
-            p = new Player();
-            Host.DataPath = data;
-            log += p.Start(scene);
-        }
-
-        void Do(params string[] commands) { foreach (var c in commands) log += p.Run(c); }
-
-        bool Shows(string text) { return GUI.Recorded.Any(r => r.Text == text); }
         static T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 
         // Run in a coroutine of the component, as the game runs its calls; each one yields its request.
@@ -162,7 +146,7 @@ namespace WackAttackTests
             var count = gc.guiCountDown[0];
             Do("frames 1", "click Foto", "frames 2");
             Assert.True(count.enabled && count.text == "3" && !Shows("Foto"), p.Run("gui"));
-            Assert.False(GameObject.Find("Main Camera").GetComponent<Camera>().enabled);
+            Assert.False(GameObject.Find("ScreenshotCamera").GetComponent<Camera>().enabled);
             Do("wait 2.5");
             Assert.Equal("2", count.text);
             Do("wait 2");
@@ -171,7 +155,7 @@ namespace WackAttackTests
             Assert.Single(Directory.GetFiles(Path.Combine(data, "wack_attack"), "wack_*.png"));
             Assert.True(Shows("Foto"));
             Do("wait 2");
-            Assert.True(GameObject.Find("Main Camera").GetComponent<Camera>().enabled);
+            Assert.True(GameObject.Find("ScreenshotCamera").GetComponent<Camera>().enabled);
         }
 
         [Fact]

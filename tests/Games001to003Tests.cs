@@ -1,44 +1,26 @@
 // The mini-game scenes "001".."003" through the Player: taps, swipes, tilts and waits, then what the games computed.
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using WackAttackPlayer;
 using Xunit;
 
 namespace WackAttackTests
 {
-    public class Games001to003Tests
+    public class Games001to003Tests : Session
     {
-        Player p;
-        string log = "";
-
+        // Each start on a new data folder, unless it keeps the last one.
         void Start(string scene, bool keepData = false)
         {
-            p = new Player();
-            if (!keepData) Host.DataPath = Path.Combine(Path.GetTempPath(), "games13-" + Guid.NewGuid().ToString("N"));
+            if (!keepData) data = NewFolder();
             UnityEngine.Random.InitState(1);
-            log += p.Start(scene);
-            Do("frames 3");
+            Start(scene, 3);
         }
 
-        void Do(params string[] commands) { foreach (var c in commands) log += p.Run(c); }
         void DoF(string format, params object[] args) { Do(string.Format(CultureInfo.InvariantCulture, format, args)); }
-        bool Shows(string text) { return GUI.Recorded.Any(r => r.Text == text); }
-        static T Get<T>(object o, string field) { return (T)Kit.Get(o, field); }
-        static int Page { get { return Get<int>(GameObject.Find("GUI").GetComponent<guiController>(), "pagina"); } }
-        static string Points { get { return Get<string>(GameObject.Find("GUI").GetComponent<guiController>(), "punti"); } }
-        static int Saved(string key) { return GameObject.Find("zSystem").GetComponent<SystemaScript>().ppScript.GetInt(key, false); }
         static T Controller<T>() where T : Component { return GameObject.Find("zController").GetComponent<T>(); }
         static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
         void TapAt(Vector3 world) { var s = Screen(world); DoF("tap {0} {1}", s.x, s.y); }
-
-        bool Until(Func<bool> done, float seconds)
-        {
-            for (int i = 0; i < seconds * 30; i++) { if (done()) return true; Do("frames 1"); }
-            return done();
-        }
 
         // ---- 001 ----
         static seCondShooter Shooter { get { return Controller<seCondShooter>(); } }

@@ -1,38 +1,17 @@
 // The mini-game scenes "004".."007" through the Player: taps, drags and waits, then what the games computed.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using WackAttackPlayer;
 using Xunit;
 
 namespace WackAttackTests
 {
-    public class Games004to007Tests
+    public class Games004to007Tests : Session
     {
-        Player p;
-
         void Start(string scene, int seed = 1)
         {
-            p = new Player();
-            Host.DataPath = Path.Combine(Path.GetTempPath(), "games47-" + Guid.NewGuid().ToString("N"));
             UnityEngine.Random.InitState(seed);
-            p.Start(scene);
-            Do("frames 3");
-        }
-
-        void Do(params string[] commands) { foreach (var c in commands) p.Run(c); }
-        bool Shows(string text) { return GUI.Recorded.Any(r => r.Text == text); }
-        static T Get<T>(object o, string field) { return (T)Kit.Get(o, field); }
-        static int Page { get { return Get<int>(GameObject.Find("GUI").GetComponent<guiController>(), "pagina"); } }
-        static string Points { get { return Get<string>(GameObject.Find("GUI").GetComponent<guiController>(), "punti"); } }
-        static int Saved(string key) { return GameObject.Find("zSystem").GetComponent<SystemaScript>().ppScript.GetInt(key, false); }
-
-        // Runs frames until the condition holds (false when it never did within the seconds given).
-        bool Until(Func<bool> done, float seconds)
-        {
-            for (int i = 0; i < seconds * 30; i++) { if (done()) return true; Do("frames 1"); }
-            return done();
+            Start(scene, 3, null);
         }
 
         // ---- 005 ----

@@ -1,6 +1,5 @@
 // The mini-game scenes "008".."010" through the Player: taps, drags and waits, then what the games computed.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using WackAttackPlayer;
@@ -8,33 +7,17 @@ using Xunit;
 
 namespace WackAttackTests
 {
-    public class Games008to010Tests
+    public class Games008to010Tests : Session
     {
-        Player p;
-        string log = "";
-
         void Start(string scene, int seed = 1)
         {
-            p = new Player();
-            Host.DataPath = Path.Combine(Path.GetTempPath(), "games810-" + Guid.NewGuid().ToString("N"));
             UnityEngine.Random.InitState(seed);
-            log += p.Start(scene);
-            Do("frames 1");
+            Start(scene, 1, null);
         }
 
-        void Do(params string[] commands) { foreach (var c in commands) log += p.Run(c); }
         void Do(string format, Vector3 s) { Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, format, s.x, s.y)); }
-        bool Shows(string text) { return GUI.Recorded.Any(r => r.Text == text); }
-        static T Get<T>(object o, string field) { return (T)Kit.Get(o, field); }
         static T Game<T>() where T : Component { return GameObject.Find("zController").GetComponent<T>(); }
-        static int Page { get { return Get<int>(GameObject.Find("GUI").GetComponent<guiController>(), "pagina"); } }
         static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
-
-        bool Until(Func<bool> done, float seconds)
-        {
-            for (int i = 0; i < seconds * 30; i++) { if (done()) return true; Do("frames 1"); }
-            return done();
-        }
 
         // Opens "Come giocare", swipes to the last page, closes it (the button without text).
         void Tutorial(int pages)

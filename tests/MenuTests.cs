@@ -1,44 +1,27 @@
 // The "Wackattack" menu and the "Collector" scene through the Player, against the game server stand-in.
 using System;
-using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
-using WackAttackPlayer;
 using Xunit;
 
 namespace WackAttackTests
 {
-    public class MenuTests : IDisposable
+    public class MenuTests : Session
     {
-        readonly Server server = new Server();
-        readonly string data = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
-        Player p;
-        string log = "";
+        readonly Server server;
 
-        public MenuTests()
-        {
-            server.Start(Server.FreePort());
-            Environment.SetEnvironmentVariable("WACKATTACK_SERVER", server.BaseUrl);
-        }
+        public MenuTests() { server = Serve(); }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            server.Stop();
+            base.Dispose();
             SPFacebook.instance.Logout();
-            Environment.SetEnvironmentVariable("WACKATTACK_SERVER", null);
         }
 
         // A fresh start of the menu on a prefs folder (a new one: a fresh install).
-        void Start(string folder = null)
-        {
-            p = new Player();
-            Host.DataPath = folder ?? data;
-            log += p.Start("Wackattack");
-            Do("frames 40");
-        }
+        void Start(string folder = null) { Start("Wackattack", 40, folder); }
 
-        void Do(params string[] commands) { foreach (var c in commands) log += p.Run(c); }
         void Click(string text) { Do("click " + text, "frames 30"); }
 
         // Types into the field drawn right after the label that names it.
@@ -56,7 +39,6 @@ namespace WackAttackTests
             Do("click " + buttons[nth].i, "frames 30");
         }
 
-        bool Shows(string text) { return GUI.Recorded.Any(r => r.Text == text); }
         void AssertShows(string text) { Assert.True(Shows(text), text + " not shown in:\n" + p.Run("gui") + "\nlog:\n" + log); }
         static WackoGUI Gui { get { return GameObject.Find("GUI").GetComponent<WackoGUI>(); } }
         static MultiWackAttack Multi { get { return GameObject.Find("GUI").GetComponent<MultiWackAttack>(); } }

@@ -173,6 +173,7 @@ namespace UnityEngine
             Lifecycle.Reset();
             Coroutine.Clear();
             Physics.Reset();
+            Time.Reset();
             pointer.Clear();
             keys.Clear();
             Input.Reset();

@@ -31,5 +31,12 @@ namespace UnityEngine
         internal static void BeginFixed() { fixedTime += fixedDeltaTime; inFixed = true; }
         internal static void EndFixed() { inFixed = false; }
         internal static void LevelLoaded() { levelLoadTime = frameTime; }
+        // A new session starts its clock at zero, so runs repeat.
+        internal static void Reset()
+        {
+            frameTime = unscaled = delta = unscaledDelta = fixedTime = 0f;
+            frameCount = 0;
+            timeScale = 1f;
+        }
     }
 }

@@ -98,9 +98,9 @@ namespace WackAttackPlayer
 
             // The camera glides to Camerapos at the start; RayButton reads its 3D buttons by name: "GuiGioca" in
             // front of the camera, the others under "GUI/Pulsanti", in front of Camerapos.
-            var cam = Camera("SecondCamera", new Vector3(0, 260, -300), new Vector3(0, 0, -10));
+            var cam = Kit.MainCamera(new Vector3(0, 260, -300), new Vector3(0, 0, -10), "SecondCamera");
             Button("SecondCamera/GuiGioca", new Vector3(0, -2, 10));
-            var gui = MiniGameGui.Build(cam, "Tocca i Wackos per incollarli", "Poi tocca di nuovo per le piume").gameObject;
+            var gui = MiniGameGui.Build("Tocca i Wackos per incollarli", "Poi tocca di nuovo per le piume").gameObject;
             var pausa = gui.AddComponent<ControllerPausa>();
             var pulsanti = Kit.Obj("GUI/Pulsanti").transform;
             pulsanti.position = campos.transform.position;
@@ -140,18 +140,6 @@ namespace WackAttackPlayer
             var vc = zc.GetComponent<VerifyCombo>();
             vc.goCombo = combo;
             vc.secCamera = cam;
-        }
-
-        // The scene's Main Camera, and the camera that takes guiController's photo: ScreenshotCamera turns its
-        // own camera off for the countdown, so it is not the main one (the games read Camera.main meanwhile).
-        internal static Camera Camera(string path, Vector3 position, Vector3 lookAt)
-        {
-            var cam = Kit.MainCamera(position, lookAt, path);
-            Kit.Obj("ScreenshotCamera", typeof(Camera), typeof(ScreenshotCamera));
-            var flash = Kit.Obj("GuiFlash", typeof(GUITexture));
-            flash.transform.position = new Vector3(0.5f, 0.5f, 0);
-            flash.GetComponent<GUITexture>().texture = Kit.Tex("flash");
-            return cam;
         }
 
         // A 3D button of the game's own GUI, tagged "gui" so that a tap on it throws nothing.

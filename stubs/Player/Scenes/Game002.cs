@@ -10,8 +10,8 @@ namespace WackAttackPlayer
         [Scene("002")]
         static void Build()
         {
-            var cam = Game001.Camera("Main Camera", new Vector3(0, 1.8f, -4), new Vector3(0, 1.4f, 0));
-            MiniGameGui.Build(cam, "Inclina il telefono per versare il talco sui capelli", "Tocca le scintille della lavatrice", "Fermati quando lei si gira!");
+            var cam = Kit.MainCamera(new Vector3(0, 1.8f, -4), new Vector3(0, 1.4f, 0));
+            MiniGameGui.Build("Inclina il telefono per versare il talco sui capelli", "Tocca le scintille della lavatrice", "Fermati quando lei si gira!");
             Kit.Obj("PrefabTocca");
             Kit.Obj("PrefabInclina");
             Kit.Obj("ContenitoreTalco");

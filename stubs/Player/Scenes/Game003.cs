@@ -10,8 +10,8 @@ namespace WackAttackPlayer
         [Scene("003")]
         static void Build()
         {
-            var cam = Game001.Camera("Main Camera", new Vector3(4, 7, -13), new Vector3(4, 0, 1));
-            MiniGameGui.Build(cam, "Tieni premuto per muovere Wackos", "Scorri in alto per lanciare il gavettone", "Tocca il bambino per fermarlo");
+            Kit.MainCamera(new Vector3(4, 7, -13), new Vector3(4, 0, 1));
+            MiniGameGui.Build("Tieni premuto per muovere Wackos", "Scorri in alto per lanciare il gavettone", "Tocca il bambino per fermarlo");
             Kit.Obj("PrefabTocca");
             Kit.Obj("ContenitorePosizione");
             var matrice = Kit.Obj("Matrice");

@@ -24,8 +24,8 @@ namespace WackAttackPlayer
         [Scene("005")]
         static void Build()
         {
-            var cam = MiniGameGui.Camera(new Vector3(0, 3, -8), new Vector3(0, 1.5f, 0));
-            MiniGameGui.Build(cam, "Trascina su e giu' per girare la manovella e caricare la molla",
+            var cam = Kit.MainCamera(new Vector3(0, 3, -8), new Vector3(0, 1.5f, 0));
+            MiniGameGui.Build("Trascina su e giu' per girare la manovella e caricare la molla",
                 "Quando il coperchio si apre tocca lo schermo per riempire la barra",
                 "Quando compare una freccia fai uno swipe nella sua direzione");
 

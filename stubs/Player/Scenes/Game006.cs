@@ -36,8 +36,8 @@ namespace WackAttackPlayer
         [Scene("006")]
         static void Build()
         {
-            var cam = MiniGameGui.Camera(new Vector3(0, 4, -8), new Vector3(0, 0, 8));
-            MiniGameGui.Build(cam, "Scorri a destra o a sinistra per spostare il wacko dietro al riparo",
+            var cam = Kit.MainCamera(new Vector3(0, 4, -8), new Vector3(0, 0, 8));
+            MiniGameGui.Build("Scorri a destra o a sinistra per spostare il wacko dietro al riparo",
                 "Tocca il wacko per nasconderlo quando il passante si gira",
                 "Quando il passante e' vicino al pacco tocca il telecomando per farlo esplodere");
 

@@ -38,8 +38,8 @@ namespace WackAttackPlayer
         [Scene("007")]
         static void Build()
         {
-            var cam = MiniGameGui.Camera(new Vector3(0, 9, -16), new Vector3(0, 0, -4));
-            MiniGameGui.Build(cam, "Fai uno swipe per far saltare il wacko da una piastrella all'altra",
+            Kit.MainCamera(new Vector3(0, 9, -16), new Vector3(0, 0, -4));
+            MiniGameGui.Build("Fai uno swipe per far saltare il wacko da una piastrella all'altra",
                 "Ricorda dove sono le piastrelle a pressione: poi spariscono",
                 "Evita i laser, il faro e quello che ti tirano e raggiungi il lavandino");
             Point("CameraEndPos", 4, 5, -10).transform.LookAt(new Vector3(4, 0, 1));

@@ -11,7 +11,7 @@ namespace WackAttackPlayer
         {
             Kit.MainCamera(new Vector3(0, 0, -10), Vector3.zero);
             Kit.Obj("CameraEndPos").transform.position = new Vector3(2, 1, -6);
-            Gui(8, "Prendi i bicchieri", "Gira la sveglia");
+            MiniGameGui.Build("Prendi i bicchieri", "Gira la sveglia");
 
             var gc = Kit.Fill(Kit.Obj("zController", typeof(AudioSource)).AddComponent<GameController8>());
             gc.musica = Kit.Obj("Musica", typeof(AudioSource)).GetComponent<AudioSource>();
@@ -80,37 +80,6 @@ namespace WackAttackPlayer
             var go = Kit.Prefab(name, typeof(BoxCollider), typeof(Rigidbody));
             go.tag = "Bicchiere";
             return go;
-        }
-
-        // The in-game GUI of a mini-game: "GUI" with guiController and the ranking (WackoGUIAR), its
-        // Tutorial pages as "GUI/Tutorial", the photo countdown texts, and a ScreenshotCamera with "GuiFlash".
-        internal static GameObject Gui(int game, params string[] pages)
-        {
-            var gui = Kit.Obj("GUI", typeof(AudioSource));
-            var gc = Kit.Fill(gui.AddComponent<guiController>());
-            var countDown = new GUIText[3];
-            for (int i = 0; i < countDown.Length; i++)
-                countDown[i] = Kit.Obj("GUI/CountDown" + i, typeof(GUIText)).GetComponent<GUIText>();
-            gc.guiCountDown = countDown;
-            var ranking = Kit.Fill(gui.AddComponent<WackoGUIAR>());
-            var avatars = new Texture2D[6];
-            for (int i = 0; i < avatars.Length; i++) avatars[i] = Kit.Tex("avatar" + i);
-            ranking.avatar = avatars;
-            ranking.textStyleColor = new[] { Color.white, Color.black, Color.white };
-            ranking.stringSceneName = game.ToString("000");
-
-            var tutorial = Kit.Fill(Kit.Obj("GUI/Tutorial").AddComponent<Tutorial>());
-            var textures = new Texture[pages.Length];
-            for (int i = 0; i < pages.Length; i++) textures[i] = Kit.Tex("gioco" + game + "_" + i);
-            Kit.Set(tutorial, "gioco" + game, textures);
-            Kit.Set(tutorial, "giocoText" + game, pages);
-            tutorial.lastStepText = "Buon divertimento!";
-
-            var flash = Kit.Obj("GuiFlash", typeof(GUITexture));
-            flash.GetComponent<GUITexture>().texture = Kit.Tex("flash");
-            flash.transform.position = new Vector3(0.5f, 0.5f, 0);
-            Kit.Obj("ScreenshotCamera", typeof(Camera), typeof(ScreenshotCamera));
-            return gui;
         }
     }
 }

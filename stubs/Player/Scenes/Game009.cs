@@ -15,7 +15,7 @@ namespace WackAttackPlayer
             var end = Kit.Obj("CameraEndPos");
             end.transform.position = new Vector3(0, 5, -3);
             end.transform.LookAt(new Vector3(0, 1, 12));
-            Game008.Gui(9, "Spara ai topi", "Non farli finire nelle trappole");
+            MiniGameGui.Build("Spara ai topi", "Non farli finire nelle trappole");
 
             var gc = Kit.Fill(Kit.Obj("zController", typeof(AudioSource)).AddComponent<ControllerGame9>());
             gc.musica = Kit.Obj("Musica", typeof(AudioSource)).GetComponent<AudioSource>();

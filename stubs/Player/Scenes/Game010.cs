@@ -21,7 +21,7 @@ namespace WackAttackPlayer
             var fine = Kit.Obj("PosizioneCameraFine");
             fine.transform.position = new Vector3(-3, 3, -11);
             fine.transform.LookAt(new Vector3(-4, 1, 0));
-            Game008.Gui(10, "Trascina ogni cosa al suo posto", "Tira la leva");
+            MiniGameGui.Build("Trascina ogni cosa al suo posto", "Tira la leva");
 
             var gc = Kit.Fill(Kit.Obj("zController", typeof(AudioSource)).AddComponent<GameControllerTromba>());
             gc.CameraPrincipale = cam;
