@@ -16,6 +16,9 @@ namespace WackAttackTests
         protected string data = NewFolder();
         Server server;
 
+        // Without the server stand-in the game's requests go to a closed port of this machine, never out.
+        protected Session() { Environment.SetEnvironmentVariable("WACKATTACK_SERVER", "http://127.0.0.1:1/"); }
+
         protected static string NewFolder() { return Path.Combine(Path.GetTempPath(), "wack-" + Guid.NewGuid().ToString("N")); }
 
         // Starts the game server stand-in and points the game at it until the test ends.
@@ -29,8 +32,7 @@ namespace WackAttackTests
 
         public virtual void Dispose()
         {
-            if (server == null) return;
-            server.Stop();
+            if (server != null) server.Stop();
             Environment.SetEnvironmentVariable("WACKATTACK_SERVER", null);
         }
 
