@@ -39,6 +39,14 @@ namespace WackAttackPlayer
         }
         public static GameObject Obj(string path, params Type[] components) { return Obj(path, null, components); }
 
+        // The object at "a/b" (made as needed) placed at a world position.
+        public static GameObject Point(string path, float x, float y, float z, string tag = null)
+        {
+            var go = Obj(path, tag);
+            go.transform.position = new Vector3(x, y, z);
+            return go;
+        }
+
         // A game class by name, when it exists yet (null otherwise).
         public static Type Type(string className) { return Host.FindType(className); }
 

@@ -7,16 +7,9 @@ namespace WackAttackPlayer
 {
     static class Game005Scene
     {
-        static GameObject Point(string path, float x, float y, float z, string tag = null)
-        {
-            var go = Kit.Obj(path, tag);
-            go.transform.position = new Vector3(x, y, z);
-            return go;
-        }
-
         static GameObject Shown(string path, float x, float y, float z)
         {
-            var go = Point(path, x, y, z);
+            var go = Kit.Point(path, x, y, z);
             go.AddComponent<MeshRenderer>();
             return go;
         }
@@ -29,9 +22,9 @@ namespace WackAttackPlayer
                 "Quando il coperchio si apre tocca lo schermo per riempire la barra",
                 "Quando compare una freccia fai uno swipe nella sua direzione");
 
-            var tap = Point("PosizioneCameraTap", 0, 2.5f, -5);
+            var tap = Kit.Point("PosizioneCameraTap", 0, 2.5f, -5);
             tap.transform.LookAt(new Vector3(0, 1.5f, 0));
-            var anim = Point("PosizioneCameraAnim", 0, 4, -10);
+            var anim = Kit.Point("PosizioneCameraAnim", 0, 4, -10);
             anim.transform.LookAt(new Vector3(0, 2, 0));
 
             var scatola = Shown("Scatola", 0, 0, 0);
@@ -39,13 +32,13 @@ namespace WackAttackPlayer
             var coperchio = Shown("Scatola/Coperchio", 0, 1, 0);
             var manovella = Shown("Scatola/Manovella", 1, 0.5f, 0);
             Kit.Clips(manovella, "AnimManovellaGiro:0.66");
-            var riferimento = Point("Scatola/Manovella/Riferimento", 1, 0.8f, 0);
+            var riferimento = Kit.Point("Scatola/Manovella/Riferimento", 1, 0.8f, 0);
 
             var molla = Shown("Molla", 0, 0.5f, 0);
             molla.AddComponent<ControllerMolla>();
             molla.transform.localScale = new Vector3(0.3f, 1, 0.3f);
             Kit.Clips(molla, "MollaFerma", "Molleggia");
-            var testa = Point("Molla/PosizioneTesta", 0, 1.5f, 0);
+            var testa = Kit.Point("Molla/PosizioneTesta", 0, 1.5f, 0);
             var mostro = Shown("Mostro", 0, 1.5f, 0);
             Kit.Clips(mostro, "IdleMostro", "EntraScatola:1.5");
             mostro.AddComponent<TestaMolla>().posizioneTestaMolla = testa;
@@ -59,24 +52,24 @@ namespace WackAttackPlayer
             var gestDown = Shown("GestDown", 2.5f, 1, 0);
             var posizioni = new[]
             {
-                Point("PosizioniWacko/Nord", 0, 3.2f, 0, "VericalePositivo"),
-                Point("PosizioniWacko/Sud", 0, 1.2f, -1, "VerticaleNegativo"),
-                Point("PosizioniWacko/Est", 1.2f, 2.2f, 0, "OrizzontalePositivo"),
-                Point("PosizioniWacko/Ovest", -1.2f, 2.2f, 0, "OrizzontaleNegativo"),
-                Point("PosizioniWacko/Riposo", 0, 2.2f, 0),
+                Kit.Point("PosizioniWacko/Nord", 0, 3.2f, 0, "VericalePositivo"),
+                Kit.Point("PosizioniWacko/Sud", 0, 1.2f, -1, "VerticaleNegativo"),
+                Kit.Point("PosizioniWacko/Est", 1.2f, 2.2f, 0, "OrizzontalePositivo"),
+                Kit.Point("PosizioniWacko/Ovest", -1.2f, 2.2f, 0, "OrizzontaleNegativo"),
+                Kit.Point("PosizioniWacko/Riposo", 0, 2.2f, 0),
             };
             var frecce = new[] { Shown("Frecce/Nord", 0, 3.6f, 0), Shown("Frecce/Sud", 0, 0.8f, -1), Shown("Frecce/Est", 1.6f, 2.2f, 0), Shown("Frecce/Ovest", -1.6f, 2.2f, 0) };
             var allarme = Shown("Frecce/Allarme", 0, 2.8f, -1);
             var frecciaTap = Shown("Frecce/Tap", 0.6f, 1.8f, -1);
 
-            var particle = Point("ParticleVittoria", 0, 3, 0);
+            var particle = Kit.Point("ParticleVittoria", 0, 3, 0);
             particle.AddComponent<ParticleSystem>();
             var musica = Kit.Obj("MusicaLivello", typeof(AudioSource));
             musica.GetComponent<AudioSource>().clip = Kit.Clip("musicaLivello", 30);
             musica.GetComponent<AudioSource>().loop = true;
             musica.GetComponent<AudioSource>().playOnAwake = false;
 
-            var mouse = Point("yMouseController", 0, 0, -7);
+            var mouse = Kit.Point("yMouseController", 0, 0, -7);
             var mc = mouse.AddComponent<MouseController>();
             mc.CameraPrincipale = cam;
 
@@ -92,9 +85,9 @@ namespace WackAttackPlayer
             gc.posizioneMouse = mouse;
             gc.vecchia = vecchia;
             gc.wacko = wacko;
-            gc.posizioneWackoStart = Point("PosizioneWackoStart", 1.3f, 0.8f, 0);
-            gc.posizioneVittoriaWacko = Point("PosizioneVittoriaWacko", 0, 4, -1);
-            gc.posizioneWackoLanciato = Point("PosizioneWackoLanciato", 4, 3, 3);
+            gc.posizioneWackoStart = Kit.Point("PosizioneWackoStart", 1.3f, 0.8f, 0);
+            gc.posizioneVittoriaWacko = Kit.Point("PosizioneVittoriaWacko", 0, 4, -1);
+            gc.posizioneWackoLanciato = Kit.Point("PosizioneWackoLanciato", 4, 3, 3);
             gc.vetPosizioniWacko = posizioni;
             gc.arrow = frecce;
             gc.gestTop = gestTop;

@@ -7,13 +7,6 @@ namespace WackAttackPlayer
 {
     static class Game007Scene
     {
-        static GameObject Point(string path, float x, float y, float z, string tag = null)
-        {
-            var go = Kit.Obj(path, tag);
-            go.transform.position = new Vector3(x, y, z);
-            return go;
-        }
-
         static GameObject Shown(GameObject go)
         {
             go.AddComponent<MeshRenderer>();
@@ -30,7 +23,7 @@ namespace WackAttackPlayer
 
         static GameObject Particles(string path, float x, float y, float z)
         {
-            var go = Point(path, x, y, z);
+            var go = Kit.Point(path, x, y, z);
             go.AddComponent<ParticleSystem>();
             return go;
         }
@@ -42,18 +35,18 @@ namespace WackAttackPlayer
             MiniGameGui.Build("Fai uno swipe per far saltare il wacko da una piastrella all'altra",
                 "Ricorda dove sono le piastrelle a pressione: poi spariscono",
                 "Evita i laser, il faro e quello che ti tirano e raggiungi il lavandino");
-            Point("CameraEndPos", 4, 5, -10).transform.LookAt(new Vector3(4, 0, 1));
+            Kit.Point("CameraEndPos", 4, 5, -10).transform.LookAt(new Vector3(4, 0, 1));
 
             // The floor: 7 columns of 1.9 from x -6.05, 5 rows of 1.9 from z -1 towards the camera.
-            var pavimento = Shown(Point("Pavimento", 0, 0, 0));
+            var pavimento = Shown(Kit.Point("Pavimento", 0, 0, 0));
             pavimento.transform.localScale = new Vector3(14, 0.1f, 10);
             Kit.Obj("ContenitorePosizione");
             Kit.Obj("ContenitoreLaser");
             Kit.Obj("ContenitoreSpugna");
             Kit.Obj("ContenitoreCarta");
             Kit.Obj("Tasti");
-            Shown(Point("vasca", 4, 0, 1));
-            Box(Point("Lavandino", -0.35f, 0.5f, -1, "Lavandino"), new Vector3(1, 1, 1), true);
+            Shown(Kit.Point("vasca", 4, 0, 1));
+            Box(Kit.Point("Lavandino", -0.35f, 0.5f, -1, "Lavandino"), new Vector3(1, 1, 1), true);
 
             var posizione = Kit.Prefab("Posizione", typeof(MeshRenderer));
             var tasto = Kit.Prefab("Tasto", typeof(MeshRenderer));
@@ -73,7 +66,7 @@ namespace WackAttackPlayer
             Box(carta, new Vector3(0.5f, 0.5f, 0.5f), false);
 
             var z = Kit.Obj("zController", typeof(AudioSource));
-            var wackos = Shown(Point("Wackos", -0.35f, 0.5f, -8.6f));
+            var wackos = Shown(Kit.Point("Wackos", -0.35f, 0.5f, -8.6f));
             wackos.AddComponent<Animator>();
             wackos.AddComponent<AudioSource>();
             wackos.AddComponent<Rigidbody>().isKinematic = true;
@@ -83,24 +76,24 @@ namespace WackAttackPlayer
             player.splash = Particles("Wackos/Splash", -0.35f, 1, -8.6f);
 
             foreach (var side in new[] { -1, 1 })
-                Box(Point(side < 0 ? "PareteSx" : "PareteDx", side * 8.5f, 0.5f, -5), new Vector3(1, 3, 12), true)
+                Box(Kit.Point(side < 0 ? "PareteSx" : "PareteDx", side * 8.5f, 0.5f, -5), new Vector3(1, 3, 12), true)
                     .gameObject.AddComponent<ColliderPareti>().gameController = z;
-            Box(Point("PareteDietro", 0, 0.5f, -11.5f), new Vector3(18, 3, 1), false)
+            Box(Kit.Point("PareteDietro", 0, 0.5f, -11.5f), new Vector3(18, 3, 1), false)
                 .gameObject.AddComponent<ColliderPareti>().gameController = z;
 
-            var bambino = Shown(Point("Bambino", 5, 0, 2));
+            var bambino = Shown(Kit.Point("Bambino", 5, 0, 2));
             bambino.AddComponent<Animator>();
-            var uomo = Point("Uomo", -5, 0, 2);
+            var uomo = Kit.Point("Uomo", -5, 0, 2);
             uomo.AddComponent<Animator>();
-            Point("Uomo/Mesh", -5, 1, 2).AddComponent<SkinnedMeshRenderer>();
-            var gest = Shown(Point("GestMovimento", 0, 1, -8));
+            Kit.Point("Uomo/Mesh", -5, 1, 2).AddComponent<SkinnedMeshRenderer>();
+            var gest = Shown(Kit.Point("GestMovimento", 0, 1, -8));
             Kit.Clips(gest, "GestSwipe");
             var musica = Kit.Obj("Musica", typeof(AudioSource));
             musica.GetComponent<AudioSource>().clip = Kit.Clip("musica", 30);
             musica.GetComponent<AudioSource>().loop = true;
             musica.GetComponent<AudioSource>().playOnAwake = false;
 
-            var tappeto = Point("zController/GuiTappeto", 0, 0, 0);
+            var tappeto = Kit.Point("zController/GuiTappeto", 0, 0, 0);
             tappeto.transform.localScale = Vector3.zero;
             tappeto.AddComponent<GUITexture>().texture = Kit.Tex("tappeto");
             foreach (var t in new[] { "Text", "Ombra1", "Ombra2" })
@@ -128,30 +121,30 @@ namespace WackAttackPlayer
             gc.posizione = posizione;
             gc.tasto = tasto;
             gc.wackos = wackos;
-            gc.pivotTelecamera = Point("PivotTelecamera", 0, 6, 2);
+            gc.pivotTelecamera = Kit.Point("PivotTelecamera", 0, 6, 2);
             gc.laser = laser;
             gc.spugna = spugna;
             gc.carta = carta;
-            gc.gabbia = Point("Gabbia", 1000, 1000, 1000);
+            gc.gabbia = Kit.Point("Gabbia", 1000, 1000, 1000);
             gc.gabbia.AddComponent<Rigidbody>().isKinematic = true;
-            var obiettivoCamera = Point("ObiettivoCamera", 0, 10, -5);
+            var obiettivoCamera = Kit.Point("ObiettivoCamera", 0, 10, -5);
             obiettivoCamera.AddComponent<Projector>().enabled = false;
             gc.obiettivoCamera = obiettivoCamera;
             gc.uomo = uomo;
-            gc.posBersaglioVittoria = Point("PosBersaglioVittoria", -2, 0, 0);
-            gc.posBersaglioSconfitta = Point("PosBersaglioSconfitta", -3, 0, -6);
+            gc.posBersaglioVittoria = Kit.Point("PosBersaglioVittoria", -2, 0, 0);
+            gc.posBersaglioSconfitta = Kit.Point("PosBersaglioSconfitta", -3, 0, -6);
             gc.bambino = bambino;
-            gc.stelleFilanti = Shown(Point("StelleFilanti", 4, 2, 1));
-            gc.stelleFilantiMano = Shown(Point("StelleFilantiMano", 5, 1.5f, 2));
-            gc.schiuma = Shown(Point("vasca/Schiuma", 4, 0.5f, 1));
+            gc.stelleFilanti = Shown(Kit.Point("StelleFilanti", 4, 2, 1));
+            gc.stelleFilantiMano = Shown(Kit.Point("StelleFilantiMano", 5, 1.5f, 2));
+            gc.schiuma = Shown(Kit.Point("vasca/Schiuma", 4, 0.5f, 1));
             gc.bam = Particles("Bam", 0, 1, -8);
             gc.splat = Particles("Splat", 0, 1, -8);
             Particles("Poof", 4, 1, 1);
             gc.particelleStelleFilanti = Particles("ParticelleStelleFilanti", 4, 2, 1);
             gc.obiettivo = Particles("vasca/Obiettivo", 4, 1, 1);
             gc.gestMovimento = gest;
-            gc.posizioneLancio = Point("Bambino/PosizioneLancio", 5, 1.5f, 2);
-            gc.trailFinger = Point("TrailFinger", 0, 0, -15).AddComponent<TrailRenderer>().transform;
+            gc.posizioneLancio = Kit.Point("Bambino/PosizioneLancio", 5, 1.5f, 2);
+            gc.trailFinger = Kit.Point("TrailFinger", 0, 0, -15).AddComponent<TrailRenderer>().transform;
             gc.musica = musica.GetComponent<AudioSource>();
             gc.water = Kit.Mat("water");
         }
