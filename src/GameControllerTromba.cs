@@ -201,6 +201,7 @@ public class GameControllerTromba : MonoBehaviour
 	public void RestartGame()
     {
 		puntiLivelloOld = 0;
+		gC.SetPunti(puntiLivelloOld+"");
 		gC.SetErrori(0);
 		livelloSelezionato = livelloPartenza;
 		ResetLevel();

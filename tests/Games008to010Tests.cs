@@ -222,7 +222,7 @@ namespace WackAttackTests
 
         // After the last level "Livello successivo" plays the last level again.
         [Fact]
-        public void Game010_NextAfterTheLastLevel_StaysOnIt()
+        public void Game010_NextAfterTheLastLevel_StaysOnIt_RestartFromZero()
         {
             Start("010");
             var gc = Game<GameControllerTromba>();
@@ -235,6 +235,12 @@ namespace WackAttackTests
             Assert.Empty(Host.Errors);
             Assert.Equal(6, Get<int>(gc, "livelloSelezionato"));
             Assert.Equal(1, Page);
+            // "Ricomincia" after a win starts over from zero points on the HUD too
+            Drag(At("FrigoLivello6/Yogurt"), At("FrigoLivello6/YogurtSagoma"));
+            PullLever();
+            Assert.True(Until(() => Page == 2, 25));
+            Do("click Ricomincia", "frames 3");
+            Assert.True(Shows("Punti: 0"));
         }
     }
 }
