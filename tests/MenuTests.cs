@@ -17,6 +17,7 @@ namespace WackAttackTests
         {
             base.Dispose();
             SPFacebook.instance.Logout();
+            Environment.SetEnvironmentVariable("WACKATTACK_FACEBOOK_USER", null);
         }
 
         // A fresh start of the menu on a prefs folder (a new one: a fresh install).
@@ -80,30 +81,29 @@ namespace WackAttackTests
             Assert.Equal("mario@test.it", Prefs.GetString("player_email"));
         }
 
+        // Phone A uploads its prefs when it logs out; phone B, a fresh install, gets them at login.
         [Fact]
-        public void LoginDownloadsStoredPrefsThenUploadsChangesAndLogsOut()
+        public void PrefsUploadedAtLogoutComeDownAtLoginOnANewPhone()
         {
-            var u = server.AddUser("anna@test.it", "Anna", "pw12");
-            u.Prefs["money"] = "250";
-            u.Prefs["owned_cards"] = "1200" + new string('0', 36);
-            Start();
-            LogIn("anna@test.it", "pw12");
-            Assert.Contains("web/syncdownload", server.Requests);
-            Assert.Equal(250, Prefs.GetInt("money"));
-            Assert.Equal(u.Prefs["owned_cards"], Prefs.GetString("owned_cards"));
-            AssertShows("2/40");
+            Start(data + "-a");
+            Register("Anna", "anna@test.it", "pw12");
+            Prefs.SetString("owned_cards", "1200" + new string('0', 36));
             ClickStyle("custom7");
             ClickStyle("custom15");
-            Start();
+            Start(data + "-a");
             Assert.Equal(3, Gui.page);
-            var enc = Login;
-            Assert.Equal(enc.EncryptString("music_" + enc.currentUser.udid + "_False"), u.Prefs[enc.EncryptString("music")]);
             OpenAccount();
             Assert.Equal(4, Gui.page);
             Click("disconnetti");
             Assert.Equal(0, Gui.page);
             Assert.Equal("", Prefs.GetString("player_email"));
             AssertShows("login con account");
+            Start(data + "-b");
+            LogIn("anna@test.it", "pw12");
+            Assert.Contains("web/syncdownload", server.Requests);
+            Assert.False(Prefs.GetBool("music"));
+            Assert.Equal("1200" + new string('0', 36), Prefs.GetString("owned_cards"));
+            AssertShows("2/40");
         }
 
         [Fact]
@@ -119,6 +119,8 @@ namespace WackAttackTests
         [Fact]
         public void PasswordReminderMailsANewPasswordOnlyToAKnownEmail()
         {
+            var mails = new System.IO.StringWriter();
+            server.Log = System.IO.TextWriter.Synchronized(mails);
             server.AddUser("rita@test.it", "Rita", "old1");
             Start();
             Click("login con account");
@@ -130,9 +132,13 @@ namespace WackAttackTests
             Type("e-mail", "rita@test.it");
             Click("invia nuova password");
             AssertShows("Password inviata.");
-            Assert.Equal("rita@test.it", server.Outbox.Single().To);
-            Assert.NotEqual("old1", server.FindUser("rita@test.it").Password);
             Assert.False(Gui.recoveryEmail);
+            string mail;
+            lock (server.Log) mail = mails.ToString();
+            string[] lines = mail.Substring(mail.IndexOf("mail to rita@test.it: ")).Split('\n');
+            Click("ok");
+            LogIn("rita@test.it", lines[2].Trim());
+            Assert.Equal(3, Gui.page);
         }
 
         void OpenAccount()
@@ -183,23 +189,26 @@ namespace WackAttackTests
             Assert.False(Gui.soundEffect);
         }
 
+        // Phone A signs in as the second Facebook test user; phone B, as the first, finds him among its Facebook friends.
         [Fact]
-        public void FacebookLoginThenFriendsInviteAndChallenge()
+        public void FacebookLoginOutlivesARestartThenAFriendWhoPlaysIsInvitedAndAttacked()
         {
-            var friend = server.AddUser("one@test.it", "One", "x", "facebook", "https://graph.facebook.example/100000000000002/picture");
-            friend.SocialAvatar = friend.Avatar;
-            Start();
+            Environment.SetEnvironmentVariable("WACKATTACK_FACEBOOK_USER", "2");
+            Start(data + "-a");
+            Click("login con Facebook");
+            var friend = server.FindUser(SPFacebook.TestUser.email);
+            Environment.SetEnvironmentVariable("WACKATTACK_FACEBOOK_USER", null);
+            Start(data + "-b");
             Click("login con Facebook");
             Assert.Equal("facebook", server.FindUser(SPFacebook.TestUser.email).Social);
             Assert.StartsWith("https://graph.facebook.example/", Login.currentUser.avatar);
             OpenAccount();
             Assert.Empty(Host.Errors);
             Assert.Equal("[avatar0]", GUI.Recorded.First(r => r.Text.StartsWith("[avatar")).Text);
-            ClickStyle("custom11");
+            Prefs.SetString("owned_cards", "2" + new string('0', 39));
+            Start(data + "-b");
             Click("Wack'Attack");
             Click("nuovo scherzo");
-            Type("Cerca avversario", "One");
-            AssertShows("One");
             Click("amici di Facebook");
             AssertShows("Wack Friend One");
             Click("invita amici");
@@ -208,6 +217,9 @@ namespace WackAttackTests
             Click("sfida");
             Assert.Equal(7, Gui.page);
             Assert.Equal(friend.Id.ToString(), Multi.idAvversarioNuovoAttacco);
+            Click("card 001");
+            Click("Wack'Attack");
+            Assert.Equal(friend.Id.ToString(), server.Messages.Single().UserTo);
             Assert.Empty(Host.Errors);
         }
 

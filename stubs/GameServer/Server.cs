@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -34,19 +35,15 @@ namespace GameServer {
 		public string Social, Status;
 	}
 
-	public class Mail {
-		public string To, Title, Text;
-	}
-
 	public class Server {
 		// Lock Sync while reading these lists from a running server.
 		public readonly object Sync = new object();
 		public readonly List<User> Users = new List<User>();
 		public readonly List<Message> Messages = new List<Message>();
 		public readonly List<Friend> Friends = new List<Friend>();
-		public readonly List<Mail> Outbox = new List<Mail>();
 		public readonly List<string> Requests = new List<string>();
 		public Func<DateTime> Clock = () => DateTime.Now;
+		// Requests and the mails the server sends (a password reminder) are written here.
 		public TextWriter Log;
 		public int Port { get; private set; }
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
@@ -59,6 +56,8 @@ namespace GameServer {
 		private const string ObbPath = "assets/wackotest/and/13.main.obb";
 		// The scene bundles that DownloadManager fetches from the expansion file's folder.
 		private const string BundleFolder = "assets/wackotest/and/";
+		// The sync protocol's key and IV, those of NetworkGalvalixLogin (aKey, aiv).
+		private const string SyncKey = "PLACEHOLDER_KEY_0000000000000000", SyncIv = "PLACEHOLDER_IV_00000000000000000";
 
 		public static int FreePort() {
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -221,18 +220,31 @@ namespace GameServer {
 			char[] pwd = new char[8];
 			for (int i = 0; i < pwd.Length; i++) pwd[i] = chars[random.Next(chars.Length)];
 			u.Password = new string(pwd);
-			Outbox.Add(new Mail { To = u.Email, Title = F(f, "title"), Text = F(f, "text") + "\n" + u.Password });
+			if (Log != null) Log.WriteLine("mail to " + u.Email + ": " + F(f, "title") + "\n" + F(f, "text") + "\n" + u.Password);
 			return Ok("sent");
 		}
 
-		// Prefs and achievements are kept under the (encrypted) names the game sends, and handed back the same way.
+		// A pref comes as playerprefs_<encrypted name> = encrypted "name_udid_value" (the udid has no '_'),
+		// and is kept and handed back as plain name and value. Achievements are kept as they come.
 		private JObject NewSync(User me, Dictionary<string, string> f) {
 			int count = 0;
 			foreach (KeyValuePair<string, string> kv in f) {
-				if (kv.Key.StartsWith("playerprefs_")) { me.Prefs[kv.Key.Substring(12)] = kv.Value; count++; }
+				if (kv.Key.StartsWith("playerprefs_")) {
+					string name = Decrypt(kv.Key.Substring(12)), value = Decrypt(kv.Value).Substring(name.Length + 1);
+					me.Prefs[name] = value.Substring(value.IndexOf('_') + 1);
+					count++;
+				}
 				else if (kv.Key.StartsWith("achievements_")) { me.Achievements[kv.Key.Substring(13)] = kv.Value; count++; }
 			}
 			return Ok(count.ToString());
+		}
+
+		private static string Decrypt(string text) {
+			RijndaelManaged rj = new RijndaelManaged { BlockSize = 256, Mode = CipherMode.CBC };
+			using (ICryptoTransform t = rj.CreateDecryptor(Encoding.UTF8.GetBytes(SyncKey), Encoding.UTF8.GetBytes(SyncIv))) {
+				byte[] cipher = Convert.FromBase64String(text);
+				return Encoding.UTF8.GetString(t.TransformFinalBlock(cipher, 0, cipher.Length));
+			}
 		}
 
 		private JObject SyncDownload(User me) {

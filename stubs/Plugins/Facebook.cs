@@ -1,23 +1,38 @@
-// Stand-in for the Facebook plugin (SPFacebook, FB, FB_APIResult, FBResult, FacebookUserInfo, FBScore, SPShareUtility): plain local sign-in, user, friends, likes and scores kept in memory.
+// Stand-in for the Facebook plugin (SPFacebook, FB, FB_APIResult, FBResult, FacebookUserInfo, FBScore, SPShareUtility): plain local sign-in kept in the data folder, user, friends, likes and scores kept in memory.
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// Every request answers at once by dispatching its event (names as the listeners register them).
-/// Login always succeeds with the fixed local test user; requests that need a session fail while
-/// logged out.
+/// Login always succeeds with a local test user; requests that need a session fail while logged
+/// out. The session is kept in FacebookSession.txt under persistentDataPath, so Init finds one left
+/// open by an earlier start of the same phone, until Logout ends it.
 /// </summary>
 public class SPFacebook : SA_Singleton<SPFacebook> {
-	/// <summary>The local test user that Login signs in.</summary>
-	public static readonly FacebookUserInfo TestUser = new FacebookUserInfo("100000000000001", "Wack Tester", "wack.tester", "wack.tester@facebook.example");
-
-	/// <summary>The test user's friends, in the order LoadFrientdsInfo hands them out.</summary>
-	public readonly List<FacebookUserInfo> friends = new List<FacebookUserInfo> {
+	/// <summary>The local test users; each one's friends are the others, in this order.</summary>
+	public static readonly FacebookUserInfo[] TestUsers = {
+		new FacebookUserInfo("100000000000001", "Wack Tester", "wack.tester", "wack.tester@facebook.example"),
 		new FacebookUserInfo("100000000000002", "Wack Friend One", "wack.friend.one", "wack.friend.one@facebook.example"),
 		new FacebookUserInfo("100000000000003", "Wack Friend Two", "wack.friend.two", "wack.friend.two@facebook.example")
 	};
 
-	private bool loggedIn;
+	/// <summary>The test user that Login signs in: number WACKATTACK_FACEBOOK_USER (1 to 3), the first by default.</summary>
+	public static FacebookUserInfo TestUser {
+		get {
+			string n = System.Environment.GetEnvironmentVariable("WACKATTACK_FACEBOOK_USER");
+			return TestUsers[string.IsNullOrEmpty(n) ? 0 : int.Parse(n) - 1];
+		}
+	}
+
+	private static string SessionFile {
+		get { return Path.Combine(Application.persistentDataPath, "FacebookSession.txt"); }
+	}
+
+	private FacebookUserInfo session;
+	private bool loggedIn {
+		get { return session != null; }
+	}
 	private readonly Dictionary<string, List<string>> likes = new Dictionary<string, List<string>>();
 	private readonly Dictionary<string, FBScore> scores = new Dictionary<string, FBScore>();
 
@@ -35,21 +50,25 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 	}
 
 	public string UserId {
-		get { return loggedIn ? TestUser.id : string.Empty; }
+		get { return loggedIn ? session.id : string.Empty; }
 	}
 
 	public void Init() {
+		session = null;
+		if (File.Exists(SessionFile)) session = System.Array.Find(TestUsers, u => u.id == File.ReadAllText(SessionFile));
 		dispatch("facebook_inited");
 	}
 
 	public void Login(string scopes) {
-		loggedIn = true;
-		Debug.Log("Facebook: logged in as " + TestUser.name + " (" + scopes + ")");
+		session = TestUser;
+		File.WriteAllText(SessionFile, session.id);
+		Debug.Log("Facebook: logged in as " + session.name + " (" + scopes + ")");
 		dispatch("authentication_succeeded");
 	}
 
 	public void Logout() {
-		loggedIn = false;
+		session = null;
+		File.Delete(SessionFile);
 		userInfo = null;
 		friendsList = new List<FacebookUserInfo>();
 	}
@@ -59,7 +78,7 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 			dispatch("user_data_failed_to_load");
 			return;
 		}
-		userInfo = TestUser;
+		userInfo = session;
 		dispatch("user_data_loaded");
 	}
 
@@ -68,6 +87,7 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 			dispatch("friends_failed_to_load");
 			return;
 		}
+		List<FacebookUserInfo> friends = Friends();
 		friendsList = friends.GetRange(0, Mathf.Min(Mathf.Max(limit, 0), friends.Count));
 		dispatch("friends_data_loaded");
 	}
@@ -89,7 +109,7 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 			text = "{\"cancelled\":true}";
 		} else {
 			List<string> to = new List<string>();
-			foreach (FacebookUserInfo f in friends) to.Add("\"" + f.id + "\"");
+			foreach (FacebookUserInfo f in Friends()) to.Add("\"" + f.id + "\"");
 			text = "{\"request\":\"" + System.DateTime.Now.Ticks + "\",\"to\":[" + string.Join(",", to.ToArray()) + "]}";
 			Debug.Log("Facebook: app request '" + message + "' sent to " + to.Count + " friends");
 		}
@@ -129,13 +149,17 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 	}
 
 	public void SubmitScore(int score) {
-		if (loggedIn) scores[UserId] = new FBScore(UserId, TestUser.name, FB.AppId, score);
+		if (loggedIn) scores[UserId] = new FBScore(UserId, session.name, FB.AppId, score);
 		dispatch("submit_score_request_complete", new FB_APIResult(loggedIn, loggedIn ? ScoreText(UserId) : "not logged in"));
 	}
 
 	public void DeletePlayerScores() {
 		if (loggedIn) scores.Remove(UserId);
 		dispatch("delete_scores_request_complete", new FB_APIResult(loggedIn, loggedIn ? "true" : "not logged in"));
+	}
+
+	private List<FacebookUserInfo> Friends() {
+		return new List<FacebookUserInfo>(System.Array.FindAll(TestUsers, u => u != session));
 	}
 
 	private string ScoreText(string userId) {
