@@ -54,8 +54,8 @@ public class SPFacebook : SA_Singleton<SPFacebook> {
 	}
 
 	public void Init() {
-		session = null;
-		if (File.Exists(SessionFile)) session = System.Array.Find(TestUsers, u => u.id == File.ReadAllText(SessionFile));
+		string id = File.Exists(SessionFile) ? File.ReadAllText(SessionFile) : null;
+		session = System.Array.Find(TestUsers, u => u.id == id);
 		dispatch("facebook_inited");
 	}
 
