@@ -50,7 +50,7 @@ public class arController001 : MonoBehaviour {
 		
 		// anim
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 		animWacko["Testata"].wrapMode = WrapMode.ClampForever;
 	}
 	

@@ -39,7 +39,7 @@ public class arController002 : MonoBehaviour {
 		
 		// anim wacko
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 	}
 	
 	void OnEnable(){

@@ -46,7 +46,7 @@ public class arController003 : MonoBehaviour {
 		
 		// anim wacko
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 		animWacko["TestataGavettone"].wrapMode = WrapMode.ClampForever;	
 	}
 	
@@ -139,7 +139,6 @@ public class arController003 : MonoBehaviour {
 				// assegno 
 				if(index==0){
 					index=1;
-					if(zz==false){audio.PlayOneShot(risataBambino);} // non intrattenere sul gavettone ^^
 				}
 				else{
 					index=0;

@@ -51,7 +51,7 @@ public class arController004 : MonoBehaviour {
 		
 		// anim wacko
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 	}
 	
 	void OnEnable(){

@@ -38,7 +38,7 @@ public class arController005 : MonoBehaviour {
 		
 		// anim wacko
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 	}
 	
 	void OnEnable(){

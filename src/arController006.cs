@@ -30,7 +30,7 @@ public class arController006 : MonoBehaviour {
 		
 		// anim wacko
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 		animWacko["Testata"].wrapMode = WrapMode.ClampForever;	
 
 	}

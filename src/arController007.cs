@@ -34,7 +34,7 @@ public class arController007 : MonoBehaviour {
 		
 		// anim wacko
 		animWacko["Idle"].wrapMode = WrapMode.Loop;
-		animWacko["Ride"].wrapMode = WrapMode.ClampForever;	
+		animWacko["Ride"].wrapMode = WrapMode.Once;	
 		
 		// recupero valori iniziali
 		posStart = uomo.position;

@@ -35,7 +35,8 @@ public class cameraLive : MonoBehaviour {
 		
 		// Imposta la telecamera
 		WebCamDevice[] devices = WebCamTexture.devices;
-		// Always uses the first camera listed; it fails with no camera present.
+		// Uses the first camera listed; without a camera there is no video to show.
+		if(devices.Length == 0) return;
 		deviceName = devices[0].name;
 		
 		// Imposta la risoluzione, il framerate e le variabili per la texture)
@@ -64,7 +65,7 @@ public class cameraLive : MonoBehaviour {
 	}
 	
 	void OnDestroy() {
-		wct.Stop();
+		if(wct != null) wct.Stop();
 		wct = null;
 	}
 }
