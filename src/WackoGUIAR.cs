@@ -232,9 +232,11 @@ public class WackoGUIAR : MonoBehaviour
     // Called each time the component is enabled
     void OnEnable()
     {
-        // Each time the screen is shown again it opens on the friends tab, scrolled to the top.
+        // Each time the screen is shown again it opens on the friends tab, scrolled to the top,
+        // with the count read again from the list.
         globalRank = false;
         scrollPosition = Vector2.zero;
+        nTotElement = 0;
     }
 
     // Update is called once per frame

@@ -103,6 +103,28 @@ namespace WackAttackTests
             Assert.True(pillow.transform.position.x > 100);
         }
 
+        // ---- the ranking page of every mini-game's GUI, here 008's: friends, everyone, back, and again ----
+        [Fact]
+        public void Game008_RankingShowsFriendsThenEveryone_BackAndOpenAgain()
+        {
+            var server = Serve();
+            server.AddUser("ivan@test.it", "Ivan", "pw12");
+            server.AddUser("zed@test.it", "Zeddo", "x").Points[8] = 9000;
+            Start("008");
+            GameObject.Find("zSystem/Core").GetComponent<NetworkGalvalixLogin>().SetCurrentUser(new[] { "ivan@test.it", "Ivan", "pw12", "inApp", "0" });
+            Do("click Gioca");
+            Assert.True(Until(() => Page == 3, 15));
+            Do("click Classifica", "frames 5");
+            Assert.True(Shows("Ivan") && !Shows("Zeddo"));
+            Do("click Globale", "frames 1");
+            Assert.True(Shows("Zeddo") && Shows("Ivan"));
+            Do("click " + GUI.Recorded.FindIndex(r => r.Kind == "Button" && r.Style == "custom11"), "frames 1");
+            Assert.True(Shows("Hai perso!"));
+            Do("click Classifica", "frames 5");
+            Assert.Empty(Host.Errors);
+            Assert.True(Shows("Ivan") && !Shows("Zeddo"));
+        }
+
         // ---- 009: swipes shoot the mice before they spring the traps ----
         [Fact]
         public void Game009_ShootTheMice_WinThenNextLevel()
