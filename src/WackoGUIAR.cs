@@ -314,12 +314,12 @@ public class WackoGUIAR : MonoBehaviour
             this.enabled = false;
         }
 
-        /* Default to the friends rank count */
+        /* Default to the shown rank count */
         if (nTotElement == 0)
         {
-            // Zero means the count is not yet set, so it is refreshed from the friends list. With
-            // an empty friends list, this re-reads the list on every call.
-            nTotElement = guiController.classificaAmici.Count;
+            // Zero means the count is not yet set, so it is refreshed from the list shown. With
+            // an empty list, this re-reads the list on every call.
+            nTotElement = globalRank ? guiController.classificaList.Count : guiController.classificaAmici.Count;
         }
 
         /* If it's showed friendly rank */
