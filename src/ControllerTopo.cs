@@ -87,7 +87,7 @@ public class ControllerTopo : MonoBehaviour {
 			StartCoroutine( MorteTopo(2.0f , null) );
 			
 
-		}else if(hit.tag == "Trappola" && cg.GetInziaPartita() ){
+		}else if(hit.tag == "Trappola" && cg.GetInziaPartita() && !colpito){
 			// The mouse is lifted 0.1, and the trap is aligned to it and snapped to the
 			// posTrappola child.
 			transform.Translate(new Vector3(0f,0.1f,0));
