@@ -574,7 +574,7 @@ public class GameController8 : MonoBehaviour
 			
 			if(hitGlobale.transform.tag == "Goccia")
 			{
-				StopCoroutine(PosInizialePentola());
+				StopCoroutine("PosInizialePentola");
 				vasca.transform.position = new Vector3(hitGlobale.transform.position.x, hitGlobale.transform.position.y - 1, hitGlobale.transform.position.z);
 				
 				particellareGoccia.transform.position = hitGlobale.transform.position;
@@ -701,7 +701,7 @@ public class GameController8 : MonoBehaviour
 		
 		if(vasca.transform.position != posVascaIniziale)
 		{
-			StartCoroutine(PosInizialePentola());
+			StartCoroutine("PosInizialePentola");
 		}
 		
 		if (myCuscino.transform.position != posPullCuscino)
