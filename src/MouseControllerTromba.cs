@@ -82,7 +82,7 @@ public class MouseControllerTromba : MonoBehaviour {
 		luceMouse=renderer;
 		spostaElemento=false;
 		colliderOK=false;
-		timeHold=10000;
+		timeHold=Mathf.Infinity;
 		premutoLeva=false;
 		// Starts on the placeholder transform so FixedUpdate's null check passes before anything
 		// is picked.
@@ -376,7 +376,7 @@ public class MouseControllerTromba : MonoBehaviour {
 			attivaLuce=false;
 			
 			// A far-off value keeps the hold timer from firing until the next press.
-			timeHold=10000f;
+			timeHold=Mathf.Infinity;
 			
 			
 		}
