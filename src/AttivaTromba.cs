@@ -41,9 +41,10 @@ public class AttivaTromba : MonoBehaviour {
                 gameControllerTromba2 = GameObject.Find("zController").GetComponent<arController010>();
                 gameControllerTromba2.audio.PlayOneShot(gameControllerTromba2.audioTromba);
             }
-            // Each hit starts its own two-second shutoff, so an early timer can cut a later puff
+            // Each hit restarts the two-second shutoff, so an earlier timer cannot cut a later puff
             // short.
-            StartCoroutine(SpegniTromba());
+            StopCoroutine("SpegniTromba");
+            StartCoroutine("SpegniTromba");
         }
     }
 
