@@ -169,7 +169,7 @@ public class GameControllerTromba : MonoBehaviour
 		rotazioneLevaIniziale = (Quaternion)leva.transform.rotation;
 		
 		sferaOrig=sfera;
-		sostegnoSfera=sostegnoSferaOrig;
+		sostegnoSferaOrig=sostegnoSfera;
 
 		wackoAnimator = (Animator)wacko.GetComponent ("Animator");;
 
