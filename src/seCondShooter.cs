@@ -144,8 +144,9 @@ public class seCondShooter : MonoBehaviour
 		// The pool is sized for the last level's count so every level reuses the same clones;
 		// numberTarget must be non-decreasing or SetLevel indexes past the pool.
 		arrayPrefab = new GameObject[numberTarget[numberTarget.Length-1]];
+		ArrayList libere = new ArrayList(arrayBool);
 		for(int i = 0; i < numberTarget[numberTarget.Length-1]; i++){
-			int posArrayBool = RandomGenTarget(arrayBool);
+			int posArrayBool = RandomGenTarget(libere);
 			int posArrayTarget = UnityEngine.Random.Range(0, targetPrefab.Length);
 			GameObject cloneRandom = Instantiate(targetPrefab[posArrayTarget], new Vector3(floor.grid[posArrayBool].transform.position.x, targetPrefab[posArrayTarget].transform.position.y, floor.grid[posArrayBool].transform.position.z), Quaternion.identity) as GameObject;
 			cloneRandom.transform.parent = this.transform;
@@ -233,10 +234,11 @@ public class seCondShooter : MonoBehaviour
 		}
 		
 		// Only the first numberTarget[level-1] clones are switched on; the rest stay inactive for
-		// this level.
+		// this level, each on a free cell of its own.
+		ArrayList libere = new ArrayList(arrayBool);
 		for(int i = 0; i < numberTarget[level-1]; i++){
 			arrayPrefab[i].SetActive(true);
-			int posArrayBool = RandomGenTarget(arrayBool);
+			int posArrayBool = RandomGenTarget(libere);
 			arrayPrefab[i].transform.position = new Vector3(floor.grid[posArrayBool].transform.position.x, arrayPrefab[i].transform.position.y, floor.grid[posArrayBool].transform.position.z);
 			arrayPrefab[i].GetComponent<targetRandomMover>().enabled = true;
 			arrayPrefab[i].GetComponent<targetRandomMover>().SetMover();
@@ -357,8 +359,8 @@ public class seCondShooter : MonoBehaviour
 		int pos = UnityEngine.Random.Range(0, array.Count);
 		
 		int posArray = (int) array[pos];
-		// Remove(pos) removes the value pos, not the element at index pos.
-		array.Remove(pos);
+		// The chosen cell leaves the list, so a later pick from it takes another.
+		array.RemoveAt(pos);
 		
 		return posArray;
 	}

@@ -107,6 +107,22 @@ namespace WackAttackTests
             Assert.Contains("bloody banana", log);
         }
 
+        // Each (re)start of a level puts every target on a free cell of its own.
+        [Fact]
+        public void Glue001_RestartsPutEachTargetOnACellOfItsOwn()
+        {
+            Start("001");
+            Do("hit SecondCamera/GuiGioca");
+            for (int i = 0; i < 20; i++)
+            {
+                var cells = Shooter.GetComponentsInChildren<targetRandomMover>()
+                    .Select(t => Mathf.RoundToInt(t.transform.position.x / 30) * 10 + Mathf.RoundToInt(t.transform.position.z / 30)).ToList();
+                Assert.True(cells.Count == 2 && cells.Distinct().Count() == 2, "restart " + i);
+                Do("hit GUI/Pulsanti/GuiRestart");
+            }
+            Assert.Empty(Host.Errors);
+        }
+
         [Fact]
         public void Setup001_SavesTheTuningAndLoadsLevel1ButRefusesANonNumber()
         {
