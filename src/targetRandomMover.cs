@@ -319,6 +319,7 @@ public class targetRandomMover : MonoBehaviour
 			collaParticle.SetActive(true);
 			if(!statusColla){
 				shooter.targetTokenColla++;
+				statusColla = true;
 			}
 			// The glue lasts about collaTime-1 seconds; the character moves again after the first
 			// second.

@@ -123,6 +123,29 @@ namespace WackAttackTests
             Assert.Empty(Host.Errors);
         }
 
+        // A target near the thrower, glued, and glued again by the next throw while it still stands (its first
+        // second of glue), counts once toward the feather phase.
+        [Fact]
+        public void Glue001_GlueAgainWithinASecondCountsTheTargetOnce()
+        {
+            Start("001");
+            Do("hit SecondCamera/GuiGioca", "wait 1");
+            var head = GameObject.Find("scene/wackos/Testa").transform.position;
+            targetRandomMover glued = null;
+            for (int i = 0; i < 900 && glued == null; i++)
+            {
+                var near = Shooter.GetComponentsInChildren<targetRandomMover>().FirstOrDefault(t => Vector3.Distance(head, t.transform.position) < 40);
+                if (near != null && !Shooter.shoot) TapAt(near.transform.position); else Do("frames 1");
+                glued = Shooter.GetComponentsInChildren<targetRandomMover>().FirstOrDefault(t => t.collaParticle.activeSelf);
+            }
+            Assert.NotNull(glued);
+            Until(() => !Shooter.shoot, 1);
+            TapAt(glued.transform.position);
+            Until(() => !Shooter.shoot, 1);
+            Assert.Equal(1, Shooter.targetTokenColla);
+            Assert.False(Shooter.step);
+        }
+
         [Fact]
         public void Setup001_SavesTheTuningAndLoadsLevel1ButRefusesANonNumber()
         {
