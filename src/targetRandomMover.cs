@@ -124,6 +124,8 @@ public class targetRandomMover : MonoBehaviour
 		intArray[1] = 0;
 		intArray[2] = 0;
 		intArray[3] = 0;
+		// A neighbour missing at the edge of the grid stays blocked, as a taken one.
+		for(int i = 0; i < 4; i++) vecArray[i] = Vector3.one * 1000f;
 		
 		int ex = Mathf.RoundToInt(this.transform.position.x);
 		int ez = Mathf.RoundToInt(this.transform.position.z);
