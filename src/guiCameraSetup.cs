@@ -62,6 +62,9 @@ public class guiCameraSetup : MonoBehaviour {
 
 	void SaveAndLaunch()
 	{
+		// once is reset first, so that the button works again after a refused value, and when
+		// this screen is shown again.
+		once = false;
 		// float.Parse throws on text that is not a number, and the scene is not loaded in that
 		// case.
 		PlayerPrefs.SetFloat("level", float.Parse(level));
@@ -79,9 +82,6 @@ public class guiCameraSetup : MonoBehaviour {
 		// settings.
 		PlayerPrefs.SetString("rabbiaend", rabbiaend.ToString());
 		
-		// once is reset before the load, so the button can start the game again if this screen is
-		// shown again.
-		once = false;
         Application.LoadLevel(1);
 	}
 

@@ -155,8 +155,7 @@ namespace WackAttackTests
             Assert.False(PlayerPrefs.HasKey("level"));
             Assert.Contains("FormatException", log);
 
-            Start("CameraSetup");
-            Do("type 13 45", "click Salva ed inizia", "frames 2");
+            Do("type 1 1", "type 13 45", "click Salva ed inizia", "frames 2");
             Assert.Equal("001", Application.loadedLevelName);
             Assert.Equal(45f, PlayerPrefs.GetFloat("tlevel"));
             Assert.Equal("False", PlayerPrefs.GetString("rabbiaend"));
