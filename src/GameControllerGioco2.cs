@@ -686,10 +686,9 @@ public class GameControllerGioco2 : MonoBehaviour
             guiScript.SetPunti(punteggio+string.Empty);
         }
         ResetTrigger();
-        // StopAllCoroutines right after this call also cancels WaitWac and any pending win or
-        // game-over sequence.
-        StartCoroutine(WaitWac());
+        // StopAllCoroutines cancels any pending win or game-over sequence; WaitWac starts after it.
 	    StopAllCoroutines();
+        StartCoroutine(WaitWac());
 	    // Must run before the resets below, because it sets to, limiteTalcoFuori and the spark
 	    // timings that ResetScintilla reads.
 	    livelloGioco.ScegliLivello(livello);
