@@ -226,7 +226,7 @@ void Start ()
 	animVecchia=vecchia.GetComponent<Animator>();
 	// This is integer arithmetic, giving 20% of the screen in pixels with the height truncated to
 	// whole hundreds. Heights of 800 and 850 both give 8*20=160. A swipe must travel more than
-	// half of this, 80 px.
+	// half of this, 80 px. Horizontal swipes use the same share of the width.
 	percentualeScreen=Screen.height/100*20;
 	percentualeScreenW=Screen.width/100*20;
 
@@ -840,7 +840,7 @@ public void DirezioneSwipe()
 					}
 					break;
 				case "OrizzontalePositivo":
-					if(tempPosizione.x>tempPosizione2.x && (tempPosizione.x-tempPosizione2.x)>percentualeScreen/2)
+					if(tempPosizione.x>tempPosizione2.x && (tempPosizione.x-tempPosizione2.x)>percentualeScreenW/2)
 					{
 						swipeCorretto=true;
 					}
@@ -850,7 +850,7 @@ public void DirezioneSwipe()
 					}
 					break;
 				case "OrizzontaleNegativo":
-					if(tempPosizione.x<tempPosizione2.x && (tempPosizione2.x-tempPosizione.x)>percentualeScreen/2)
+					if(tempPosizione.x<tempPosizione2.x && (tempPosizione2.x-tempPosizione.x)>percentualeScreenW/2)
 					{
 						swipeCorretto=true;
 					}
