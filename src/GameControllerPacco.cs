@@ -327,8 +327,8 @@ public class GameControllerPacco : MonoBehaviour {
 		//Int per arrotondare difettoso
 		nBersagliSecondari = Mathf.FloorToInt(nBersagliSecondariOrigine - (nBersagliSecondariOrigine/10f)*(livelloAttuale));
 		// The errati count grows by a tenth of the origin per level. With an origin of 5 at level
-		// 3: 5 + 1.5 = 6.5, which becomes 6.
-		nBersagliErrati = Mathf.FloorToInt(nBersagliErratiOrigine + (nBersagliErratiOrigine/10f)*(livelloAttuale));
+		// 3: 5 + 1.5 = 6.5, which becomes 6. It stays within the errati pool built in Start.
+		nBersagliErrati = Mathf.Min(Mathf.FloorToInt(nBersagliErratiOrigine + (nBersagliErratiOrigine/10f)*(livelloAttuale)), vetBersagliErrati.Length - 1);
 		controlelrMousePacco.enabled = true; //RIATTIVO LA LETTURA DELLE POSIZIONI DELLA GRAFICA
 		paccoBomba.ResetPacco();
 		guiC.SetLevel(livelloAttuale);//Livello default iniziale
@@ -379,9 +379,7 @@ public class GameControllerPacco : MonoBehaviour {
 		//Valori impostati al massimo per non generare bug su bersagli non creati
 		//Range di bersagli che sono stati creati all'avvio del gioco
 		maxBersagliSecondariLivello = nBersagliSecondari + 1; //+1 percche il primo elemento del vettore dei secondari sa 0
-		// nBersagliErrati grows with the level, so this cap can exceed vetBersagliErrati.Length.
-		// With an origin of 5 at level 3 it becomes floor(6.5)+1 = 7, while the pool has
-		// nBersagliSecondari+1 slots.
+		// nBersagliErrati grows with the level, up to the pool's nBersagliSecondari clones.
 		maxBersagliErratiLivello = nBersagliErrati + 1;
 		//Timer del tempo scoperto a 0 in previsione dell'avvistamento wacko
 		timeScoperto = 0;

@@ -172,6 +172,19 @@ namespace WackAttackTests
             Assert.False(Pacco.gameOver);
         }
 
+        // A scene with more errati than secondari (6 and 9): the level plays on the errati the pool holds.
+        [Fact]
+        public void Parcel006_MoreErratiThanSecondariPlays()
+        {
+            UnityEngine.Random.InitState(1);
+            Start("006", 0, null);
+            Pacco.nBersagliSecondari = 6;
+            Pacco.nBersagliErrati = 9;
+            Do("frames 3", "click Gioca", "wait 20");
+            Assert.Empty(Host.Errors);
+            Assert.True(Shows("Tempo: 33"));
+        }
+
         // ---- 007 ----
         static ControllerGioco7 Bagno { get { return GameObject.Find("zController").GetComponent<ControllerGioco7>(); } }
 
