@@ -589,7 +589,7 @@ public class GameControllerPacco : MonoBehaviour {
 		if(!guardaIntrono) //Controllo per animare una sola non guarda intorno alla volta, cosi da non far sovrapporre le due anim
 		{
 			//Controllo Bersaglio primario
-			if((bersaglioPrimario.transform.position.normalized - posizioneArrivo.normalized).sqrMagnitude > 0.01f) //Il -0.01f serva per arrotondare l'imprecisione millimetrica
+			if((bersaglioPrimario.transform.position - posizioneArrivo).sqrMagnitude > 0.01f) //Il -0.01f serva per arrotondare l'imprecisione millimetrica
 			{
 				ResetAnimator(bersaglioPrimarioAnimator);
 				bersaglioPrimarioAnimator.SetBool("Camminata"+camminataRandom,true);
@@ -660,37 +660,36 @@ public class GameControllerPacco : MonoBehaviour {
 		//Random per attivazione bersagli secondari e errati
 		if(Time.time > timeSecondari)
 		{
-			// randomSecondari is reset here but randomErrati is not. Both are also zeroed inside
+			// Both picks are reset here, 0 meaning no free slot. Both are also zeroed inside
 			// PullSecondari/PullErrati after a spawn.
 			randomSecondari = 0;
+			randomErrati = 0;
 			if(nSecondariAttivi < nBersagliSecondari)
 			{
 				do{
-					// Random.Range with int bounds excludes the upper bound, so this picks 0..n-1
-					// and the slot used is randomSecondari+1. The loop only terminates if some
-					// slot in 1..n is inactive. nSecondariAttivi < nBersagliSecondari is meant to
-					// guarantee that.
-					randomSecondari = Random.Range(0,nBersagliSecondari);
-				}while(vetBersagliSecondari[randomSecondari+1].activeInHierarchy);
+					// Random.Range with int bounds excludes the upper bound, so this picks a slot
+					// in 1..n. The loop only terminates if some slot in 1..n is inactive.
+					// nSecondariAttivi < nBersagliSecondari is meant to guarantee that.
+					randomSecondari = Random.Range(1,nBersagliSecondari+1);
+				}while(vetBersagliSecondari[randomSecondari].activeInHierarchy);
 			}
 			if(nErratiAttivi < nBersagliErrati)
 			{
 				do{
-					randomErrati = Random.Range(0,nBersagliErrati);
-				}while(vetBersagliErrati[randomErrati+1].activeInHierarchy);
+					randomErrati = Random.Range(1,nBersagliErrati+1);
+				}while(vetBersagliErrati[randomErrati].activeInHierarchy);
 			}
-			// A spawn happens only when both picks are non-zero. A draw of 0 means clone slot 1 is
-			// never spawned from here, and if either count is 0 or 1 nothing spawns at all.
-			if(randomSecondari != 0 && randomErrati != 0 )
+			// A spawn happens when either pick found a free slot; with only one, that one spawns.
+			if(randomSecondari != 0 || randomErrati != 0 )
 			{
 				// This weights the choice by the two counts. With 3 errati and 5 secondari, the
 				// range -3..4 gives 4 out of 8 values above 0, which produces a secondario.
-				if(Random.Range(-nBersagliErrati,nBersagliSecondari) > 0)
+				if(randomErrati == 0 || (randomSecondari != 0 && Random.Range(-nBersagliErrati,nBersagliSecondari) > 0))
 				{
-					PullSecondari(randomSecondari+1);	//Il +1 per il crash errato precedentemente spiegato
+					PullSecondari(randomSecondari);
 				}else
 				{
-					PullErrati(randomErrati+1);			//Il +1 per il crash errato precedentemente spiegato
+					PullErrati(randomErrati);
 				}
 				// The speed is scaled by the errati index and then grows by 1 per axis on each
 				// spawn. The result is not read by the lerps below, which use a fixed 0.1 factor.

@@ -164,12 +164,36 @@ namespace WackAttackTests
         [Fact]
         public void Parcel006_HidingAfterBeingSpottedSaves()
         {
-            Start("006", 1);
+            Start("006", 7);
             Do("click Gioca", "frames 2");
             Assert.True(Until(() => Get<bool>(Pacco, "scopriWacko"), 50));
             Do("hit wacko");
             Until(() => Pacco.gameOver, 7);
             Assert.False(Pacco.gameOver);
+        }
+
+        // Over the first four spawn intervals each brings one passer-by in (none has crossed the park yet), and the
+        // walker stands still only where it was heading.
+        [Fact]
+        public void Parcel006_PassersByComeInAndTheWalkerReachesItsDestination()
+        {
+            Start("006");
+            Do("click Gioca", "frames 2");
+            var gc = Pacco;
+            var walker = gc.bersaglioPrimario.transform;
+            int intervals = 0;
+            while (intervals < 4 && !gc.gameOver)
+            {
+                float next = Get<float>(gc, "timeSecondari");
+                Vector3 at = walker.position, to = Get<Vector3>(gc, "posizioneArrivo");
+                bool looking = Get<bool>(gc, "guardaIntrono");
+                Do("frames 1");
+                if (Get<float>(gc, "timeSecondari") != next) intervals++;
+                if (!looking && !Get<bool>(gc, "guardaIntrono") && walker.position == at && Get<Vector3>(gc, "posizioneArrivo") == to)
+                    Assert.True(Vector3.Distance(at, to) < 0.2f, "stopped " + Vector3.Distance(at, to) + " short");
+            }
+            Assert.Equal(4, intervals);
+            Assert.Equal(4, GameObject.Find("Bersagli").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         }
 
         // A scene with more errati than secondari (6 and 9): the level plays on the errati the pool holds.
