@@ -321,9 +321,9 @@ public class GameControllerPacco : MonoBehaviour {
 		velocita = velocitaOrigine + (velocitaOrigine/2) * (livelloAttuale);	//Per ogni livello incremento
 		// With an origin of 0.2 per axis at level 2: 0.2 + 0.1*2 = 0.4 per axis.
 		velocitaBersagli = velocitaBersagliOrigine + (velocitaBersagliOrigine/2) * (livelloAttuale);	//Per ogni livello incremento
-		// This stores the scaled radius in a field. The Pacco SphereCollider keeps the value
-		// written in Start.
+		// The scaled radius is written to the Pacco SphereCollider, the blast zone, as Start does.
 		raggioEsplosione = raggioEsplosioneOrigine - (raggioEsplosioneOrigine/10)*(livelloAttuale);	//Per ogni livello diminuisce di 1/10
+		GameObject.Find("Pacco").GetComponent<SphereCollider>().radius = raggioEsplosione; //Raggio dell'esplosione
 		//Int per arrotondare difettoso
 		nBersagliSecondari = Mathf.FloorToInt(nBersagliSecondariOrigine - (nBersagliSecondariOrigine/10f)*(livelloAttuale));
 		// The errati count grows by a tenth of the origin per level. With an origin of 5 at level
