@@ -170,6 +170,7 @@ public class GameControllerPacco : MonoBehaviour {
 	private AudioSource audioLivello;			//Referenza alla loop di background dell'audio del livello
 	
 	public GameObject musicaLivello;
+	private float volumeMusicaStart;			//Volume della musica all'avvio, ripristinato ad ogni livello
 	//Tocca
 	private GameObject tocca;
 	
@@ -193,6 +194,7 @@ public class GameControllerPacco : MonoBehaviour {
 		{
 			musicaLivello.audio.volume = 0; 
 		}
+		volumeMusicaStart = musicaLivello.audio.volume;
 		if(!soundEffect)
 		{
 			audio.volume = 0; 	//sound
@@ -332,10 +334,11 @@ public class GameControllerPacco : MonoBehaviour {
 		controlelrMousePacco.enabled = true; //RIATTIVO LA LETTURA DELLE POSIZIONI DELLA GRAFICA
 		paccoBomba.ResetPacco();
 		guiC.SetLevel(livelloAttuale);//Livello default iniziale
-		// This stops every coroutine on this component, including the bird loop ResetLevel has
-		// just started, and any camera, acorn or indicator coroutine left over from the previous
-		// level.
+		// This stops every coroutine on this component left over from the previous level: the bird
+		// loop, the camera, acorn and indicator coroutines, and a jingle's volume restore, so the
+		// music volume is set back here.
 		StopAllCoroutines();
+		musicaLivello.audio.volume = volumeMusicaStart;
 		//Una volta attivato tutti i livelli, resetto i valori applicati
 		SetVariabili();
 	}
