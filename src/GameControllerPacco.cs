@@ -1220,7 +1220,6 @@ public class GameControllerPacco : MonoBehaviour {
 		float volumeAlto =  musicaLivello.audio.volume;
 		float volumeBasso = musicaLivello.audio.volume/2;
 		musicaLivello.audio.volume = volumeBasso;
-		audio.PlayOneShot(audioArrabiato);
 		audio.PlayOneShot(audioPerso);
 		yield return new WaitForSeconds(audioPerso.length);
 		musicaLivello.audio.volume = volumeAlto;
