@@ -546,14 +546,20 @@ public class GameControllerPacco : MonoBehaviour {
 		
 		VerificaNuovoArrivoPrimarioStart(); //Nuovo arrivo per il bersaglio primario
 		//Spegnimento di tutti i bersagli attivi in precedenza, cioe spego le spiacevoli icone dal parco
+		// A target hit by the last blast gets its tag and collider back, as the primary does in
+		// SetVariabili.
 		for(i = 0; i < vetBersagliSecondari.Length - 1; i++)
 		{
 			vetBersagliSecondari[i+1].transform.position = new Vector3(500,500,500);
+			vetBersagliSecondari[i+1].tag = "Bersaglio";
+			vetBersagliSecondari[i+1].collider.enabled = true;
 			vetBersagliSecondari[i+1].SetActive(false);
 		}
 		for(i = 0; i < vetBersagliErrati.Length - 1; i++)
 		{
 			vetBersagliErrati[i+1].transform.position = new Vector3(500,500,500);
+			vetBersagliErrati[i+1].tag = "BersaglioErrato";
+			vetBersagliErrati[i+1].collider.enabled = true;
 			vetBersagliErrati[i+1].SetActive(false);
 		}
 		ArrowHold.SetActive(false);

@@ -125,8 +125,11 @@ namespace WackAttackTests
             int expected = 100 + 20 + 50 + 10 * gc.nBersagliColpiti - 15 * gc.nBersagliErratiColpiti;
             Assert.Equal(expected.ToString(), Points);
             Assert.Equal(expected, Saved("point_006"));
+            // the passer-by caught in the blast walks the next level as a target again
+            Assert.True(gc.nBersagliColpiti + gc.nBersagliErratiColpiti > 0);
             Do("click Livello successivo", "frames 2");
             Assert.True(gc.livello == 2 && !gc.gameOver && Shows("Livello 2"));
+            Assert.DoesNotContain(GameObject.Find("Bersagli").transform.Cast<Transform>(), t => t.tag == "BersaglioColpito" || !t.GetComponent<Collider>().enabled);
             Assert.Empty(Host.Errors);
         }
 
