@@ -480,8 +480,8 @@ public class WackoGUI : MonoBehaviour
 		musicSource.Play();
 		AudioGameStyle();
 		nGalvalix.isLoading = false;
-		// The owned-card count is read once here and again after an account login. It is not
-		// refreshed on other page changes.
+		// The owned-card count is read once here and again whenever the home page opens (after
+		// every login too).
 		ownedCards = GetCards();
 		StartCoroutine(LoadDataSet());
 	}
@@ -1669,6 +1669,7 @@ public class WackoGUI : MonoBehaviour
 				loginRect[10].height = 0f;
 				loginRect[10].width = 0f;
 				open = false;
+				ownedCards = GetCards();
 				break;
 			}
 			case 4:
