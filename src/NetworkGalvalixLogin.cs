@@ -97,7 +97,8 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 					WWWForm syncedown = FormMaker("login");
 					WWW syncloadedown = new WWW(url2, syncedown);
 					yield return syncloadedown;
-					var ajaxsync2 = JSON.Parse(syncloadedown.text);
+					var ajaxsync2 = string.IsNullOrEmpty(syncloadedown.error) ? JSON.Parse(syncloadedown.text) : null;
+					if (ajaxsync2 == null){nkagn.isConnected = false; yield break;}
 					if (debug){Debug.LogError("echo"+ajaxsync2.ToString());}
 					for (int i=0; i<ajaxsync2["playerprefs"].Count; i++){
 						string key = ajaxsync2["playerprefs"][i]["key"].ToString().Trim('"');

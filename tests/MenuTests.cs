@@ -40,6 +40,9 @@ namespace WackAttackTests
             Do("click " + buttons[nth].i, "frames 30");
         }
 
+        // The server fails that request (a 500 with no body) until its clock is set again.
+        void Fail(string path) { server.Clock = () => server.Requests.Last() == path ? throw new InvalidOperationException(path) : DateTime.Now; }
+
         void AssertShows(string text) { Assert.True(Shows(text), text + " not shown in:\n" + p.Run("gui") + "\nlog:\n" + log); }
         static WackoGUI Gui { get { return GameObject.Find("GUI").GetComponent<WackoGUI>(); } }
         static MultiWackAttack Multi { get { return GameObject.Find("GUI").GetComponent<MultiWackAttack>(); } }
@@ -99,8 +102,13 @@ namespace WackAttackTests
             Assert.Equal("", Prefs.GetString("player_email"));
             AssertShows("login con account");
             Start(data + "-b");
+            Fail("web/syncdownload");
             LogIn("anna@test.it", "pw12");
-            Assert.Contains("web/syncdownload", server.Requests);
+            AssertShows("Connessione persa.");
+            Assert.Equal("", Prefs.GetString("player_email"));
+            server.Clock = () => DateTime.Now;
+            Click("riconnetti");
+            Assert.Equal(3, Gui.page);
             Assert.False(Prefs.GetBool("music"));
             Assert.Equal("1200" + new string('0', 36), Prefs.GetString("owned_cards"));
             AssertShows("2/40");
