@@ -206,7 +206,8 @@ public class NetworkGalvalixLogin : MonoBehaviour {
 		form.AddField("avatar", newAvatar);
 		WWW download = new WWW(daUrl+"web/changeavatar", form);
 		yield return download;
-		var ajaxsync = JSON.Parse(download.text);
+		var ajaxsync = string.IsNullOrEmpty(download.error) ? JSON.Parse(download.text) : null;
+		if (ajaxsync == null){nkagn.isLoading = false; yield break;}
 		if (ajaxsync["status"].ToString() == "\"ok\"") {
 			ppScript.SetString("player_avatar", newAvatar, true, false);
 		}

@@ -169,6 +169,10 @@ namespace WackAttackTests
             Click("conferma");
             ClickStyle("custom14");
             ClickStyle("custom14");
+            Fail("web/changeavatar");
+            Click("Wack'Boss");
+            Assert.Empty(Host.Errors);
+            server.Clock = () => DateTime.Now;
             Click("Wack'Boss");
             var u = server.FindUser("paolo@test.it");
             Assert.Equal("PaoloBis", u.Name);
