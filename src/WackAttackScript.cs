@@ -82,10 +82,9 @@ public class WackAttackScript : MonoBehaviour
 			cooo++;
 		}
 		
-		// The polling loop gives up after about 5.5 seconds, but this check runs only when fewer
-		// than five half-second waits passed, so a reply slower than about 2.5 seconds leaves
-		// isConnected false and isLoading stuck at true, which blocks the search box in OnGUI.
-		if(cooo < 5)
+		// The polling loop gives up after about 5.5 seconds; a reply that came within it is read,
+		// and without one isConnected stays false. Either way the loading ends.
+		if(cooo <= 10)
 		{
 			// Yielding on a finished WWW returns at once; it only hands control back to Unity for
 			// one step before error is read.
@@ -100,8 +99,8 @@ public class WackAttackScript : MonoBehaviour
 				//get friends list on start
 				StartCoroutine( FriendsList() );
 			}
-			isLoading = false;
 		}
+		isLoading = false;
 	}
 	//this function create a message and store it on server side
 	public IEnumerator CreateMessage(string user_to, string msg, string title, string status = "1")

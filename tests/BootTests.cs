@@ -124,6 +124,27 @@ namespace WackAttackTests
             Assert.False(api.isConnected || api.isLoading);
         }
 
+        // The server's answer waits while the test holds its lock: 3 seconds is within the check's 5.5, 7 is past it.
+        [Fact]
+        public void ApiTestScreenWaitsForASlowServerAndEndsTheCheckWhenItGivesUp()
+        {
+            float wait = Host.NetworkWait;
+            Host.NetworkWait = 0.05f;
+            try
+            {
+                foreach (int seconds in new[] { 3, 7 })
+                {
+                    Start("ApiTest");
+                    var api = Find<WackAttackScript>("WackAttackScript");
+                    lock (server.Sync) Do("wait " + seconds);
+                    Do("wait 1");
+                    Assert.Equal(seconds < 5, api.isConnected);
+                    Assert.False(api.isLoading);
+                }
+            }
+            finally { Host.NetworkWait = wait; }
+        }
+
         [Fact]
         public void SystemGuiShowsTheLoadingPictureAndChangesScene()
         {
