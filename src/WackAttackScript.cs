@@ -128,7 +128,7 @@ public class WackAttackScript : MonoBehaviour
 		//ajaxcheck[VALUE][VALUE][VALUE] sometimes they can be nested arrays so we need all [] at the end
 		//to convert value to string we need to parse it and remove "":
 		//this is manual but because I'm lazy and operations are independent from server I setup without using SimpleJSON functions
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			if(debug){ Debug.Log ((int.Parse(ajaxsync["msg"]["new_id"].ToString().Replace("\"",string.Empty))));}
 			// new_id comes back as a quoted string, so the quotes are stripped before int.Parse; a
@@ -143,7 +143,7 @@ public class WackAttackScript : MonoBehaviour
 		}
 		else
 		{
-			if(debug){ Debug.Log (ajaxsync["status"]);}
+			if(debug && ajaxsync != null){ Debug.Log (ajaxsync["status"]);}
 			// -1 marks a failed create so callers can tell it apart from a real id.
 			createID = -1;
 		}
@@ -171,7 +171,7 @@ public class WackAttackScript : MonoBehaviour
 		//msg FROM user_msgs + users_from
 		//to convert value to string we need to parse it and remove ""
 		if(debug){ Debug.Log(ajaxsync); }
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			//messages of type from (I write and other user read)
 			int msgfCount = ajaxsync["msg"]["msg_from"].Count;
@@ -261,7 +261,7 @@ public class WackAttackScript : MonoBehaviour
 		//ajaxcheck[VALUE][VALUE][VALUE] sometimes they can be nested arrays so we need all [] at the end
 		//to convert value to string we need to parse it and remove ""
 		//this is manual but because I'm lazy and operations are independent from server I setup without using SimpleJSON functions
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			if(debug){ Debug.Log ((int.Parse(ajaxsync["msg"]["changed_id"].ToString().Replace("\"",string.Empty))));}
 			updateID = (int.Parse(ajaxsync["msg"]["changed_id"].ToString().Replace("\"",string.Empty)));
@@ -272,7 +272,7 @@ public class WackAttackScript : MonoBehaviour
 		}
 		else
 		{
-			if(debug){ Debug.Log (ajaxsync["status"]);}
+			if(debug && ajaxsync != null){ Debug.Log (ajaxsync["status"]);}
 			// -1 marks a failed update, the same convention as createID.
 			updateID = -1;
 		}
@@ -303,7 +303,7 @@ public class WackAttackScript : MonoBehaviour
 		//ajaxcheck[VALUE][VALUE][VALUE] sometimes they can be nested arrays so we need all [] at the end
 		//to convert value to string we need to parse it and remove ""
 		//this is manual but because I'm lazy and operations are independent from server I setup without using SimpleJSON functions
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			if(debug){ Debug.Log ((int.Parse(ajaxsync["msg"]["changed_id"].ToString().Replace("\"",string.Empty))));}
 			// The delete reply reports changed_id, the same key as the update reply.
@@ -315,7 +315,7 @@ public class WackAttackScript : MonoBehaviour
 		}
 		else
 		{
-			if(debug){ Debug.Log (ajaxsync["status"]);}
+			if(debug && ajaxsync != null){ Debug.Log (ajaxsync["status"]);}
 			deleteID = -1;
 		}
 		isLoading = false;
@@ -341,7 +341,7 @@ public class WackAttackScript : MonoBehaviour
 		WWW syncload = new WWW(url, sync);
 		yield return syncload;
 		SimpleJSON.JSONNode ajaxsync = SimpleJSON.JSON.Parse(syncload.text);
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			if(debug){ Debug.Log ((int.Parse(ajaxsync["msg"]["new_id"].ToString().Replace("\"",string.Empty))));}
 			friendAddID = (int.Parse(ajaxsync["msg"]["new_id"].ToString().Replace("\"",string.Empty)));
@@ -352,7 +352,7 @@ public class WackAttackScript : MonoBehaviour
 		}
 		else
 		{
-			if(debug){ Debug.Log (ajaxsync["status"]);}
+			if(debug && ajaxsync != null){ Debug.Log (ajaxsync["status"]);}
 			friendAddID = -1;
 		}
 		isLoading = false;
@@ -374,7 +374,7 @@ public class WackAttackScript : MonoBehaviour
 		yield return syncload;
 		SimpleJSON.JSONNode ajaxsync = SimpleJSON.JSON.Parse(syncload.text);
 		if(debug){ Debug.Log(ajaxsync); }
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			int msgCount = ajaxsync["msg"]["friends"].Count;
 			// Each friend row holds id, name, avatar and social source.
@@ -424,7 +424,7 @@ public class WackAttackScript : MonoBehaviour
 		WWW syncload = new WWW(url, sync);
 		yield return syncload;
 		SimpleJSON.JSONNode ajaxsync = SimpleJSON.JSON.Parse(syncload.text);
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			if(debug){ Debug.Log ((int.Parse(ajaxsync["msg"]["new_id"].ToString().Replace("\"",string.Empty))));}
 			// This reply is read from new_id, not changed_id as in the message delete.
@@ -436,7 +436,7 @@ public class WackAttackScript : MonoBehaviour
 		}
 		else
 		{
-			if(debug){ Debug.Log (ajaxsync["status"]);}
+			if(debug && ajaxsync != null){ Debug.Log (ajaxsync["status"]);}
 			friendDelID = -1;
 		}
 		isLoading = false;
@@ -453,7 +453,7 @@ public class WackAttackScript : MonoBehaviour
 		yield return syncload;
 		
 		SimpleJSON.JSONNode ajaxsync = SimpleJSON.JSON.Parse(syncload.text);
-		if(ajaxsync["status"].ToString() == "\"ok\"")
+		if(ajaxsync != null && ajaxsync["status"].ToString() == "\"ok\"")
 		{
 			if(debug){ Debug.Log(ajaxsync); }
 			
@@ -474,7 +474,7 @@ public class WackAttackScript : MonoBehaviour
 			serverTime[0] = ajaxsync["time"]["unix"];
 			serverTime[1] = ajaxsync["time"]["format"];
 		}
-		else if(debug){ Debug.Log (ajaxsync["status"]); }
+		else if(debug && ajaxsync != null){ Debug.Log (ajaxsync["status"]); }
 		isLoading = false;
 	}
 	//for popup messages

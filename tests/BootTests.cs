@@ -112,6 +112,12 @@ namespace WackAttackTests
             Assert.Equal(api.friendAddID, api.friendDelID);
             Call(api, api.FriendsList());
             Assert.Equal(0, api.friendsList.GetLength(0));
+
+            server.Stop();
+            Call(api, api.CreateMessage(id, "ciao", "Sfida"));
+            Do("type 0 gino", "frames 3");
+            Assert.False(api.isLoading);
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
