@@ -49,6 +49,8 @@ public class DownloadObb : MonoBehaviour {
 
         string fullPath = expPath + "/" + "main.13.mobi.telbetor.wackattack.obb";
 
+        // A failed download writes no file: the label tells so, and the next start downloads again.
+        if (!string.IsNullOrEmpty(down.error)) { progress = "download failed: " + down.error; yield break; }
         // The whole file is held in memory before being written.
         File.WriteAllBytes(fullPath, down.bytes);
         progress = "downloaded, unzipping...";

@@ -63,6 +63,21 @@ namespace WackAttackTests
         }
 
         [Fact]
+        public void BootWhoseDownloadFailsWritesNoExpansionFileAndDownloadsOnTheNextStart()
+        {
+            server.Stop();
+            Start(null);
+            Do("frames 3");
+            Assert.Equal("Boot", Application.loadedLevelName);
+            Assert.Empty(Directory.GetFiles(Path.Combine(data, "obb")));
+            Assert.Contains(GUI.Recorded, r => r.Text.StartsWith("download failed: "));
+            server.Start(server.Port);
+            Start(null);
+            Do("frames 3");
+            Assert.Equal("Wackattack", Application.loadedLevelName);
+        }
+
+        [Fact]
         public void BundleBootDownloadsTheSceneBundlesThenLoadsIntro()
         {
             Start("BundleBoot");
