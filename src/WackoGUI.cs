@@ -989,11 +989,11 @@ public class WackoGUI : MonoBehaviour
 		}
 		TextShadowed(titleClassificaRect, "Classifica generale", guiskin.customStyles[17], textStyleColor[0]);
 		// nTotElement is 0 both on first entry and for an empty list. In either case it is read
-		// again from the friends ranking, so a list that fills in later appears without leaving
+		// again from the ranking shown, so a list that fills in later appears without leaving
 		// the page.
 		if (nTotElement == 0)
 		{
-			nTotElement = multiScript.classificaAmici.Count;
+			nTotElement = globalRank ? multiScript.classifica.Count : multiScript.classificaAmici.Count;
 		}
 		if (!globalRank)
 		{
