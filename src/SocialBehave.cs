@@ -126,7 +126,7 @@ public class SocialBehave : MonoBehaviour {
     /// Share utility
     public void FacebookShare(string msg, Texture2D texture = null)
     {
-         SPShareUtility.FacebookShare("This is my text to share", texture);
+         SPShareUtility.FacebookShare(msg, texture);
     }
 
     // login management

@@ -22,6 +22,18 @@ namespace WackAttackTests
 		}
 
 		[Fact]
+		public void ShareUtilitySharesTheCallersText()
+		{
+			Start("Wackattack");
+			var shared = new System.IO.StringWriter();
+			var console = System.Console.Out;
+			System.Console.SetOut(shared);
+			try { GameObject.Find("zSystem").GetComponent<SocialBehave>().FacebookShare("Ho vinto a Wack'Attack!"); }
+			finally { System.Console.SetOut(console); }
+			Assert.Contains("Facebook share: Ho vinto a Wack'Attack!", shared.ToString());
+		}
+
+		[Fact]
 		public void CheckConnectionFollowsTheServer()
 		{
 			var server = Serve();
