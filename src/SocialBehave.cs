@@ -243,6 +243,7 @@ public class SocialBehave : MonoBehaviour {
 	
 	// story listener
 	private void OnPost () {
+		fbPosted = true;
 		callBackObj.SendMessage("FacebookPostedSuccess", true);
 	}
 	
