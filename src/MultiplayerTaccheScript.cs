@@ -192,7 +192,8 @@ public class MultiplayerTaccheScript : MonoBehaviour
 
 	private void RipristinaCard()
 	{
-		string stringa = zSystem.ppScript.GetString ("owned_cards",false);
+		// A string shorter than the 40 cards is read with the missing cards not owned.
+		string stringa = zSystem.ppScript.GetString ("owned_cards",false).PadRight (40, '0');
 		
 		char[] charCarta = stringa.ToCharArray ();
 		string chiave = string.Empty;

@@ -310,6 +310,19 @@ namespace WackAttackTests
             Assert.Contains("Facebook: posted 'Disfatta a Wack’Attack'", log);
         }
 
+        // A card string shorter than the 40 cards, on the day of the daily reset.
+        [Fact]
+        public void DailyResetOfAShortCardStringKeepsFortyCards()
+        {
+            Start();
+            Register("Elsa", "elsa@test.it", "pw12");
+            Prefs.SetString("owned_cards", "02");
+            Prefs.SetString("dataCardSvuotate", "0-0");
+            Click("Wack'Attack");
+            Assert.Equal("01" + new string('0', 38), Prefs.GetString("owned_cards"));
+            Assert.Empty(Host.Errors);
+        }
+
         [Fact]
         public void RegisterRetriedAfterALostConnectionStillRegisters()
         {
