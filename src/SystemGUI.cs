@@ -86,6 +86,11 @@ public class SystemGUI : MonoBehaviour {
 		Application.LoadLevel(sceneName);
 	}
 	
+	// The loading picture covers only the change of scene.
+	void OnLevelWasLoaded(int level) {
+		loadScene = false;
+	}
+	
 	public void LoadAjax(bool onoff) {
 		loadAjax = onoff;
 		// The component stays enabled while a popup or scene load still needs drawing.

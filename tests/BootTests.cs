@@ -176,6 +176,8 @@ namespace WackAttackTests
             Do("frames 1");
             Assert.Equal(new Rect(0, -280, 1280, 1280), GUI.Recorded.First(r => r.Text == "[bgLoadScene]").Rect);
             Assert.Equal("Wackattack", Application.loadedLevelName);
+            Do("frames 1");
+            Assert.DoesNotContain(GUI.Recorded, r => r.Text == "[bgLoadScene]");
         }
 
         [Fact]
