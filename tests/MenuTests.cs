@@ -308,6 +308,22 @@ namespace WackAttackTests
             Assert.Equal(500, Prefs.GetInt("point_total"));
             Click("condividi");
             Assert.Contains("Facebook: posted 'Disfatta a Wack’Attack'", log);
+
+            // 20.5 minutes later the bars are full and carry no seconds: one used then is not back 40 seconds later.
+            now = now.AddSeconds(1230);
+            Start(data + "-a");
+            Click("Wack'Attack");
+            Click("nuovo scherzo");
+            Type("Cerca avversario", "Dino");
+            Click("sfida");
+            Click("card 001");
+            Click("Wack'Attack");
+            Click("Continua");
+            Assert.Equal(5, Prefs.GetInt("power_001"));
+            now = now.AddSeconds(40);
+            ClickStyle("custom11");
+            Click("Wack'Attack");
+            Assert.Equal(5, Prefs.GetInt("power_001"));
         }
 
         // A card string shorter than the 40 cards, on the day of the daily reset.
