@@ -267,17 +267,13 @@ namespace WackAttackTests
         {
             DateTime now = DateTime.Now;
             server.Clock = () => now;
+            void AttackDino() { Click("Wack'Attack"); Click("nuovo scherzo"); Type("Cerca avversario", "Dino"); Click("sfida"); Click("card 001"); Click("Wack'Attack"); }
             server.AddUser("dino@test.it", "Dino", "pw12");
             Start(data + "-a");
             Register("Ugone", "ugo@test.it", "pw12");
             Prefs.SetString("owned_cards", "22" + new string('0', 38));
             Start(data + "-a");
-            Click("Wack'Attack");
-            Click("nuovo scherzo");
-            Type("Cerca avversario", "Dino");
-            Click("sfida");
-            Click("card 001");
-            Click("Wack'Attack");
+            AttackDino();
             AssertShows("In attesa dell'avversario");
             Click("Continua");
             Assert.Equal(0, Prefs.GetInt("power_001"));
@@ -312,12 +308,7 @@ namespace WackAttackTests
             // 20.5 minutes later the bars are full and carry no seconds: one used then is not back 40 seconds later.
             now = now.AddSeconds(1230);
             Start(data + "-a");
-            Click("Wack'Attack");
-            Click("nuovo scherzo");
-            Type("Cerca avversario", "Dino");
-            Click("sfida");
-            Click("card 001");
-            Click("Wack'Attack");
+            AttackDino();
             Click("Continua");
             Assert.Equal(5, Prefs.GetInt("power_001"));
             now = now.AddSeconds(40);
