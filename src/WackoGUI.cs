@@ -693,7 +693,8 @@ public class WackoGUI : MonoBehaviour
 						else
 						{
 							zSystem.loginScript.SetCurrentUser(new string[] { user_email.ToLower(), string.Empty, user_password, "inApp", "0" });
-							StartCoroutine(LogInCards());
+							StartCoroutine(multiScript.LoggingIn(false));
+							ownedCards = GetCards();
 						}
 					}
 					else
@@ -1798,13 +1799,6 @@ public class WackoGUI : MonoBehaviour
 	private IEnumerator ReadFre()
 	{
 		yield return StartCoroutine(multiScript.RecuperaAmici());
-	}
-
-	// The owned cards are counted again once the login (and its prefs download) is over.
-	private IEnumerator LogInCards()
-	{
-		yield return StartCoroutine(multiScript.LoggingIn(false));
-		ownedCards = GetCards();
 	}
 
 	private IEnumerator ReadMsg()
