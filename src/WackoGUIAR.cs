@@ -26,7 +26,7 @@ public class WackoGUIAR : MonoBehaviour
     public string stringSceneName;
 
     /* private variables */
-    private Rect bgRect, loadRect, loadRectText, scrollRect1, popupWindowRect,
+    private Rect bgRect, loadRect, loadRectText, scrollRect, popupWindowRect,
                 titleClassificaRect;
     private Rect[] loginRect, popupRect, menuRiepilogoRect, buttonRankRect;
 
@@ -86,19 +86,19 @@ public class WackoGUIAR : MonoBehaviour
                             percHeight * 45f);//height
 
         //logo
-        float someVal = 35f;
-        loginRect[1] = new Rect((Screen.width - percHeight * someVal) * 0.5f,
-                                loginRect[0].center.y - percHeight * someVal * 0.25f * 1.5f - 1f * percHeight,
-                                percHeight * someVal,
-                                percHeight * someVal * 0.25f);
+        float logoWidth = 35f;
+        loginRect[1] = new Rect((Screen.width - percHeight * logoWidth) * 0.5f,
+                                loginRect[0].center.y - percHeight * logoWidth * 0.25f * 1.5f - 1f * percHeight,
+                                percHeight * logoWidth,
+                                percHeight * logoWidth * 0.25f);
 
         //username label
-        loginRect[2] = new Rect((Screen.width - percHeight * someVal) * 0.5f,
+        loginRect[2] = new Rect((Screen.width - percHeight * logoWidth) * 0.5f,
                                 loginRect[0].center.y - loginRect[1].height * 0.5f,
                                 loginRect[1].width, loginRect[1].height);
 
         //password label
-        loginRect[3] = new Rect((Screen.width - percHeight * someVal) * 0.5f,
+        loginRect[3] = new Rect((Screen.width - percHeight * logoWidth) * 0.5f,
                                 loginRect[2].yMax + 1f * percHeight,
                                 loginRect[1].width, loginRect[1].height);
         /* Area elements rect */
@@ -133,7 +133,7 @@ public class WackoGUIAR : MonoBehaviour
         menuRiepilogoRect[3] = new Rect(menuRiepilogoRect[1].center.x - menuRiepilogoRect[1].width * 0.95f * 0.5f, menuRiepilogoRect[1].center.y - percHeight * 2.5f,
                                         menuRiepilogoRect[1].width * 0.95f, percHeight * 5);
 
-        scrollRect1 = new Rect(0f, loginRect[6].y + 1.3f * percHeight, Screen.width, loginRect[6].height - percHeight * 2.8f);
+        scrollRect = new Rect(0f, loginRect[6].y + 1.3f * percHeight, Screen.width, loginRect[6].height - percHeight * 2.8f);
         titleClassificaRect = new Rect(Screen.width * 0.15f, 0, Screen.width * 0.7f, percHeight * 7.5f);
 
         buttonRankRect = new Rect[2];
@@ -359,11 +359,11 @@ public class WackoGUIAR : MonoBehaviour
         }
 
         /* Classifica generated content */
-        float someC = (percHeight * 4f + constCalculate[1] * nTotElement);
+        float contentHeight = (percHeight * 4f + constCalculate[1] * nTotElement);
 
         /* [begin scrollview] */
-        scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition,
-                        new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, someC));
+        scrollPosition = GUI.BeginScrollView(scrollRect, scrollPosition,
+                        new Rect(scrollRect.x, scrollRect.y, scrollRect.width, contentHeight));
         /* rank entries */
         if (nTotElement != 0)
         {
@@ -391,18 +391,18 @@ public class WackoGUIAR : MonoBehaviour
                 }
 
                 /* Change color if it's the playerID's user */
-                int someInt1, someInt2;
+                int nameStyle, pointStyle;
                 // An entry flagged "1" is the player's own row. It uses name style 21 and points
                 // style 35 instead of 22 and 3.
                 if (strIo == "1")
                 {
-                    someInt1 = 21;
-                    someInt2 = 35;
+                    nameStyle = 21;
+                    pointStyle = 35;
                 }
                 else
                 {
-                    someInt1 = 22;
-                    someInt2 = 3;
+                    nameStyle = 22;
+                    pointStyle = 3;
                 }
 
                 // Rows are placed in the same coordinates as the content rect and step down by one
@@ -411,21 +411,21 @@ public class WackoGUIAR : MonoBehaviour
                                         loginRect[6].y + percHeight * 5 + constCalculate[1] * i,
                                         menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
 
-                GUI.Label(posClass, namePlayer, guiskin.customStyles[someInt1]);
+                GUI.Label(posClass, namePlayer, guiskin.customStyles[nameStyle]);
 
                 // The avatar is centered on the row: half of its 12% size is 6% above the row
                 // center.
-                Rect posClass2 = new Rect(menuRiepilogoRect[2].x,
+                Rect posAvatar = new Rect(menuRiepilogoRect[2].x,
                                         posClass.center.y - percHeight * 6,
                                         menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
 
-                GUI.DrawTexture(posClass2, avatarPlayer);
+                GUI.DrawTexture(posAvatar, avatarPlayer);
 
-                Rect posClass3 = new Rect(menuRiepilogoRect[3].x,
+                Rect posPoint = new Rect(menuRiepilogoRect[3].x,
                                     posClass.center.y - percHeight * 2.5f,
                                     menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
 
-                GUI.Label(posClass3, strPoint + " pt", guiskin.customStyles[someInt2]);
+                GUI.Label(posPoint, strPoint + " pt", guiskin.customStyles[pointStyle]);
             }
         }
         /* [EndScrollView] */
