@@ -171,17 +171,17 @@ public class Tutorial : MonoBehaviour {
 		
 		for(int i = 0; i < stepCurrentGame.Length; i ++){
 			
-			float tempH = percWidth*50;
-			float tempW;
+			float imageH = percWidth*50;
+			float imageW;
 			
 			if(stepCurrentGame[i] != null){
 				// Keeps the aspect ratio at a height of 50% of width. A null texture gets width 0.
-				tempW = tempH * stepCurrentGame[i].width/stepCurrentGame[i].height;
+				imageW = imageH * stepCurrentGame[i].width/stepCurrentGame[i].height;
 			}else{
-				tempW = 0;
+				imageW = 0;
 			}
 
-			GUI.DrawTexture(new Rect(scrollPageX+Screen.width*i+(percWidth*100-tempW)*0.5f , percHeight*55-tempH , tempW , tempH) , stepCurrentGame[i]);
+			GUI.DrawTexture(new Rect(scrollPageX+Screen.width*i+(percWidth*100-imageW)*0.5f , percHeight*55-imageH , imageW , imageH) , stepCurrentGame[i]);
 			// Text is indexed like the textures, so each text array must be at least as long as
 			// its texture array.
 			TextShadowed(new Rect(scrollPageX+Screen.width*i+percWidth*10 , percHeight*50+percWidth*5 , percWidth*80 , percWidth*50) , stepTextCurrentGame[i] , textColor , textShadow);
@@ -192,8 +192,8 @@ public class Tutorial : MonoBehaviour {
 		
 		// One dot per page including the final one. The row is centred using the total width
 		// size*n + space*(n-1).
-		int maxI = stepCurrentGame.Length+1;
-		for(int i = 0; i < maxI; i ++){
+		int pageCount = stepCurrentGame.Length+1;
+		for(int i = 0; i < pageCount; i ++){
 			Texture currentStepTexture;
 			
 			if(i == step){
@@ -204,7 +204,7 @@ public class Tutorial : MonoBehaviour {
 			
 			float space = percWidth*2.5f;
 			float size = percWidth*5;
-			GUI.DrawTexture(new Rect(percWidth*50-(size*maxI+space*(maxI-1))*0.5f+(size+space)*i , percHeight*100-percWidth*10 , size , size) , currentStepTexture);
+			GUI.DrawTexture(new Rect(percWidth*50-(size*pageCount+space*(pageCount-1))*0.5f+(size+space)*i , percHeight*100-percWidth*10 , size , size) , currentStepTexture);
 		}
 	}
 	
