@@ -116,20 +116,19 @@ public class targetRandomMover : MonoBehaviour
 	
 	Vector3 RandomTargetSet()
 	{
-		Vector3[] vecArray = new Vector3[4];
-		int[] intArray = new int[4];
-		int you = 0;
+		Vector3[] neighbours = new Vector3[4];
+		int[] neighbourCells = new int[4];
+		int ownCell = 0;
 		
-		intArray[0] = 0;
-		intArray[1] = 0;
-		intArray[2] = 0;
-		intArray[3] = 0;
+		neighbourCells[0] = 0;
+		neighbourCells[1] = 0;
+		neighbourCells[2] = 0;
+		neighbourCells[3] = 0;
 		// A neighbour missing at the edge of the grid stays blocked, as a taken one.
-		for(int i = 0; i < 4; i++) vecArray[i] = Vector3.one * 1000f;
+		for(int i = 0; i < 4; i++) neighbours[i] = Vector3.one * 1000f;
 		
 		int ex = Mathf.RoundToInt(this.transform.position.x);
 		int ez = Mathf.RoundToInt(this.transform.position.z);
-		Vector3 cacca = Vector3.zero;
 		
 		for(int i = 0; i < floorGO.Length;i++){
 			int exe = Mathf.RoundToInt(floorGO[i].transform.position.x);
@@ -140,44 +139,44 @@ public class targetRandomMover : MonoBehaviour
 				// neighbour one resizer step away in x or z is taken if it is free, else marked
 				// with a 1000 sentinel.
 				floorBO[i] = false;
-				you = i;
+				ownCell = i;
 			} else if(ex - resizer == exe && ez == ezi){
-				intArray[0] = i;
+				neighbourCells[0] = i;
 				if(floorBO[i]){
-					vecArray[0] = Vector3.one * 1000f;
+					neighbours[0] = Vector3.one * 1000f;
 				} else {
-					vecArray[0] = floorGO[i].transform.position;
+					neighbours[0] = floorGO[i].transform.position;
 				}
 			} else if(ex == exe && ez + resizer == ezi){
-				intArray[1] = i;
+				neighbourCells[1] = i;
 				if(floorBO[i]){
-					vecArray[1] = Vector3.one * 1000f;
+					neighbours[1] = Vector3.one * 1000f;
 				} else {
-					vecArray[1] = floorGO[i].transform.position;
+					neighbours[1] = floorGO[i].transform.position;
 				}
 			} else if(ex + resizer == exe && ez == ezi){
-				intArray[2] = i;
+				neighbourCells[2] = i;
 				if(floorBO[i]){
-					vecArray[2] = Vector3.one * 1000f;
+					neighbours[2] = Vector3.one * 1000f;
 				} else {
-					vecArray[2] = floorGO[i].transform.position;
+					neighbours[2] = floorGO[i].transform.position;
 				}
 			} else if(ex == exe && ez - resizer == ezi){
-				intArray[3] = i;
+				neighbourCells[3] = i;
 				if(floorBO[i]){
-					vecArray[3] = Vector3.one * 1000f;
+					neighbours[3] = Vector3.one * 1000f;
 				} else {
-					vecArray[3] = floorGO[i].transform.position;
+					neighbours[3] = floorGO[i].transform.position;
 				}
 			}
 		}
-		Vector3 cose = RandomDCvsMarvel(vecArray, intArray, you, angryStatus, cacca);
-		tempPos = cose;
+		Vector3 nextPos = PickFreeNeighbour(neighbours, neighbourCells, ownCell);
+		tempPos = nextPos;
 		tempoVerify = Time.time + 2f;
-		return cose;
+		return nextPos;
 	}
 	
-	Vector3 RandomDCvsMarvel(Vector3[] array, int[] arrybool, int myself, bool angrySta, Vector3 cacca2)
+	Vector3 PickFreeNeighbour(Vector3[] neighbours, int[] neighbourCells, int ownCell)
 	{
 		int rand = UnityEngine.Random.Range(0,4);
 		
@@ -187,25 +186,25 @@ public class targetRandomMover : MonoBehaviour
 			iterations = 3f;
 		}
 		
-		if(array[rand] == Vector3.one * 1000f){
+		if(neighbours[rand] == Vector3.one * 1000f){
 			if(iterations >= 3){
 				// After three blocked picks the character reclaims its own cell and waits instead
 				// of moving.
-				floorBO[myself] = true;
+				floorBO[ownCell] = true;
 				iterations = 0f;
 				StartCoroutine(StayThere());
-				return floorGO[myself].transform.position;
+				return floorGO[ownCell].transform.position;
 			} else {
 				iterations++;
-				return RandomDCvsMarvel(array, arrybool, myself, angrySta, cacca2);
+				return PickFreeNeighbour(neighbours, neighbourCells, ownCell);
 			}
 		} else {
-			floorBO[arrybool[rand]] = true;
+			floorBO[neighbourCells[rand]] = true;
 		}
 		
 		animation["standard walk"].speed = 1f * (speed) / 30f;
 		animation.CrossFade("standard walk");
-		return array[rand];
+		return neighbours[rand];
 	}
 	
 	void GoingToTarget()
