@@ -52,7 +52,7 @@ public class seCondShooter : MonoBehaviour
 	private AudioSource audioLivello;
 	public int[] angryRand = new int[5];
 	private Vector3 curVel;
-	private Vector3 the;
+	private Vector3 shotTarget;
 	private Vector3 startPos;
 	private floorGrid floor;
 	private bool once;
@@ -124,9 +124,9 @@ public class seCondShooter : MonoBehaviour
 		
 		guiScript.ShadowText(collaGUI, new Vector2(0,0), Screen.width * 0.1f);
 		guiScript.ShadowText(piumeGUI, new Vector2(0,0), Screen.width * 0.1f);
-		Rect lala = new Rect(-Screen.width * 0.4f, -Screen.width * 0.2f, Screen.width * 0.8f, Screen.width * 0.4f);
-		piumeGUI.pixelInset = lala;
-		collaGUI.pixelInset = lala;
+		Rect inset = new Rect(-Screen.width * 0.4f, -Screen.width * 0.2f, Screen.width * 0.8f, Screen.width * 0.4f);
+		piumeGUI.pixelInset = inset;
+		collaGUI.pixelInset = inset;
 		collaGUI.gameObject.SetActive(false);
 		piumeGUI.gameObject.SetActive(false);
 		pointsOldLevel = 0;
@@ -306,13 +306,13 @@ public class seCondShooter : MonoBehaviour
 		if(wshootok){
 			// Smoothing time scales with distance, so a throw 30 units away takes about timeLaunch
 			// seconds to settle and nearer throws take less.
-			moTarget.position = Vector3.SmoothDamp(moTarget.position, the, ref curVel, timeLaunch * Vector3.Distance(moTarget.position, the) / 30f);
+			moTarget.position = Vector3.SmoothDamp(moTarget.position, shotTarget, ref curVel, timeLaunch * Vector3.Distance(moTarget.position, shotTarget) / 30f);
 		}
 		// Inside a squared distance of 20 the projectile's collider is armed so it can hit targets
 		// before it lands; under 0.25 it counts as arrived and is reset to the shoot point.
-		if((the - moTarget.position).sqrMagnitude < 20f){
+		if((shotTarget - moTarget.position).sqrMagnitude < 20f){
 			moTarget.collider.enabled = true;
-			if((the - moTarget.position).sqrMagnitude < 0.25f){
+			if((shotTarget - moTarget.position).sqrMagnitude < 0.25f){
 				shoot = false;
 				wshootok = false;
 				moTarget.position = startPos;
@@ -340,11 +340,11 @@ public class seCondShooter : MonoBehaviour
 		wfriendbool = false;
 	}
 
-	public void PositionTheTarget(Vector3 theta)
+	public void PositionTheTarget(Vector3 target)
 	{
 		// A new tap during a flight keeps the old destination; only the shot counters still grow.
 		if(!shoot){
-			the = theta;
+			shotTarget = target;
 		}
 		shoot = true;
 		if(!step){
@@ -354,13 +354,13 @@ public class seCondShooter : MonoBehaviour
 		}
 	}
 
-	int RandomGenTarget(ArrayList array)
+	int RandomGenTarget(ArrayList freeCells)
 	{
-		int pos = UnityEngine.Random.Range(0, array.Count);
+		int pos = UnityEngine.Random.Range(0, freeCells.Count);
 		
-		int posArray = (int) array[pos];
+		int posArray = (int) freeCells[pos];
 		// The chosen cell leaves the list, so a later pick from it takes another.
-		array.RemoveAt(pos);
+		freeCells.RemoveAt(pos);
 		
 		return posArray;
 	}
@@ -421,7 +421,7 @@ public class seCondShooter : MonoBehaviour
 		if(comboNum > 1){
 			goCombo.particleSystem.enableEmission = true;
 			txtCombo.text = "Combo + " + comboNum + "s";
-			goCombo.transform.position = new Vector3(the.x,goCombo.transform.position.y,the.z);
+			goCombo.transform.position = new Vector3(shotTarget.x,goCombo.transform.position.y,shotTarget.z);
 			// Each chained hit gives back one second: a combo of 3 lowers timepassed by 3.
 			timepassed -= comboNum;
 			yield return new WaitForSeconds(1f);
