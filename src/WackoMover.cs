@@ -13,7 +13,7 @@ public class WackoMover : MonoBehaviour {
     private targetRandomMover tgmove;
     
 	void Start () {
-		tgmove = GameObject.Find("Target").GetComponent<targetRandomMover>() as targetRandomMover;
+		tgmove = GameObject.Find("Target").GetComponent<targetRandomMover>();
 	}
 	
 	// Update is called once per frame
