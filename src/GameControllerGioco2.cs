@@ -256,32 +256,32 @@ public class GameControllerGioco2 : MonoBehaviour
 		if (riempito >= limiteTalcoDentro && !flagLimitaTempo)
 		{					
 			punteggioPrecedente = punteggio;
-            int _p = 0;
+            int puntiBase = 0;
             // Base points per difficulty step; values outside 1 to 6 add no base points.
             switch (parametroPunteggio)
             {
                 case 1:
-                    _p = 1000;
+                    puntiBase = 1000;
                     break;
                 case 2:   
-                    _p = 1400;
+                    puntiBase = 1400;
                     break;
                 case 3:
-                    _p = 1800;
+                    puntiBase = 1800;
                     break;
                 case 4:                                  
-                    _p = 2200;   
+                    puntiBase = 2200;   
                     break;
                 case 5:        
-                    _p = 2600;
+                    puntiBase = 2600;
                     break;
                 case 6:    
-                    _p = 3000;
+                    puntiBase = 3000;
                     break;
             }		    
             // Example: parametroPunteggio 2 with 20 s left gives 1400 + 4*2*20 = 1560, plus the
             // spark bonus.
-            punteggio = punteggio +_p + 4*parametroPunteggio*(int)(timeRiferimento-myTime) + punteggioScintilla;     
+            punteggio = punteggio +puntiBase + 4*parametroPunteggio*(int)(timeRiferimento-myTime) + punteggioScintilla;     
 			flagLimitaTempo = true;			
 	        // With 15 s or more left, the remaining time is cut to 10 s so the round ends soon
 	        // after the bar fills.
@@ -406,11 +406,11 @@ public class GameControllerGioco2 : MonoBehaviour
                     gestTap.SetActive(false);
                     tocca.SetActive(false);
                 }
-				// Bonus rises with the seconds still left on the countdown: with 5 s left, prova
+				// Bonus rises with the seconds still left on the countdown: with 5 s left, secondiBonus
 				// is 6 and the bonus adds 6*parametroPunteggio.
-				int prova = (int)(contatoreScintilla.GetSecondi() - contatoreScintilla.TempoReale());
-                prova++;
-				punteggioScintilla += parametroPunteggio * prova;
+				int secondiBonus = (int)(contatoreScintilla.GetSecondi() - contatoreScintilla.TempoReale());
+                secondiBonus++;
+				punteggioScintilla += parametroPunteggio * secondiBonus;
 				avantiScintilla = true;
 				AggiornaTempoScintille();				
 				contatoreScintilla.Stoppa();				
