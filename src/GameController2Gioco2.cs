@@ -74,7 +74,7 @@ public class GameController2Gioco2 : MonoBehaviour {
 	  
 	private bool flagRiattivaFurt;
 	
-	private bool ff;
+	private bool controlloAttivo;
 	
 	
 	
@@ -84,7 +84,7 @@ public class GameController2Gioco2 : MonoBehaviour {
 		colliderBeccuccioFon = fon.GetComponent<BoxCollider>();	
 
 		
-		gm = base.GetComponent<GameControllerGioco2>();
+		gm = GetComponent<GameControllerGioco2>();
 		
 		
 		cachedPosition = mainCamera.transform.position;
@@ -388,9 +388,9 @@ public class GameController2Gioco2 : MonoBehaviour {
 	
 	bool RagazzaRuotata()
 	{
-		// ff is false for one second after Restart, so a leftover turned pose cannot cause an
+		// controlloAttivo is false for one second after Restart, so a leftover turned pose cannot cause an
 		// instant catch.
-		if(ff)
+		if(controlloAttivo)
 			return animatorRagazza.GetCurrentAnimatorStateInfo(0).IsName("GiraLentamente");
 		else
 			return false;
@@ -484,7 +484,7 @@ public class GameController2Gioco2 : MonoBehaviour {
 		if(!animatorPhon.GetCurrentAnimatorStateInfo(0).IsName("PosIniziale"))
 			animatorPhon.SetTrigger("triggerRitornaIdle");
 	
-		ff=false;
+		controlloAttivo=false;
 		StartCoroutine(WaitThree());
 		
     }
@@ -500,7 +500,7 @@ public class GameController2Gioco2 : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 	
 	
-		ff=true;
+		controlloAttivo=true;
 	}
 
 }
