@@ -213,29 +213,29 @@ public class GameControllerGioco3 : MonoBehaviour {
     //Metodo di gestione dei suoni del gioco (suoni che si attivano su tutti i GameObject)
     void PlaySottoFondi()
     {
-        foreach (AudioSource suoniPrincipali in suoniPrincipali)
+        foreach (AudioSource sorgente in suoniPrincipali)
         {
-            if (!suoniPrincipali.isPlaying)
+            if (!sorgente.isPlaying)
             {
-                suoniPrincipali.Play();
+                sorgente.Play();
             }
             // The sources are matched here by name, not by index as in Start, and the volume is
             // set again on every call so the sound settings hold after StopSottoFondi halves them.
-            if (suoniPrincipali.name == "Musica")
+            if (sorgente.name == "Musica")
             {
-                suoniPrincipali.volume = 0.3f;
+                sorgente.volume = 0.3f;
                 if (!musicEffect)
                 {
-                    suoniPrincipali.volume = 0f;
+                    sorgente.volume = 0f;
                 }
             }
             
-            if (suoniPrincipali.name == "SottoFondo")
+            if (sorgente.name == "SottoFondo")
             {
-                suoniPrincipali.volume = 1f;
+                sorgente.volume = 1f;
                 if (!soundEffect)
                 {
-                    suoniPrincipali.volume = 0f;
+                    sorgente.volume = 0f;
                 }
             }
             
