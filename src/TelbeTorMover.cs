@@ -11,7 +11,7 @@ public class TelbeTorMover : MonoBehaviour {
 	
 	seCondShooter seco;
 	
-	private bool amaze;
+	private bool cameraMoving;
 	private bool reson;
 	private bool ok;
 
@@ -28,14 +28,14 @@ public class TelbeTorMover : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(amaze){
+		if(cameraMoving){
 			// The lerp factor 10*deltaTime moves a fixed share of the remaining distance each
 			// frame (about 17% at 60 fps). It slows near the end without ever landing exactly,
 			// hence the snap within 0.01.
 			scam.transform.position = Vector3.Lerp(scam.transform.position, campos.transform.position, 10*Time.deltaTime);
 			scam.transform.LookAt(target.position);
 			if(Vector3.Distance(scam.transform.position, campos.transform.position)<=.01f){
-				amaze = false;
+				cameraMoving = false;
 				scam.transform.position = campos.transform.position;
 				scam.transform.rotation = campos.transform.rotation;
 			}
@@ -53,7 +53,7 @@ public class TelbeTorMover : MonoBehaviour {
 		// before the camera glide starts.
 		scene.transform.parent = transform.parent;
 		scene.transform.ChangeLayersRecursively("mortale" , 9);
-		amaze = true;
+		cameraMoving = true;
 		seco.start = true;
 		ok=true;
 		seco.cam.camera.enabled = true;
