@@ -413,9 +413,9 @@ public class ControllerGame9 : MonoBehaviour {
 	}
 	void CadeMostro()
 	{
-		float oo						= Mathf.LerpAngle(pivotMostro.transform.eulerAngles.x,
+		float angoloX						= Mathf.LerpAngle(pivotMostro.transform.eulerAngles.x,
 																   100,2* Time.deltaTime);
-		pivotMostro.transform.eulerAngles 	= new Vector3 (oo,
+		pivotMostro.transform.eulerAngles 	= new Vector3 (angoloX,
 																pivotMostro.transform.eulerAngles.y,
 																pivotMostro.transform.eulerAngles.z);
 		
@@ -615,29 +615,29 @@ public class ControllerGame9 : MonoBehaviour {
 	
 	void GeneraOndata()
 	{
-		int idx		= Random.Range(0,3);
+		int tana		= Random.Range(0,3);
 
-		bool cic = true;
+		bool cercaLato = true;
 		// Tries random sides until one is enabled in boolLati. ScegliLati always enables at least
 		// one side, so the loop ends.
 		do{
-			int topi 	= Random.Range(0,3);
-			if(boolLati[topi]){
-				// idx picks one of the three burrows on the chosen side. The side also sets the
+			int lato 	= Random.Range(0,3);
+			if(boolLati[lato]){
+				// tana picks one of the three burrows on the chosen side. The side also sets the
 				// heading, since MoveRat pushes along the creature's local forward.
-				arrayTopi[contatoreTopi].transform.position =  latiTane[topi,idx].transform.position;
+				arrayTopi[contatoreTopi].transform.position =  latiTane[lato,tana].transform.position;
 				arrayTopi[contatoreTopi].collider.enabled = true;
-				if(topi == 0)
+				if(lato == 0)
 				arrayTopi[contatoreTopi].transform.eulerAngles = new Vector3(0,180,0);
-				if(topi == 1)
+				if(lato == 1)
 				arrayTopi[contatoreTopi].transform.eulerAngles = new Vector3(0,90,0);
-				if(topi == 2)
+				if(lato == 2)
 				arrayTopi[contatoreTopi].transform.eulerAngles = new Vector3(0,-90,0);
 				MoveRat(arrayTopi[contatoreTopi]);
 				contatoreTopi++;
-				cic=false;
+				cercaLato=false;
 			}
-		}while(cic);
+		}while(cercaLato);
 	}
 	
 	void ScegliLati()
@@ -695,7 +695,7 @@ public class ControllerGame9 : MonoBehaviour {
 		}
 		else
 		{
-			ray = Camera.main.ScreenPointToRay((Vector3)Input.GetTouch(0)
+			ray = Camera.main.ScreenPointToRay(Input.GetTouch(0)
 				.position);
 		}
 
@@ -879,15 +879,15 @@ public class ControllerGame9 : MonoBehaviour {
 		);
 	}
 	//set suoni wackos
-	public void SuoniWackos(AudioClip t)
+	public void SuoniWackos(AudioClip clip)
 	{
-		wackos.audio.clip 				= t;
+		wackos.audio.clip 				= clip;
 		wackos.audio.Play();
 	}
 	//set speciale suoni (generali)
-	public void PlaySuoniZController(AudioClip t)
+	public void PlaySuoniZController(AudioClip clip)
 	{
-		audio.PlayOneShot(t);
+		audio.PlayOneShot(clip);
 	}
 	//rotazione dell'armadio
 	public void RuotaArmadio(){
@@ -966,7 +966,7 @@ public class ControllerGame9 : MonoBehaviour {
 		// Spreads one wave across the level duration with five slots of slack, e.g. level 1:
 		// 30/(11+5) = 1.875 s between creatures. Must run after SetParametriLivelli, which sets
 		// both inputs.
-		cadenzaTopo					= (float)contoAllaRovescia/(float)(nTopiOndata+5);
+		cadenzaTopo					= (float)contoAllaRovescia/(nTopiOndata+5);
 		
 		tempo 	 				= 0;
 		tempoLimiteTrappolaUsato= 0;
@@ -1037,7 +1037,7 @@ public class ControllerGame9 : MonoBehaviour {
 		tutorialObj.SetActive(false);
 		if(livello==1)
 		{
-			guiScript.SetPunti(""+0);
+			guiScript.SetPunti("0");
 			punteggio = 0;
 			punteggioPrecedente=0;
 			
