@@ -106,7 +106,7 @@ public class GameController8 : MonoBehaviour
 	Vector3 cameraStartPos;
 	Vector3 cameraEndPos;
 	Vector3 proxRotazione;
-	Vector3 proxRotazion2;
+	Vector3 proxRotazioneOra;
 	Ray ray;
 	Ray ray2;
 	RaycastHit hitGlobale;	
@@ -239,9 +239,9 @@ public class GameController8 : MonoBehaviour
 		punteggio = 0;
 		punteggioPrecedente = 0;
 		
-		SystemaScript temp2 = GameObject.Find ("zSystem").GetComponent<SystemaScript>();
-		musicEffect = temp2.ppScript.GetBool ("music",false); 
-		soundEffect = temp2.ppScript.GetBool ("sound",false); 
+		SystemaScript systemaScript = GameObject.Find ("zSystem").GetComponent<SystemaScript>();
+		musicEffect = systemaScript.ppScript.GetBool ("music",false); 
+		soundEffect = systemaScript.ppScript.GetBool ("sound",false); 
 
 		if (!musicEffect) {
 			musica.audio.volume = 0f; 
@@ -475,7 +475,7 @@ public class GameController8 : MonoBehaviour
 		}
 
 		bottiglie[contBottiglia].transform.position = posBottiglie[posDiLancio].transform.position;
-		bottiglie[contBottiglia].transform.eulerAngles = new Vector3((float)UnityEngine.Random.Range(-50,50), 0f, 0f );
+		bottiglie[contBottiglia].transform.eulerAngles = new Vector3(UnityEngine.Random.Range(-50,50), 0f, 0f );
 		bottiglie[contBottiglia].rigidbody.isKinematic = false;
 		bottiglie[contBottiglia].collider.enabled = true;
 
@@ -806,7 +806,7 @@ public class GameController8 : MonoBehaviour
 	void MoveTowardsOra()
 	{
 		pivotOra.transform.eulerAngles = new Vector3(pivotOra.transform.eulerAngles.x,pivotOra.transform.eulerAngles.y,
-		                                             Mathf.MoveTowardsAngle(pivotOra.transform.eulerAngles.z, proxRotazion2.z, 20f*Time.deltaTime));
+		                                             Mathf.MoveTowardsAngle(pivotOra.transform.eulerAngles.z, proxRotazioneOra.z, 20f*Time.deltaTime));
 	}
 	
 	Vector3 CoordinateScena()
@@ -837,7 +837,7 @@ public class GameController8 : MonoBehaviour
 		
 		// The hour hand moves forward one hour mark, 30 degrees; the minute hand is sent to a full
 		// turn.
-		proxRotazion2 = new Vector3(0f, 0f, pivotOra.transform.eulerAngles.z + 30);
+		proxRotazioneOra = new Vector3(0f, 0f, pivotOra.transform.eulerAngles.z + 30);
 		proxRotazione = new Vector3(0f, 0f, 360);
 		
 		zzz.SetActive(false);
@@ -1036,15 +1036,15 @@ public class GameController8 : MonoBehaviour
 		ResetLevel();
 	}
 	
-	public void SuoniWackos(AudioClip t)
+	public void SuoniWackos(AudioClip clip)
 	{
-		wackos.audio.clip = t;
+		wackos.audio.clip = clip;
 		wackos.audio.Play();
 	}
 	
-	public void PlaySuoniZController(AudioClip t)
+	public void PlaySuoniZController(AudioClip clip)
 	{
-		audio.PlayOneShot(t);
+		audio.PlayOneShot(clip);
 	}
 
 	public void RestartGame()
@@ -1098,7 +1098,7 @@ public class GameController8 : MonoBehaviour
 		sveglia.animation.Stop();
 		PulleRestartOggetti();
 		proxRotazione = Vector3.zero;
-		proxRotazion2 = Vector3.zero;
+		proxRotazioneOra = Vector3.zero;
 		obiettivoMinuti = 0;
 		
 		lunghezzaSwipeAvanti = 0;
