@@ -140,10 +140,10 @@ public class GameControllerTromba : MonoBehaviour
 	void Start ()
 	{        
 		volumeMusicaStart = musicaLivello.audio.volume;
-		SystemaScript sys_script_tmp = GameObject.Find("zSystem").GetComponent<SystemaScript>();
-		  musicEffect = sys_script_tmp.ppScript.GetBool ("music", false);
+		SystemaScript systemaScript = GameObject.Find("zSystem").GetComponent<SystemaScript>();
+		  musicEffect = systemaScript.ppScript.GetBool ("music", false);
 		
-      		soundEffect = sys_script_tmp.ppScript.GetBool ("sound", false);
+      		soundEffect = systemaScript.ppScript.GetBool ("sound", false);
 		
 		if (!musicEffect) {
 						musicaLivello.audio.volume = 0.0f;
@@ -166,15 +166,15 @@ public class GameControllerTromba : MonoBehaviour
 		touchScript.enabled=false;
 
 		//recupero vars
-		rotazioneLevaIniziale = (Quaternion)leva.transform.rotation;
+		rotazioneLevaIniziale = leva.transform.rotation;
 		
 		sferaOrig=sfera;
 		sostegnoSferaOrig=sostegnoSfera;
 
-		wackoAnimator = (Animator)wacko.GetComponent ("Animator");;
+		wackoAnimator = (Animator)wacko.GetComponent ("Animator");
 
-		posizionePartenzaPosiz= (Vector3)uomo.transform.position;
-		posizionePartenzaRotaz= (Quaternion)uomo.transform.rotation;
+		posizionePartenzaPosiz= uomo.transform.position;
+		posizionePartenzaRotaz= uomo.transform.rotation;
 		// altri init
 		Time.timeScale = 1;
 
@@ -192,8 +192,8 @@ public class GameControllerTromba : MonoBehaviour
 	
 	IEnumerator ResetUomo(){
 		
-		uomo.transform.position= (Vector3)posizionePartenzaPosiz;
-		uomo.transform.rotation= (Quaternion)posizionePartenzaRotaz;
+		uomo.transform.position= posizionePartenzaPosiz;
+		uomo.transform.rotation= posizionePartenzaRotaz;
 		yield return new WaitForEndOfFrame();
 		
 		}
@@ -752,30 +752,30 @@ public class GameControllerTromba : MonoBehaviour
 	
 	IEnumerator RuotaUomo(){
 		
-		Vector3 distanzaU;
+		Vector3 angoliUomo;
 		Quaternion rotazione;
 		do{
 		 uomo.transform.rotation = Quaternion.Lerp (uomo.transform.rotation, posizioneArrivo.transform.rotation,1* Time.deltaTime);
 			
 			yield return new WaitForEndOfFrame();
 			rotazione=uomo.transform.rotation;
-			distanzaU = rotazione.eulerAngles;
+			angoliUomo = rotazione.eulerAngles;
 			
 			
 			
-		}while( distanzaU.y <220);
+		}while( angoliUomo.y <220);
 		
-		Quaternion rotazione1;
-		Vector3 distanzaU1;
+		Quaternion rotazioneSpavento;
+		Vector3 angoliSpavento;
 		do{
 		 uomo.transform.rotation = Quaternion.Lerp (uomo.transform.rotation, posizioneSpavento.transform.rotation,4* Time.deltaTime);
 			
 			yield return new WaitForEndOfFrame();
-			rotazione1=uomo.transform.rotation;
-			distanzaU1 = rotazione1.eulerAngles;
+			rotazioneSpavento=uomo.transform.rotation;
+			angoliSpavento = rotazioneSpavento.eulerAngles;
 			
 			
-		}while( distanzaU1.y >180);
+		}while( angoliSpavento.y >180);
 		
 	
 		
@@ -818,7 +818,7 @@ public class GameControllerTromba : MonoBehaviour
 		float volumeAlto=musicaLivello.audio.volume;
 
 		// Half the current music volume, restored after the win clip has played.
-		float volumeBasso=musicaLivello.audio.audio.volume/2;
+		float volumeBasso=musicaLivello.audio.volume/2;
 		
 		musicaLivello.audio.volume=volumeBasso;
 
@@ -890,12 +890,12 @@ public class GameControllerTromba : MonoBehaviour
 	
 	//tutorial sliders
 	
-	public void TutoriaSliderLeftOFF (bool tmpBool){
+	public void TutoriaSliderLeftOFF (bool nutellaOK){
 		// The tutorial arrows exist only on the first level; on other levels this does nothing.
 		if(livelloSelezionato <=1){
-		tutorialNutellaOK=tmpBool;
-		tutorialObj1.SetActive(!tmpBool);
-		tutorialObj2.SetActive(tmpBool);
+		tutorialNutellaOK=nutellaOK;
+		tutorialObj1.SetActive(!nutellaOK);
+		tutorialObj2.SetActive(nutellaOK);
 		}
 		
 	}
