@@ -6,7 +6,7 @@ public class AttivaTromba : MonoBehaviour {
     public GameObject trombetta;
     public GameObject effettoAria;
     private GameControllerTromba gameControllerTromba;
-    private arController010 gameControllerTromba2;
+    private arController010 arControllerTromba;
 
     void Awake(){
         ResetTromba();
@@ -18,7 +18,7 @@ public class AttivaTromba : MonoBehaviour {
         if(Application.loadedLevelName == "010")
             gameControllerTromba = GameObject.Find("zController").GetComponent<GameControllerTromba>();
         else
-            gameControllerTromba2 = GameObject.Find("RootScene/10/zController").GetComponent<arController010>();
+            arControllerTromba = GameObject.Find("RootScene/10/zController").GetComponent<arController010>();
     }
     
     void OnCollisionEnter(Collision collision) {        
@@ -38,8 +38,8 @@ public class AttivaTromba : MonoBehaviour {
             {
                 // Looked up again on each hit by a shorter path than in Start, replacing the
                 // reference found there.
-                gameControllerTromba2 = GameObject.Find("zController").GetComponent<arController010>();
-                gameControllerTromba2.audio.PlayOneShot(gameControllerTromba2.audioTromba);
+                arControllerTromba = GameObject.Find("zController").GetComponent<arController010>();
+                arControllerTromba.audio.PlayOneShot(arControllerTromba.audioTromba);
             }
             // Each hit restarts the two-second shutoff, so an earlier timer cannot cut a later puff
             // short.
