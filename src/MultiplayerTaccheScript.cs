@@ -68,12 +68,12 @@ public class MultiplayerTaccheScript : MonoBehaviour
 		// 5 to maxes[1].
 		for(int i =0; i < 40; ++i)
 		{
-			int out_test = Mathf.FloorToInt(i/4);
-			int out_test2 = i % 4;
+			int gioco = Mathf.FloorToInt(i/4);
+			int posizione = i % 4;
 
 			if(charCarta[i] == '2')
 			{
-				maxes[out_test]+=out_test2+2;
+				maxes[gioco]+=posizione+2;
 			}
 		}
 
@@ -193,9 +193,9 @@ public class MultiplayerTaccheScript : MonoBehaviour
 	private void RipristinaCard()
 	{
 		// A string shorter than the 40 cards is read with the missing cards not owned.
-		string stringa = zSystem.ppScript.GetString ("owned_cards",false).PadRight (40, '0');
+		string stringCarte = zSystem.ppScript.GetString ("owned_cards",false).PadRight (40, '0');
 		
-		char[] charCarta = stringa.ToCharArray ();
+		char[] charCarta = stringCarte.ToCharArray ();
 		string chiave = string.Empty;
 		
 		// Turns every used '2' back to '1' so owned cards regain their base state.
@@ -214,7 +214,7 @@ public class MultiplayerTaccheScript : MonoBehaviour
 			zSystem.ppScript.SetInt(chiave, maxes[i],false,false);
 		}
 		
-		stringa = new string (charCarta);
-		zSystem.ppScript.SetString ("owned_cards", stringa,true,false);
+		stringCarte = new string (charCarta);
+		zSystem.ppScript.SetString ("owned_cards", stringCarte,true,false);
 	}
 }
