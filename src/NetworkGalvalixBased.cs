@@ -231,9 +231,9 @@ public class NetworkGalvalixBased : MonoBehaviour {
 		yield return syncload;
 		JSONNode ajaxsync = Reply(syncload);
 		if (ajaxsync != null){
-			int fr = ajaxsync["msg"].Count;
-			friendsSuggest = new string[fr,3];
-			for (int i=0; i<fr; i++){
+			int count = ajaxsync["msg"].Count;
+			friendsSuggest = new string[count,3];
+			for (int i=0; i<count; i++){
 				friendsSuggest[i,0] = ajaxsync["msg"][i][0].ToString().Replace("\"", string.Empty);
 				friendsSuggest[i,1] = ajaxsync["msg"][i][1].ToString().Replace("\"", string.Empty);
 				//the third column is an avatar index: a social profile picture (URL) shows avatar 0
