@@ -74,17 +74,17 @@ public class WackAttackScript : MonoBehaviour
 		isLoading = true;
 		string url = daUrl + "checkconnection.html";
 		WWW wwwcheck = new WWW(url);
-		int cooo = 0;
-		while (!wwwcheck.isDone && cooo <= 10)
+		int attempts = 0;
+		while (!wwwcheck.isDone && attempts <= 10)
 		{
-			if(debug) { Debug.Log(cooo); }
+			if(debug) { Debug.Log(attempts); }
 			yield return new WaitForSeconds(.5f);
-			cooo++;
+			attempts++;
 		}
 		
 		// The polling loop gives up after about 5.5 seconds; a reply that came within it is read,
 		// and without one isConnected stays false. Either way the loading ends.
-		if(cooo <= 10)
+		if(attempts <= 10)
 		{
 			// Yielding on a finished WWW returns at once; it only hands control back to Unity for
 			// one step before error is read.
@@ -459,9 +459,9 @@ public class WackAttackScript : MonoBehaviour
 			
 			// Here msg is itself the list of results, and each result is read by position, first
 			// and second element, not by key.
-			int fr = ajaxsync["msg"].Count;
-			friendsSuggest = new string[fr,2];
-			for(int i = 0; i < fr; i++)
+			int count = ajaxsync["msg"].Count;
+			friendsSuggest = new string[count,2];
+			for(int i = 0; i < count; i++)
 			{
 				// Quotes are stripped here by hand because these values are read with ToString,
 				// not the implicit string conversion used elsewhere.
