@@ -8,7 +8,7 @@ public class TestDownloadManager : MonoBehaviour {
 	private float progressOfScenes;
 	private bool loaded;
 	private Rect bgSize;
-	private float progressOfScenes2;
+	private float barOffset;
 
 	// Use this for initialization
 	IEnumerator Start () {
@@ -79,13 +79,13 @@ public class TestDownloadManager : MonoBehaviour {
 	{
 		if (!loaded)
 		{
-			progressOfScenes2+=Time.deltaTime;
+			barOffset+=Time.deltaTime;
 			GUI.DrawTexture(bgSize, loading);
 			// Rounds up to one decimal: 0.4567 gives CeilToInt(456.7)=457, shown as 45.7%.
 			GUI.Label(new Rect(10,10,Screen.width,40),"Scaricamento: "+(Mathf.CeilToInt(progressOfScenes*1000)*.1f)+"%");
 			// The bar width follows progress. The texture repeats 32*progress times across it and
 			// uses half its height, while the time-driven x offset makes it scroll.
-			GUI.DrawTextureWithTexCoords(new Rect(0,2,progressOfScenes*Screen.width,8),bar,new Rect(progressOfScenes2,0,32*progressOfScenes,0.5f));
+			GUI.DrawTextureWithTexCoords(new Rect(0,2,progressOfScenes*Screen.width,8),bar,new Rect(barOffset,0,32*progressOfScenes,0.5f));
 		}
 	}
 }
