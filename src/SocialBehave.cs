@@ -53,12 +53,12 @@ public class SocialBehave : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// num is passed to the SDK as the number of friends to load; the list arrives in
+	/// limit is passed to the SDK as the number of friends to load; the list arrives in
 	/// OnFriendsDataLoaded.
 	/// </summary>
-	public void LoadFriendsInfo(GameObject caller, int num = 20) {
+	public void LoadFriendsInfo(GameObject caller, int limit = 20) {
 		callBackObj = caller;
-		SPFacebook.instance.LoadFrientdsInfo(num);
+		SPFacebook.instance.LoadFrientdsInfo(limit);
 	}
 	
 	public void FacebookLogin(GameObject caller) {

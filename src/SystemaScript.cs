@@ -56,8 +56,8 @@ public class SystemaScript : MonoBehaviour {
 		socialScript.FacebookInvite(caller, msg);
 	}
 	
-	public void FacebookFriendsList (GameObject caller, int num) {
-		socialScript.LoadFriendsInfo(caller, num);
+	public void FacebookFriendsList (GameObject caller, int limit) {
+		socialScript.LoadFriendsInfo(caller, limit);
 	}
 	
 	public void FacebookShare (GameObject caller, string flink, string flinkname, string flinkcaption, string flinkdescription, string fpicture) {
