@@ -191,7 +191,7 @@ public class SystemGUI : MonoBehaviour {
 		
 		float padding = onePercW*10;
 		
-		Rect confimBtn, cancelBtn;
+		Rect cancelBtn, confirmBtn;
 		float btnW;
 		float btnH = onePercH*10;
 		// One-button layout: half the window wide. On a 960x540 window the button is 480x54 with
@@ -199,25 +199,25 @@ public class SystemGUI : MonoBehaviour {
 		if(popupCallbackTarget == null || (popupCallbackTarget != null && popupConfirm == popupCancel)) {
 			btnW= onePercW*50;
 			
-			confimBtn = new Rect(
+			cancelBtn = new Rect(
 				popupWPerc*0.5f - btnW*0.5f,
 				popupHPerc - btnH - padding,
 				btnW,
 				btnH
 			);
 			
-			cancelBtn = confimBtn;
+			confirmBtn = cancelBtn;
 		} else {
 			btnW = onePercW*35;
 			
-			confimBtn = new Rect(
+			cancelBtn = new Rect(
 				popupWPerc*0.5f + padding*0.5f,
 				popupHPerc - btnH - padding,
 				btnW,
 				btnH
 			);
 			
-			cancelBtn = new Rect(
+			confirmBtn = new Rect(
 				popupWPerc*0.5f - btnW - padding*0.5f,
 				popupHPerc - btnH - padding,
 				btnW,
@@ -231,12 +231,12 @@ public class SystemGUI : MonoBehaviour {
 		
 		GUI.Label(new Rect(popupWPerc*0.5f - labelW*0.5f, padding, labelW, labelH), popupMsg);
 		
-		if(popupCallbackTarget != null && GUI.Button(cancelBtn, popupConfirm)) {
+		if(popupCallbackTarget != null && GUI.Button(confirmBtn, popupConfirm)) {
 			popupCallbackTarget.SendMessage("PopupCallback", popupCallbackName);
 			ClosePopup();
 		}
 		
-		if(popupConfirm != popupCancel && GUI.Button(confimBtn, popupCancel)) {
+		if(popupConfirm != popupCancel && GUI.Button(cancelBtn, popupCancel)) {
 			ClosePopup();
 		}
 		
