@@ -247,45 +247,45 @@ public class WackoGUI : MonoBehaviour
 		myFriendListFB = multiScript.myFriendListFB;
 		// All layout is built from one percent of screen height. For a 1080-pixel screen that is
 		// 10.8, and constCalculate is then 216, 129.6 and 64.8 pixels.
-		percHeight = (float)Screen.height * 0.01f;
+		percHeight = Screen.height * 0.01f;
 		// These are shared sizes used throughout the layout: 20% for large icons, 12% as the row
 		// pitch in every list, and 6% for small icons and half-row offsets.
 		constCalculate = new float[]{ percHeight * 20f, percHeight * 12f, percHeight * 6f };
-		popupWindowRect = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+		popupWindowRect = new Rect(0f, 0f, Screen.width, Screen.height);
 		// A 1x1 black texture at 50% alpha is made in code. It becomes the window background on a
 		// later line, which darkens the screen behind popups.
 		black = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 		black.SetPixel(0, 0, new Color(0f, 0f, 0f, 0.5f));
 		black.Apply();
-		pivotPoint = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+		pivotPoint = new Vector2(Screen.width / 2, Screen.height / 2);
 		borderFix = 2f * percHeight;
 		// The background is a square as tall as the screen, centred horizontally, so it is never
 		// stretched on wider screens.
-		bgRect = new Rect((float)(Screen.width - Screen.height) * 0.5f, 0f, (float)Screen.height, (float)Screen.height);
-		loadRect = new Rect(((float)Screen.width - constCalculate[0]) * 0.5f, ((float)Screen.height - constCalculate[0]) * 0.5f, constCalculate[0], constCalculate[0]);
-		loadRectText = new Rect(((float)Screen.width - constCalculate[0]) * 0.5f, ((float)Screen.height - constCalculate[0]) * 0.65f, constCalculate[0], constCalculate[0]);
-		allScreenRect = new Rect((float)Screen.width * 0.5f - (float)Screen.height * 0.5f, 0f, (float)Screen.height, (float)Screen.height);
-		downloadCardRect = new Rect(((float)Screen.width - percHeight * 35f) * 0.5f, (float)Screen.height - percHeight * 20f, percHeight * 35f, percHeight * 9f);
-		creditsRect = new Rect(0f, (float)Screen.height - percHeight * 10f, (float)Screen.width, percHeight * 10f);
+		bgRect = new Rect((Screen.width - Screen.height) * 0.5f, 0f, Screen.height, Screen.height);
+		loadRect = new Rect((Screen.width - constCalculate[0]) * 0.5f, (Screen.height - constCalculate[0]) * 0.5f, constCalculate[0], constCalculate[0]);
+		loadRectText = new Rect((Screen.width - constCalculate[0]) * 0.5f, (Screen.height - constCalculate[0]) * 0.65f, constCalculate[0], constCalculate[0]);
+		allScreenRect = new Rect(Screen.width * 0.5f - Screen.height * 0.5f, 0f, Screen.height, Screen.height);
+		downloadCardRect = new Rect((Screen.width - percHeight * 35f) * 0.5f, Screen.height - percHeight * 20f, percHeight * 35f, percHeight * 9f);
+		creditsRect = new Rect(0f, Screen.height - percHeight * 10f, Screen.width, percHeight * 10f);
 		loginRect = new Rect[36];
-		float num = 45f;
-		loginRect[0] = new Rect(((float)Screen.width - percHeight * num) * 0.5f, percHeight * 10f, percHeight * num, percHeight * num * 0.5f);
-		loginRect[1] = new Rect(((float)Screen.width - percHeight * num) * 0.5f, percHeight * 21f, percHeight * num, percHeight * num);
-		loginRect[2] = new Rect(((float)Screen.width - percHeight * num) * 0.5f, percHeight * 56f, percHeight * num, percHeight * num);
-		float single = 35f;
-		float single1 = percHeight * 2f;
-		loginRect[3] = new Rect(((float)Screen.width - percHeight * single) * 0.5f, loginRect[2].center.y - percHeight * single * 0.25f * 1.5f - 1f * percHeight - single1, percHeight * single, percHeight * single * 0.25f);
-		loginRect[4] = new Rect(((float)Screen.width - percHeight * single) * 0.5f, loginRect[2].center.y - loginRect[3].height * 0.5f - single1, loginRect[3].width, loginRect[3].height);
-		loginRect[5] = new Rect(((float)Screen.width - percHeight * single) * 0.5f, loginRect[4].yMax + 1f * percHeight, loginRect[3].width, loginRect[3].height);
-		loginRectGuest = new Rect(((float)Screen.width - percHeight * single) * 0.5f, loginRect[4].yMax + 8f * percHeight, loginRect[3].width, loginRect[3].height);
-		loginRect[6] = new Rect((float)Screen.width * 0.5f - percHeight * 9f * 2.3f, percHeight * 22f, percHeight * 9f * 4.6f, percHeight * 9f);
+		float imageSize = 45f;
+		loginRect[0] = new Rect((Screen.width - percHeight * imageSize) * 0.5f, percHeight * 10f, percHeight * imageSize, percHeight * imageSize * 0.5f);
+		loginRect[1] = new Rect((Screen.width - percHeight * imageSize) * 0.5f, percHeight * 21f, percHeight * imageSize, percHeight * imageSize);
+		loginRect[2] = new Rect((Screen.width - percHeight * imageSize) * 0.5f, percHeight * 56f, percHeight * imageSize, percHeight * imageSize);
+		float buttonWidth = 35f;
+		float buttonLift = percHeight * 2f;
+		loginRect[3] = new Rect((Screen.width - percHeight * buttonWidth) * 0.5f, loginRect[2].center.y - percHeight * buttonWidth * 0.25f * 1.5f - 1f * percHeight - buttonLift, percHeight * buttonWidth, percHeight * buttonWidth * 0.25f);
+		loginRect[4] = new Rect((Screen.width - percHeight * buttonWidth) * 0.5f, loginRect[2].center.y - loginRect[3].height * 0.5f - buttonLift, loginRect[3].width, loginRect[3].height);
+		loginRect[5] = new Rect((Screen.width - percHeight * buttonWidth) * 0.5f, loginRect[4].yMax + 1f * percHeight, loginRect[3].width, loginRect[3].height);
+		loginRectGuest = new Rect((Screen.width - percHeight * buttonWidth) * 0.5f, loginRect[4].yMax + 8f * percHeight, loginRect[3].width, loginRect[3].height);
+		loginRect[6] = new Rect(Screen.width * 0.5f - percHeight * 9f * 2.3f, percHeight * 22f, percHeight * 9f * 4.6f, percHeight * 9f);
 		loginRect[7] = new Rect(loginRect[6].x, percHeight * 45f, loginRect[6].width, loginRect[6].height);
 		loginRect[8] = new Rect(loginRect[2].x, loginRect[4].y - 1f * percHeight - loginRect[2].height * 0.35f, loginRect[2].width, loginRect[2].height * 0.7f);
-		float single2 = 55f;
+		float logoDueSize = 55f;
 		loginRectCollectBox = new Rect(loginRect[2].x - loginRect[2].width * 0.14f, percHeight * 32f, loginRect[2].width * 1.14f, loginRect[2].width * 1.14f * 0.465f);
 		loginRectCollectBoxText = new Rect(loginRect[2].x, percHeight * 36f, loginRect[2].width * 0.94f, loginRect[2].width * 1.14f * 0.465f);
-		loginRectLogoDue = new Rect(((float)Screen.width - percHeight * single2) * 0.5f, percHeight * 12f, percHeight * single2, percHeight * single2 * 0.34f);
-		loginRect[9] = new Rect((float)Screen.width - percHeight * 7f - borderFix, borderFix, percHeight * 7f, percHeight * 7f);
+		loginRectLogoDue = new Rect((Screen.width - percHeight * logoDueSize) * 0.5f, percHeight * 12f, percHeight * logoDueSize, percHeight * logoDueSize * 0.34f);
+		loginRect[9] = new Rect(Screen.width - percHeight * 7f - borderFix, borderFix, percHeight * 7f, percHeight * 7f);
 		loginRect[10] = new Rect(loginRect[9].x, loginRect[9].center.y - 1f * percHeight, percHeight * 7f, percHeight * 21f);
 		// These button rects are relative to the loginRect[10] group, not to the screen, because
 		// they are drawn between BeginGroup and EndGroup. The group clips them while it is smaller
@@ -294,10 +294,10 @@ public class WackoGUI : MonoBehaviour
 		loginRect[12] = new Rect(loginRect[11].x, loginRect[11].yMax + 1f * percHeight, constCalculate[2], constCalculate[2]);
 		loginRect[13] = new Rect(loginRect[11].x, loginRect[12].yMax + 1f * percHeight, constCalculate[2], constCalculate[2]);
 		loginRect[14] = new Rect(loginRect[9].x - percHeight * 28f, loginRect[9].y, percHeight * 28f, percHeight * 7f);
-		loginRect[15] = new Rect((float)Screen.width - percHeight * 7f - borderFix, (float)Screen.height - percHeight * 7f - borderFix, percHeight * 7f, percHeight * 7f);
-		loginRect[16] = new Rect(loginRect[8].x, constCalculate[1], loginRect[8].width, percHeight * num * 0.5f);
-		loginRect[17] = new Rect(loginRect[8].x, percHeight * 42f, loginRect[8].width, percHeight * num * 0.5f);
-		loginRect[18] = new Rect(loginRect[8].x, percHeight * 72f, loginRect[8].width, percHeight * num * 0.5f);
+		loginRect[15] = new Rect(Screen.width - percHeight * 7f - borderFix, Screen.height - percHeight * 7f - borderFix, percHeight * 7f, percHeight * 7f);
+		loginRect[16] = new Rect(loginRect[8].x, constCalculate[1], loginRect[8].width, percHeight * imageSize * 0.5f);
+		loginRect[17] = new Rect(loginRect[8].x, percHeight * 42f, loginRect[8].width, percHeight * imageSize * 0.5f);
+		loginRect[18] = new Rect(loginRect[8].x, percHeight * 72f, loginRect[8].width, percHeight * imageSize * 0.5f);
 		loginRect[19] = new Rect(loginRect[3].x, loginRect[16].yMax - loginRect[3].height * 0.75f, loginRect[3].width, loginRect[3].height);
 		loginRect[20] = new Rect(loginRect[3].x, loginRect[17].yMax - loginRect[3].height * 0.75f, loginRect[3].width, loginRect[3].height);
 		loginRect[21] = new Rect(loginRect[3].x, loginRect[18].yMax - loginRect[3].height * 0.75f, loginRect[3].width, loginRect[3].height);
@@ -308,14 +308,14 @@ public class WackoGUI : MonoBehaviour
 		loginRect[29] = new Rect(loginRect[18].center.x - percHeight * 7f, loginRect[18].y + 2.25f * percHeight, percHeight * 14f, percHeight * 14f);
 		loginRect[24] = new Rect(loginRect[29].x - borderFix - percHeight * 7f, loginRect[29].center.y - percHeight * 3.5f, percHeight * 7f, percHeight * 7f);
 		loginRect[25] = new Rect(loginRect[29].xMax + borderFix, loginRect[24].y, loginRect[24].width, loginRect[24].height);
-		loginRect[30] = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
-		loginRect[22] = new Rect((float)Screen.width * 0.5f - percHeight * 33f, loginRect[9].yMax + borderFix, percHeight * 66f, percHeight * 87f);
+		loginRect[30] = new Rect(0f, 0f, Screen.width, Screen.height);
+		loginRect[22] = new Rect(Screen.width * 0.5f - percHeight * 33f, loginRect[9].yMax + borderFix, percHeight * 66f, percHeight * 87f);
 		loginRect[31] = new Rect(loginRect[30].width * 0.5f - percHeight * 13.61f, loginRect[30].height * 0.065f, percHeight * 27.23f, percHeight * 10f);
-		loginRect[33] = new Rect(0f, loginRect[7].y - percHeight * 5f, (float)Screen.width, percHeight * 7f);
+		loginRect[33] = new Rect(0f, loginRect[7].y - percHeight * 5f, Screen.width, percHeight * 7f);
 		loginRect[34] = new Rect(loginRect[8].x, loginRect[8].y, loginRect[8].width, loginRect[2].height * 0.5f);
-		loginRect[35] = new Rect(0f, loginRect[6].y - percHeight * 5f, (float)Screen.width, percHeight * 7f);
+		loginRect[35] = new Rect(0f, loginRect[6].y - percHeight * 5f, Screen.width, percHeight * 7f);
 		settingRect = new Rect[6];
-		settingRect[0] = new Rect((float)Screen.width * 0.5f - percHeight * 25.84f, percHeight * 48f - percHeight * 17f, percHeight * 51.68f, percHeight * 17f);
+		settingRect[0] = new Rect(Screen.width * 0.5f - percHeight * 25.84f, percHeight * 48f - percHeight * 17f, percHeight * 51.68f, percHeight * 17f);
 		settingRect[1] = new Rect(settingRect[0].x, percHeight * 52f, settingRect[0].width, settingRect[0].height);
 		settingRect[2] = new Rect(settingRect[0].x + settingRect[0].width * 0.07f, settingRect[0].center.y - percHeight * 3.5f, percHeight * 15f, percHeight * 7f);
 		settingRect[3] = new Rect(settingRect[2].x, settingRect[1].center.y - settingRect[2].height * 0.5f, settingRect[2].width, settingRect[2].height);
@@ -325,11 +325,11 @@ public class WackoGUI : MonoBehaviour
 		creaAccountRect[0] = new Rect(loginRect[6].x, percHeight * 15f, loginRect[6].width, loginRect[6].height);
 		creaAccountRect[1] = new Rect(loginRect[6].x, percHeight * 35f, loginRect[6].width, loginRect[6].height);
 		creaAccountRect[2] = new Rect(loginRect[6].x, percHeight * 55f, loginRect[6].width, loginRect[6].height);
-		creaAccountRect[3] = new Rect(0f, percHeight * 10f, (float)Screen.width, percHeight * 7f);
-		creaAccountRect[4] = new Rect(0f, percHeight * 30f, (float)Screen.width, creaAccountRect[3].height);
-		creaAccountRect[5] = new Rect(0f, percHeight * 50f, (float)Screen.width, creaAccountRect[3].height);
+		creaAccountRect[3] = new Rect(0f, percHeight * 10f, Screen.width, percHeight * 7f);
+		creaAccountRect[4] = new Rect(0f, percHeight * 30f, Screen.width, creaAccountRect[3].height);
+		creaAccountRect[5] = new Rect(0f, percHeight * 50f, Screen.width, creaAccountRect[3].height);
 		creaAccountRect[6] = new Rect(loginRect[8].x, percHeight * 77f, loginRect[2].width, loginRect[2].height * 0.5f);
-		titleRect = new Rect((float)Screen.width * 0.15f, loginRect[9].y, (float)Screen.width * 0.7f, percHeight * 7.5f);
+		titleRect = new Rect(Screen.width * 0.15f, loginRect[9].y, Screen.width * 0.7f, percHeight * 7.5f);
 		titleClassificaRect = new Rect(titleRect.x, 0f, titleRect.width, titleRect.height);
 		popupRect = new Rect[4];
 		popupRect[0] = new Rect(creaAccountRect[6].x, percHeight * 50f - creaAccountRect[6].height * 0.5f, creaAccountRect[6].width, creaAccountRect[6].height);
@@ -352,8 +352,8 @@ public class WackoGUI : MonoBehaviour
 		selectAttackRect[0] = new Rect(scrollRect1.center.x - menuRiepilogoRect[0].width * 0.5f, menuRiepilogoRect[0].height + scrollRect1.height * 0.08f, menuRiepilogoRect[0].width, menuRiepilogoRect[0].height);
 		selectAttackRect[1] = new Rect(menuRiepilogoRect[1].x + percHeight * 0.5f, 0f, percHeight * 11f, percHeight * 11f);
 		selectPowerRect = new Rect[4];
-		selectPowerRect[0] = new Rect((float)Screen.width * 0.5f - percHeight * 10f, percHeight * 45f - constCalculate[0], constCalculate[0], constCalculate[0]);
-		selectPowerRect[1] = new Rect((float)Screen.width * 0.5f - constCalculate[0], selectPowerRect[0].yMax + percHeight * 2.5f, percHeight * 40f, percHeight * 10f);
+		selectPowerRect[0] = new Rect(Screen.width * 0.5f - percHeight * 10f, percHeight * 45f - constCalculate[0], constCalculate[0], constCalculate[0]);
+		selectPowerRect[1] = new Rect(Screen.width * 0.5f - constCalculate[0], selectPowerRect[0].yMax + percHeight * 2.5f, percHeight * 40f, percHeight * 10f);
 		selectPowerRect[2] = new Rect(titleRect.x, selectPowerRect[1].yMax + percHeight * 2f, titleRect.width, titleRect.height);
 		selectPowerRect[3] = new Rect(creaAccountRect[6].x, loginRect[4].center.y - creaAccountRect[6].height * 0.5f, creaAccountRect[6].width, creaAccountRect[6].height);
 		findButtonRect = new Rect[4];
@@ -365,14 +365,14 @@ public class WackoGUI : MonoBehaviour
 		buttonRankRect[1] = new Rect(loginRect[22].center.x + percHeight * 0.12f, buttonRankRect[0].y, buttonRankRect[0].width, buttonRankRect[0].height);
 		avatarFBRect = new Rect(loginRect[26].x + loginRect[26].width * 0.25f, loginRect[26].y + loginRect[26].height * 0.25f, loginRect[26].width * 0.5f, loginRect[26].height * 0.5f);
 		defenseRect = new Rect[11];
-		defenseRect[0] = new Rect(loginRect[9].x, (float)Screen.height - loginRect[9].height - borderFix, loginRect[9].width, loginRect[9].height);
-		defenseRect[1] = new Rect(borderFix, (float)Screen.height - menuRiepilogoRect[1].height - borderFix, (float)Screen.width - (borderFix * 2f + defenseRect[0].width), menuRiepilogoRect[1].height);
-		defenseRect[2] = new Rect((float)Screen.width * 0.5f - percHeight * 5f, percHeight * 23f, percHeight * 10f, percHeight * 10f);
+		defenseRect[0] = new Rect(loginRect[9].x, Screen.height - loginRect[9].height - borderFix, loginRect[9].width, loginRect[9].height);
+		defenseRect[1] = new Rect(borderFix, Screen.height - menuRiepilogoRect[1].height - borderFix, Screen.width - (borderFix * 2f + defenseRect[0].width), menuRiepilogoRect[1].height);
+		defenseRect[2] = new Rect(Screen.width * 0.5f - percHeight * 5f, percHeight * 23f, percHeight * 10f, percHeight * 10f);
 		defenseRect[3] = new Rect(defenseRect[2].xMax - defenseRect[2].width * 0.3f, defenseRect[2].center.y - percHeight * 12.5f, percHeight * 25f, percHeight * 25f);
 		defenseRect[4] = new Rect(defenseRect[2].x + defenseRect[2].width * 0.3f - percHeight * 25f, defenseRect[2].center.y - percHeight * 12.5f, percHeight * 25f, percHeight * 25f);
 		defenseRect[5] = new Rect(defenseRect[2].center.x - percHeight * 12.5f, defenseRect[2].yMax + percHeight * 5f, percHeight * 25f, percHeight * 25f);
 		defenseRect[6] = new Rect(defenseRect[5].x, defenseRect[5].yMax - percHeight * 14f, defenseRect[5].width, percHeight * 10f);
-		defenseRect[7] = new Rect((float)Screen.width * 0.025f, defenseRect[6].yMax, (float)Screen.width * 0.95f, percHeight * 18f);
+		defenseRect[7] = new Rect(Screen.width * 0.025f, defenseRect[6].yMax, Screen.width * 0.95f, percHeight * 18f);
 		defenseRect[8] = new Rect(defenseRect[2].center.x + percHeight * 4f, defenseRect[7].yMax, percHeight * 18f, percHeight * 11.76f);
 		defenseRect[9] = new Rect(defenseRect[2].center.x - defenseRect[8].width - percHeight * 4f, defenseRect[8].y, defenseRect[8].width, defenseRect[8].height);
 		defenseRect[10] = new Rect(defenseRect[2].center.x - defenseRect[8].width * 0.5f, defenseRect[8].y, defenseRect[8].width, defenseRect[8].height);
@@ -382,8 +382,8 @@ public class WackoGUI : MonoBehaviour
 		// Thumb sizes, paddings and fonts are all scaled from screen height, so the same skin
 		// keeps its proportions on every device. Note that this changes the shared skin asset
 		// itself at run time.
-		guiskin.horizontalSliderThumb.fixedHeight = (float)Mathf.FloorToInt(percHeight * 10f);
-		guiskin.horizontalSliderThumb.fixedWidth = (float)Mathf.FloorToInt(percHeight * 10f);
+		guiskin.horizontalSliderThumb.fixedHeight = Mathf.FloorToInt(percHeight * 10f);
+		guiskin.horizontalSliderThumb.fixedWidth = Mathf.FloorToInt(percHeight * 10f);
 		guiskin.customStyles[2].padding = new RectOffset(Mathf.CeilToInt(percHeight * 1.5f), Mathf.CeilToInt(percHeight * 1.5f), 0, 0);
 		guiskin.customStyles[18].padding = new RectOffset(Mathf.CeilToInt(percHeight * 3.5f), Mathf.CeilToInt(percHeight * 3.5f), Mathf.CeilToInt(percHeight * 3.5f), Mathf.CeilToInt(percHeight * 3.5f));
 		guiskin.box.padding = new RectOffset(Mathf.CeilToInt(percHeight * 3.5f), Mathf.CeilToInt(percHeight * 3.5f), Mathf.CeilToInt(percHeight * 3.5f), Mathf.CeilToInt(percHeight * 3.5f));
@@ -488,50 +488,50 @@ public class WackoGUI : MonoBehaviour
 
 	private string GetCards()
 	{
-		int num = 0;
-		string str = ppScript.GetString("owned_cards", false);
+		int owned = 0;
+		string cards = ppScript.GetString("owned_cards", false);
 		// This counts every character that is not '0' in the stored owned_cards string. For
 		// example, "1010" gives 2. The result is shown on the home page against a total of 40.
-		for (int i = 0; i < str.Length; i++)
+		for (int i = 0; i < cards.Length; i++)
 		{
-			if (str[i] != '0')
+			if (cards[i] != '0')
 			{
-				num++;
+				owned++;
 			}
 		}
-		return num.ToString();
+		return owned.ToString();
 	}
 
 	private IEnumerator LoadDataSet()
 	{
 		// The folder under persistent data is created first, because File.WriteAllBytes does not
 		// create missing folders.
-		if (!Directory.Exists(string.Concat(Application.persistentDataPath, "/QCAR/")))
+		if (!Directory.Exists(Application.persistentDataPath + "/QCAR/"))
 		{
-			Directory.CreateDirectory(string.Concat(Application.persistentDataPath, "/QCAR/"));
+			Directory.CreateDirectory(Application.persistentDataPath + "/QCAR/");
 			Debug.Log("Directory QCAR created!");
 		}
-		string str = string.Concat(Application.streamingAssetsPath, "/QCAR/WackosCardDef.xml");
-		WWW wWW = new WWW(str);
-		yield return wWW;
+		string xmlUrl = Application.streamingAssetsPath + "/QCAR/WackosCardDef.xml";
+		WWW www = new WWW(xmlUrl);
+		yield return www;
 		// Streaming assets are read through WWW, because on Android they sit inside the package
 		// and cannot be read with File. Each file is copied out on its own, so a failure on one
 		// does not stop the other.
-		if (wWW != null && string.IsNullOrEmpty(wWW.error))
+		if (www != null && string.IsNullOrEmpty(www.error))
 		{
-			File.WriteAllBytes(string.Concat(Application.persistentDataPath, "/QCAR/WackosCardDef.xml"), wWW.bytes);
+			File.WriteAllBytes(Application.persistentDataPath + "/QCAR/WackosCardDef.xml", www.bytes);
 			Debug.Log("XML success!");
 		}
 		else
 		{
 			Debug.Log("XML error!");
 		}
-		string str1 = string.Concat(Application.streamingAssetsPath, "/QCAR/WackosCardDef.dat");
-		wWW = new WWW(str1);
-		yield return wWW;
-		if (wWW != null && string.IsNullOrEmpty(wWW.error))
+		string datUrl = Application.streamingAssetsPath + "/QCAR/WackosCardDef.dat";
+		www = new WWW(datUrl);
+		yield return www;
+		if (www != null && string.IsNullOrEmpty(www.error))
 		{
-			File.WriteAllBytes(string.Concat(Application.persistentDataPath, "/QCAR/WackosCardDef.dat"), wWW.bytes);
+			File.WriteAllBytes(Application.persistentDataPath + "/QCAR/WackosCardDef.dat", www.bytes);
 			Debug.Log("DAT success!");
 		}
 		else
