@@ -742,7 +742,7 @@ public class WackoGUI : MonoBehaviour
 			// The shared label style is enlarged and right-aligned for this one text only. It is
 			// set back on the lines that follow, so other labels keep the normal size and
 			// centring.
-			guiskin.label.fontSize = Mathf.CeilToInt((float)fontBig * 1.3f);
+			guiskin.label.fontSize = Mathf.CeilToInt(fontBig * 1.3f);
 			guiskin.label.alignment = TextAnchor.MiddleRight;
 			TextShadowed(loginRectCollectBoxText, ownedCards + "/40", guiskin.label, textStyleColor[2]);
 			guiskin.label.fontSize = fontNormal;
@@ -768,7 +768,7 @@ public class WackoGUI : MonoBehaviour
 				PageSwitcher(5);
 			}
 			TextShadowed(loginRect[4], "Wack'Attack", guiskin.label, textStyleColor[2]);
-			TextShadowed(loginRect[14], string.Concat("ciao\n", nLogin.currentUser.username, "!"), guiskin.customStyles[6], textStyleColor[1]);
+			TextShadowed(loginRect[14], "ciao\n" + nLogin.currentUser.username + "!", guiskin.customStyles[6], textStyleColor[1]);
 			GUI.BeginGroup(loginRect[10]);
 			GUI.DrawTexture(new Rect(0f, 0f, menuWidth, menuHeight), login[3], ScaleMode.StretchToFill);
 			if (GUI.Button(loginRect[11], string.Empty, guiskin.customStyles[5]) && !nGalvalix.isLoading && !showPopup)
@@ -846,7 +846,7 @@ public class WackoGUI : MonoBehaviour
 				selectAvatar--;
 				if (selectAvatar < 0)
 				{
-					selectAvatar = (int)avatar.Length - 1;
+					selectAvatar = avatar.Length - 1;
 				}
 			}
 			if (GUI.Button(loginRect[25], string.Empty, guiskin.customStyles[14]) && !nGalvalix.isLoading && !showPopup)
@@ -854,7 +854,7 @@ public class WackoGUI : MonoBehaviour
 				soundSource.PlayOneShot(audioSound[0]);
 				// Moving right past the last avatar wraps to 0.
 				selectAvatar++;
-				if (selectAvatar > (int)avatar.Length - 1)
+				if (selectAvatar > avatar.Length - 1)
 				{
 					selectAvatar = 0;
 				}
@@ -866,7 +866,7 @@ public class WackoGUI : MonoBehaviour
 				// Facebook profile picture. The arrow buttons above only wrap within 0 to
 				// Length-1, so that value can only come from outside those buttons, since
 				// selectAvatar is public.
-				if (selectAvatar != (int)avatar.Length)
+				if (selectAvatar != avatar.Length)
 				{
 					multiScript.CambiaAvatar(selectAvatar.ToString());
 				}
@@ -877,7 +877,7 @@ public class WackoGUI : MonoBehaviour
 			}
 			// Same avatar.Length check as above; it chooses the label "Facebook" instead of
 			// indexing nameAvatar, which has no entry for that value.
-			if (selectAvatar != (int)avatar.Length)
+			if (selectAvatar != avatar.Length)
 			{
 				TextShadowed(loginRect[21], nameAvatar[selectAvatar], guiskin.label, textStyleColor[2]);
 			}
@@ -1026,42 +1026,42 @@ public class WackoGUI : MonoBehaviour
 		}
 		// Content height is 4% of padding plus one row (12% of screen height) per entry. For
 		// example, 10 entries gives 124% of screen height.
-		float single = percHeight * 4f + constCalculate[1] * (float)nTotElement;
-		scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, single));
+		float contentHeight = percHeight * 4f + constCalculate[1] * nTotElement;
+		scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, contentHeight));
 		if (nTotElement != 0)
 		{
 			for (int i = 0; i < nTotElement; i++)
 			{
-				string str = null;
-				Texture2D texture2D = null;
+				string name = null;
+				Texture2D avatarTexture = null;
 				string point = null;
 				string io = null;
 				if (!globalRank)
 				{
-					str = CutLongName(multiScript.classificaAmici[i].GetName());
-					texture2D = avatar[multiScript.classificaAmici[i].GetAvatar()];
+					name = CutLongName(multiScript.classificaAmici[i].GetName());
+					avatarTexture = avatar[multiScript.classificaAmici[i].GetAvatar()];
 					point = multiScript.classificaAmici[i].GetPoint();
 					io = multiScript.classificaAmici[i].GetIo();
 				}
 				else
 				{
-					str = CutLongName(multiScript.classifica[i].GetName());
-					texture2D = avatar[multiScript.classifica[i].GetAvatar()];
+					name = CutLongName(multiScript.classifica[i].GetName());
+					avatarTexture = avatar[multiScript.classifica[i].GetAvatar()];
 					point = multiScript.classifica[i].GetPoint();
 					io = multiScript.classifica[i].GetIo();
 				}
 				// A value of "1" in io marks a row that belongs to the current player. That row
 				// gets styles 21 and 35 instead of 22 and 3.
-				int num = ((io != "1") ? 22 : 21);
-				int num1 = ((io != "1") ? 3 : 35);
+				int nameStyle = ((io != "1") ? 22 : 21);
+				int pointStyle = ((io != "1") ? 3 : 35);
 				// Rows are placed by their index, 12% of screen height apart, starting 5% below
 				// the top of the big box.
-				Rect rect = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + percHeight * 5f + constCalculate[1] * (float)i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-				GUI.Label(rect, str, guiskin.customStyles[num]);
-				Rect rect1 = new Rect(menuRiepilogoRect[2].x, rect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
-				GUI.DrawTexture(rect1, texture2D);
-				Rect rect2 = new Rect(menuRiepilogoRect[4].x, rect.center.y - percHeight * 2.5f, menuRiepilogoRect[4].width, menuRiepilogoRect[4].height);
-				GUI.Label(rect2, string.Concat(point, " pt"), guiskin.customStyles[num1]);
+				Rect rowRect = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + percHeight * 5f + constCalculate[1] * i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+				GUI.Label(rowRect, name, guiskin.customStyles[nameStyle]);
+				Rect avatarRect = new Rect(menuRiepilogoRect[2].x, rowRect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
+				GUI.DrawTexture(avatarRect, avatarTexture);
+				Rect pointRect = new Rect(menuRiepilogoRect[4].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[4].width, menuRiepilogoRect[4].height);
+				GUI.Label(pointRect, point + " pt", guiskin.customStyles[pointStyle]);
 			}
 		}
 		GUI.EndScrollView();
@@ -1075,38 +1075,38 @@ public class WackoGUI : MonoBehaviour
 			soundSource.PlayOneShot(audioSound[0]);
 			PageSwitcher(3);
 		}
-		int count = myGameTo.Count;
-		int count1 = myGameFrom.Count;
-		int count2 = myGameEnded.Count;
+		int countTo = myGameTo.Count;
+		int countFrom = myGameFrom.Count;
+		int countEnded = myGameEnded.Count;
 		// The total content height is one row per game in all three lists, plus two section
 		// headers, the divider bar and 4% of padding. If this falls short of what is drawn, the
 		// bottom rows cannot be scrolled to.
-		float single = (float)count * constCalculate[1] + (float)count1 * constCalculate[1] + (float)count2 * constCalculate[1] + menuRiepilogoRect[0].height * 2f + menuRiepilogoRect[5].height + 4f * percHeight;
-		scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, single));
+		float contentHeight = countTo * constCalculate[1] + countFrom * constCalculate[1] + countEnded * constCalculate[1] + menuRiepilogoRect[0].height * 2f + menuRiepilogoRect[5].height + 4f * percHeight;
+		scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, contentHeight));
 		TextShadowed(menuRiepilogoRect[0], "in corso", guiskin.customStyles[20], textStyleColor[1]);
 		float yMax = 0f;
-		if (count != 0)
+		if (countTo != 0)
 		{
-			for (int i = 0; i < count; i++)
+			for (int i = 0; i < countTo; i++)
 			{
-				string str = CutLongName(myGameTo[i].GetNameEnemy());
-				Rect rect = new Rect(menuRiepilogoRect[1].x, menuRiepilogoRect[0].yMax + constCalculate[1] * (float)i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-				GUI.Label(rect, str, guiskin.customStyles[22]);
-				Rect rect1 = new Rect(menuRiepilogoRect[2].x, rect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
-				GUI.DrawTexture(rect1, myGameTo[i].GetAvatarEnemy());
-				Rect rect2 = new Rect(menuRiepilogoRect[3].x, rect.center.y - percHeight * 2.5f, menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
-				if (GUI.Button(rect2, string.Empty) && !nGalvalix.isLoading && !showPopup)
+				string nameEnemy = CutLongName(myGameTo[i].GetNameEnemy());
+				Rect rowRect = new Rect(menuRiepilogoRect[1].x, menuRiepilogoRect[0].yMax + constCalculate[1] * i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+				GUI.Label(rowRect, nameEnemy, guiskin.customStyles[22]);
+				Rect avatarRect = new Rect(menuRiepilogoRect[2].x, rowRect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
+				GUI.DrawTexture(avatarRect, myGameTo[i].GetAvatarEnemy());
+				Rect turnRect = new Rect(menuRiepilogoRect[3].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
+				if (GUI.Button(turnRect, string.Empty) && !nGalvalix.isLoading && !showPopup)
 				{
 					soundSource.PlayOneShot(audioSound[0]);
 					pDifesa = myGameTo[i];
 					multiScript.SelezionaDifesa(pDifesa);
 				}
-				TextShadowed(rect2, "tocca a te", guiskin.customStyles[28], textStyleColor[0]);
+				TextShadowed(turnRect, "tocca a te", guiskin.customStyles[28], textStyleColor[0]);
 				// Only the last row stores its bottom edge, which then becomes the starting point
 				// for the next section.
-				if (i + 1 == count)
+				if (i + 1 == countTo)
 				{
-					yMax = rect.yMax;
+					yMax = rowRect.yMax;
 				}
 			}
 		}
@@ -1117,64 +1117,64 @@ public class WackoGUI : MonoBehaviour
 			// under the header.
 			yMax = menuRiepilogoRect[0].yMax - 4f * percHeight;
 		}
-		for (int j = 0; j < count1; j++)
+		for (int j = 0; j < countFrom; j++)
 		{
-			string str1 = CutLongName(myGameFrom[j].GetNameEnemy());
-			Rect rect3 = new Rect(menuRiepilogoRect[1].x, yMax + percHeight * 4f + constCalculate[1] * (float)j, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-			if (GUI.Button(rect3, str1, guiskin.customStyles[23]))
+			string nameEnemy = CutLongName(myGameFrom[j].GetNameEnemy());
+			Rect rowRect = new Rect(menuRiepilogoRect[1].x, yMax + percHeight * 4f + constCalculate[1] * j, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+			if (GUI.Button(rowRect, nameEnemy, guiskin.customStyles[23]))
 			{
 				soundSource.PlayOneShot(audioSound[0]);
 				multiScript.RiepilogoAttacco(myGameFrom[j]);
 			}
-			Rect rect4 = new Rect(menuRiepilogoRect[2].x, rect3.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
-			GUI.DrawTexture(rect4, myGameFrom[j].GetAvatarEnemy());
-			Rect rect5 = new Rect(menuRiepilogoRect[4].x, rect3.center.y - percHeight * 2.5f, menuRiepilogoRect[4].width, menuRiepilogoRect[4].height);
-			GUI.Label(rect5, "in attesa...", guiskin.customStyles[3]);
+			Rect avatarRect = new Rect(menuRiepilogoRect[2].x, rowRect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
+			GUI.DrawTexture(avatarRect, myGameFrom[j].GetAvatarEnemy());
+			Rect stateRect = new Rect(menuRiepilogoRect[4].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[4].width, menuRiepilogoRect[4].height);
+			GUI.Label(stateRect, "in attesa...", guiskin.customStyles[3]);
 			// If there are no outgoing games, yMax keeps the value from the section above, so the
 			// divider follows straight after it.
-			if (j + 1 == count1)
+			if (j + 1 == countFrom)
 			{
-				yMax = rect3.yMax;
+				yMax = rowRect.yMax;
 			}
 		}
-		float single1 = yMax + 4f * percHeight;
-		GUI.DrawTexture(new Rect(menuRiepilogoRect[5].x, single1, menuRiepilogoRect[5].width, menuRiepilogoRect[5].height), lineBarBlue);
-		float height = single1 + menuRiepilogoRect[5].height;
-		TextShadowed(new Rect(menuRiepilogoRect[0].x, height, menuRiepilogoRect[0].width, menuRiepilogoRect[0].height), "completati", guiskin.customStyles[20], textStyleColor[1]);
-		for (int k = 0; k < count2; k++)
+		float dividerY = yMax + 4f * percHeight;
+		GUI.DrawTexture(new Rect(menuRiepilogoRect[5].x, dividerY, menuRiepilogoRect[5].width, menuRiepilogoRect[5].height), lineBarBlue);
+		float endedHeaderY = dividerY + menuRiepilogoRect[5].height;
+		TextShadowed(new Rect(menuRiepilogoRect[0].x, endedHeaderY, menuRiepilogoRect[0].width, menuRiepilogoRect[0].height), "completati", guiskin.customStyles[20], textStyleColor[1]);
+		for (int k = 0; k < countEnded; k++)
 		{
-			string str2 = CutLongName(myGameEnded[k].GetNameEnemy());
-			bool flag = false;
+			string nameEnemy = CutLongName(myGameEnded[k].GetNameEnemy());
+			bool won = false;
 			// A game counts as won when the title is "w" and this user received it, or the title
 			// is "l" and this user sent it. Every other combination shows as a loss.
 			if (myGameEnded[k].GetTitle() == "w" && myGameEnded[k].GetUserTo() == nLogin.login_user)
 			{
-				flag = true;
+				won = true;
 			}
 			if (myGameEnded[k].GetTitle() == "l" && myGameEnded[k].GetUserFrom() == nLogin.login_user)
 			{
-				flag = true;
+				won = true;
 			}
-			Rect rect6 = new Rect(menuRiepilogoRect[1].x, height + menuRiepilogoRect[0].height + constCalculate[1] * (float)k, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-			if (GUI.Button(rect6, str2, guiskin.customStyles[21]))
+			Rect rowRect = new Rect(menuRiepilogoRect[1].x, endedHeaderY + menuRiepilogoRect[0].height + constCalculate[1] * k, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+			if (GUI.Button(rowRect, nameEnemy, guiskin.customStyles[21]))
 			{
 				soundSource.PlayOneShot(audioSound[0]);
 				multiScript.nomeAmicoNotifica = myGameEnded[k].GetNameEnemy();
-				multiScript.RiepilogoFinite(myGameEnded[k], flag);
+				multiScript.RiepilogoFinite(myGameEnded[k], won);
 			}
-			Rect rect7 = new Rect(menuRiepilogoRect[2].x, rect6.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
-			GUI.DrawTexture(rect7, myGameEnded[k].GetAvatarEnemy());
-			if (flag)
+			Rect avatarRect = new Rect(menuRiepilogoRect[2].x, rowRect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
+			GUI.DrawTexture(avatarRect, myGameEnded[k].GetAvatarEnemy());
+			if (won)
 			{
-				GUI.DrawTexture(new Rect(menuRiepilogoRect[6].x, rect6.center.y - percHeight * 3f, menuRiepilogoRect[6].width, menuRiepilogoRect[6].height), winIcon);
-				Rect rect8 = new Rect(menuRiepilogoRect[7].x, rect6.center.y - percHeight * 2.5f, menuRiepilogoRect[7].width, menuRiepilogoRect[7].height);
-				GUI.Label(rect8, "Hai vinto!", guiskin.customStyles[25]);
+				GUI.DrawTexture(new Rect(menuRiepilogoRect[6].x, rowRect.center.y - percHeight * 3f, menuRiepilogoRect[6].width, menuRiepilogoRect[6].height), winIcon);
+				Rect resultRect = new Rect(menuRiepilogoRect[7].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[7].width, menuRiepilogoRect[7].height);
+				GUI.Label(resultRect, "Hai vinto!", guiskin.customStyles[25]);
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect(menuRiepilogoRect[6].x, rect6.center.y - percHeight * 3f, menuRiepilogoRect[6].width, menuRiepilogoRect[6].height), loseIcon);
-				Rect rect9 = new Rect(menuRiepilogoRect[7].x, rect6.center.y - percHeight * 2.5f, menuRiepilogoRect[7].width, menuRiepilogoRect[7].height);
-				GUI.Label(rect9, "Hai perso", guiskin.customStyles[25]);
+				GUI.DrawTexture(new Rect(menuRiepilogoRect[6].x, rowRect.center.y - percHeight * 3f, menuRiepilogoRect[6].width, menuRiepilogoRect[6].height), loseIcon);
+				Rect resultRect = new Rect(menuRiepilogoRect[7].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[7].width, menuRiepilogoRect[7].height);
+				GUI.Label(resultRect, "Hai perso", guiskin.customStyles[25]);
 			}
 		}
 		GUI.EndScrollView();
