@@ -1215,57 +1215,57 @@ public class WackoGUI : MonoBehaviour
 				TextShadowed(loginRect[22], "Aggiungi amici per iniziare a giocare.", guiskin.label, textStyleColor[1]);
 				if (!telbetorFriendList)
 				{
-					Rect rect = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + loginRect[22].height * 0.5f + menuRiepilogoRect[1].height, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-					if (GUI.Button(rect, string.Empty) && !nGalvalix.isLoading && !showPopup)
+					Rect inviteRect = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + loginRect[22].height * 0.5f + menuRiepilogoRect[1].height, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+					if (GUI.Button(inviteRect, string.Empty) && !nGalvalix.isLoading && !showPopup)
 					{
 						GoogleAnalytics.Client.SendSocialHit("invite", "facebook", "/home");
 						soundSource.PlayOneShot(audioSound[0]);
-						zSystem.FacebookInvite(gameObject, string.Concat("Sei sotto Wack’Attack! Ti sfido a una battaglia di scherzi! Scarica Wack’Attack, l’app di Wacko’s per iOS o Android e cercami con il nickname ", nLogin.currentUser.username, " . Ti aspetto!"));
+						zSystem.FacebookInvite(gameObject, "Sei sotto Wack’Attack! Ti sfido a una battaglia di scherzi! Scarica Wack’Attack, l’app di Wacko’s per iOS o Android e cercami con il nickname " + nLogin.currentUser.username + " . Ti aspetto!");
 						// The invite stays in a loading state until the Facebook callback clears
 						// it somewhere outside this class.
 						nGalvalix.isLoading = true;
 					}
-					TextShadowed(rect, "invita amici", guiskin.customStyles[28], textStyleColor[0]);
+					TextShadowed(inviteRect, "invita amici", guiskin.customStyles[28], textStyleColor[0]);
 				}
 			}
 			else
 			{
-				float single = percHeight * 4f + constCalculate[1] * (float)count;
-				scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, single));
+				float contentHeight = percHeight * 4f + constCalculate[1] * count;
+				scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, contentHeight));
 				for (int i = 0; i < count; i++)
 				{
 					string name = null;
-					Texture2D texture2D = null;
+					Texture2D avatarTexture = null;
 					if (!telbetorFriendList)
 					{
 						name = myFriendListFB[i].GetName();
-						texture2D = myFriendListFB[i].GetAvatar();
+						avatarTexture = myFriendListFB[i].GetAvatar();
 					}
 					else
 					{
 						name = myFriendList[i].GetName();
-						texture2D = avatar[myFriendList[i].GetAvatar()];
+						avatarTexture = avatar[myFriendList[i].GetAvatar()];
 					}
 					// Friends without a name are shown as "Wacker".
 					if (string.IsNullOrEmpty(name))
 					{
 						name = "Wacker";
 					}
-					string str = CutLongName(name);
-					Rect rect1 = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + percHeight * 5f + constCalculate[1] * (float)i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-					GUI.Label(rect1, str, guiskin.customStyles[22]);
-					Rect rect2 = new Rect(menuRiepilogoRect[2].x, rect1.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
+					string shortName = CutLongName(name);
+					Rect rowRect = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + percHeight * 5f + constCalculate[1] * i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+					GUI.Label(rowRect, shortName, guiskin.customStyles[22]);
+					Rect avatarRect = new Rect(menuRiepilogoRect[2].x, rowRect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
 					if (!telbetorFriendList)
 					{
-						GUI.DrawTexture(rect2, avatarFBTexture);
-						GUI.DrawTexture(new Rect(rect2.x + rect2.width * 0.25f, rect2.y + rect2.height * 0.25f, rect2.width * 0.5f, rect2.height * 0.5f), texture2D);
+						GUI.DrawTexture(avatarRect, avatarFBTexture);
+						GUI.DrawTexture(new Rect(avatarRect.x + avatarRect.width * 0.25f, avatarRect.y + avatarRect.height * 0.25f, avatarRect.width * 0.5f, avatarRect.height * 0.5f), avatarTexture);
 					}
 					else
 					{
-						GUI.DrawTexture(rect2, texture2D);
+						GUI.DrawTexture(avatarRect, avatarTexture);
 					}
-					Rect rect3 = new Rect(menuRiepilogoRect[3].x, rect1.center.y - percHeight * 2.5f, menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
-					if (GUI.Button(rect3, string.Empty) && !nGalvalix.isLoading && !showPopup)
+					Rect challengeRect = new Rect(menuRiepilogoRect[3].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
+					if (GUI.Button(challengeRect, string.Empty) && !nGalvalix.isLoading && !showPopup)
 					{
 						soundSource.PlayOneShot(audioSound[0]);
 						if (!telbetorFriendList)
@@ -1277,18 +1277,18 @@ public class WackoGUI : MonoBehaviour
 							multiScript.VaiInPartita(myFriendList[i]);
 						}
 					}
-					TextShadowed(rect3, "sfida", guiskin.customStyles[28], textStyleColor[0]);
+					TextShadowed(challengeRect, "sfida", guiskin.customStyles[28], textStyleColor[0]);
 				}
 				if (!telbetorFriendList)
 				{
-					Rect rect4 = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + percHeight * 5f + constCalculate[1] * (float)count, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-					if (GUI.Button(rect4, string.Empty) && !nGalvalix.isLoading && !showPopup)
+					Rect inviteRect = new Rect(menuRiepilogoRect[1].x, loginRect[22].y + percHeight * 5f + constCalculate[1] * count, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+					if (GUI.Button(inviteRect, string.Empty) && !nGalvalix.isLoading && !showPopup)
 					{
 						soundSource.PlayOneShot(audioSound[0]);
-						zSystem.FacebookInvite(gameObject, string.Concat("Sei sotto Wack’Attack! Ti sfido a una battaglia di scherzi! Scarica Wack’Attack, l’app di Wacko’s per iOS o Android e cercami con il nickname ", nLogin.currentUser.username, " . Ti aspetto!"));
+						zSystem.FacebookInvite(gameObject, "Sei sotto Wack’Attack! Ti sfido a una battaglia di scherzi! Scarica Wack’Attack, l’app di Wacko’s per iOS o Android e cercami con il nickname " + nLogin.currentUser.username + " . Ti aspetto!");
 						nGalvalix.isLoading = true;
 					}
-					TextShadowed(rect4, "invita amici", guiskin.customStyles[28], textStyleColor[0]);
+					TextShadowed(inviteRect, "invita amici", guiskin.customStyles[28], textStyleColor[0]);
 				}
 				GUI.EndScrollView();
 			}
@@ -1318,49 +1318,49 @@ public class WackoGUI : MonoBehaviour
 			{
 				nosuggest = true;
 			}
-			int length = 0;
+			int suggestCount = 0;
 			if (!nosuggest)
 			{
 				// friendsSuggest is a two-dimensional array with three columns per row: id, name
 				// and avatar index. Length counts every cell, so dividing by 3 gives the number of
 				// rows. For example, 15 cells means 5 suggestions.
-				length = (int)nGalvalix.friendsSuggest.Length / 3;
+				suggestCount = nGalvalix.friendsSuggest.Length / 3;
 			}
 			// The scroll content height must cover the search field, every suggestion row and the
 			// full height of the three-button group, or the lower buttons cannot be scrolled into
 			// view.
-			scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, loginRect[32].yMax + percHeight * 4f + constCalculate[1] * (float)length + findButtonRect[3].yMax - findButtonRect[1].y));
+			scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, loginRect[32].yMax + percHeight * 4f + constCalculate[1] * suggestCount + findButtonRect[3].yMax - findButtonRect[1].y));
 			findFriendInput = GUI.TextField(loginRect[32], findFriendInput, 32, guiskin.customStyles[29]);
 			findFriendInput = findFriendInput.Replace(Environment.NewLine, string.Empty).Replace(" ", string.Empty);
 			GUI.DrawTexture(lenteRect, lenteIcon);
-			for (int j = 0; j < length; j++)
+			for (int j = 0; j < suggestCount; j++)
 			{
-				string str1 = CutLongName(nGalvalix.friendsSuggest[j, 1].ToString());
+				string shortName = CutLongName(nGalvalix.friendsSuggest[j, 1].ToString());
 				// The third column holds an avatar index stored as text. It must parse to an int
 				// within the avatar array, or this line throws.
-				Texture2D texture2D1 = avatar[int.Parse(nGalvalix.friendsSuggest[j, 2])];
-				Rect rect5 = new Rect(menuRiepilogoRect[1].x, loginRect[32].yMax + percHeight * 4f + constCalculate[1] * (float)j, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-				GUI.Label(rect5, str1, guiskin.customStyles[22]);
-				Rect rect6 = new Rect(menuRiepilogoRect[2].x, rect5.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
-				GUI.DrawTexture(rect6, texture2D1);
-				Rect rect7 = new Rect(menuRiepilogoRect[3].x, rect5.center.y - percHeight * 2.5f, menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
-				if (GUI.Button(rect7, string.Empty) && !nGalvalix.isLoading && !showPopup)
+				Texture2D avatarTexture = avatar[int.Parse(nGalvalix.friendsSuggest[j, 2])];
+				Rect rowRect = new Rect(menuRiepilogoRect[1].x, loginRect[32].yMax + percHeight * 4f + constCalculate[1] * j, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+				GUI.Label(rowRect, shortName, guiskin.customStyles[22]);
+				Rect avatarRect = new Rect(menuRiepilogoRect[2].x, rowRect.center.y - constCalculate[2], menuRiepilogoRect[2].width, menuRiepilogoRect[2].height);
+				GUI.DrawTexture(avatarRect, avatarTexture);
+				Rect challengeRect = new Rect(menuRiepilogoRect[3].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[3].width, menuRiepilogoRect[3].height);
+				if (GUI.Button(challengeRect, string.Empty) && !nGalvalix.isLoading && !showPopup)
 				{
 					soundSource.PlayOneShot(audioSound[0]);
 					multiScript.AggiuntaAmico(nGalvalix.friendsSuggest[j, 0], nGalvalix.friendsSuggest[j, 1], nGalvalix.friendsSuggest[j, 2]);
 				}
-				TextShadowed(rect7, "sfida", guiskin.customStyles[28], textStyleColor[0]);
+				TextShadowed(challengeRect, "sfida", guiskin.customStyles[28], textStyleColor[0]);
 			}
 			if (!nosuggest)
 			{
 				// The button group is moved down past the suggestion rows. findButtonRect[3].y -
 				// findButtonRect[2].yMax is the gap between two buttons, so the group starts one
 				// gap below the last row.
-				findButtonRect[0] = new Rect(0f, loginRect[32].yMax + constCalculate[1] * (float)length + findButtonRect[3].y - findButtonRect[2].yMax, (float)Screen.width, findButtonRect[3].yMax - findButtonRect[1].y);
+				findButtonRect[0] = new Rect(0f, loginRect[32].yMax + constCalculate[1] * suggestCount + findButtonRect[3].y - findButtonRect[2].yMax, Screen.width, findButtonRect[3].yMax - findButtonRect[1].y);
 			}
 			else
 			{
-				findButtonRect[0] = new Rect(0f, loginRect[32].yMax + findButtonRect[3].y - findButtonRect[2].yMax, (float)Screen.width, findButtonRect[3].yMax - findButtonRect[1].y);
+				findButtonRect[0] = new Rect(0f, loginRect[32].yMax + findButtonRect[3].y - findButtonRect[2].yMax, Screen.width, findButtonRect[3].yMax - findButtonRect[1].y);
 			}
 			GUI.BeginGroup(findButtonRect[0]);
 			if (GUI.Button(findButtonRect[1], string.Empty, guiskin.customStyles[1]) && !nGalvalix.isLoading && !showPopup)
@@ -1410,13 +1410,13 @@ public class WackoGUI : MonoBehaviour
 			PageSwitcher(6);
 		}
 		TextShadowed(titleRect, "Scegli tra le tue armi", guiskin.customStyles[17], textStyleColor[0]);
-		float single = (float)attacksName.Length * constCalculate[1] + selectAttackRect[0].height + percHeight * 4f;
-		scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, single));
+		float contentHeight = attacksName.Length * constCalculate[1] + selectAttackRect[0].height + percHeight * 4f;
+		scrollPosition = GUI.BeginScrollView(scrollRect1, scrollPosition, new Rect(scrollRect1.x, scrollRect1.y, scrollRect1.width, contentHeight));
 		TextShadowed(selectAttackRect[0], "armi di attacco sbloccate", guiskin.label, textStyleColor[1]);
-		for (int i = 0; i < (int)attacksName.Length; i++)
+		for (int i = 0; i < attacksName.Length; i++)
 		{
-			Rect rect = new Rect(menuRiepilogoRect[1].x, selectAttackRect[0].yMax + constCalculate[1] * (float)i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
-			if (GUI.Button(rect, attacksName[i], guiskin.customStyles[22]) && !nGalvalix.isLoading && !showPopup)
+			Rect rowRect = new Rect(menuRiepilogoRect[1].x, selectAttackRect[0].yMax + constCalculate[1] * i, menuRiepilogoRect[1].width, menuRiepilogoRect[1].height);
+			if (GUI.Button(rowRect, attacksName[i], guiskin.customStyles[22]) && !nGalvalix.isLoading && !showPopup)
 			{
 				soundSource.PlayOneShot(audioSound[0]);
 				// Cards whose strength is 0 or less cannot be chosen. Otherwise the power slider
@@ -1432,11 +1432,11 @@ public class WackoGUI : MonoBehaviour
 					PageSwitcher(10);
 				}
 			}
-			Rect rect1 = new Rect(selectAttackRect[1].x, rect.center.y - percHeight * 5.5f, selectAttackRect[1].width, selectAttackRect[1].height);
-			GUI.DrawTexture(rect1, attackIcon[i]);
-			Rect rect2 = new Rect(menuRiepilogoRect[4].x, rect.center.y - percHeight * 2.5f, menuRiepilogoRect[4].width, menuRiepilogoRect[4].height);
-			GUI.Label(rect2, "Forza", guiskin.customStyles[26]);
-			GUI.Label(rect2, multiScript.forzaCartaCollector[i].ToString(), guiskin.customStyles[36]);
+			Rect iconRect = new Rect(selectAttackRect[1].x, rowRect.center.y - percHeight * 5.5f, selectAttackRect[1].width, selectAttackRect[1].height);
+			GUI.DrawTexture(iconRect, attackIcon[i]);
+			Rect strengthRect = new Rect(menuRiepilogoRect[4].x, rowRect.center.y - percHeight * 2.5f, menuRiepilogoRect[4].width, menuRiepilogoRect[4].height);
+			GUI.Label(strengthRect, "Forza", guiskin.customStyles[26]);
+			GUI.Label(strengthRect, multiScript.forzaCartaCollector[i].ToString(), guiskin.customStyles[36]);
 		}
 		GUI.EndScrollView();
 		GUI.DrawTexture(loginRect[22], borderTexture);
@@ -1453,7 +1453,7 @@ public class WackoGUI : MonoBehaviour
 		GUI.DrawTexture(selectPowerRect[0], attackIcon[selectAttackType]);
 		// The slider runs from 1 to the remaining strength of the chosen card, and the value is
 		// rounded up. For example, a slider at 2.3 sends 3.
-		hSliderValue = GUI.HorizontalSlider(selectPowerRect[1], hSliderValue, 1f, (float)multiScript.forzaCartaCollector[multiScript.carta]);
+		hSliderValue = GUI.HorizontalSlider(selectPowerRect[1], hSliderValue, 1f, multiScript.forzaCartaCollector[multiScript.carta]);
 		GUI.DrawTexture(selectPowerRect[3], login[2]);
 		TextShadowed(selectPowerRect[2], Mathf.CeilToInt(hSliderValue).ToString(), guiskin.customStyles[10], textStyleColor[0]);
 		if (GUI.Button(loginRect[4], string.Empty, guiskin.customStyles[1]) && !nGalvalix.isLoading && !showPopup)
@@ -1461,7 +1461,7 @@ public class WackoGUI : MonoBehaviour
 			soundSource.PlayOneShot(audioSound[0]);
 			multiScript.forzaCarta = Mathf.CeilToInt(hSliderValue);
 			StartCoroutine(multiScript.Attacca(multiScript.idAvversarioNuovoAttacco));
-			GoogleAnalytics.Client.SendEventHit("WackAttack", "Attack", string.Concat(multiScript.carta, ":", multiScript.forzaCarta), 200);
+			GoogleAnalytics.Client.SendEventHit("WackAttack", "Attack", multiScript.carta + ":" + multiScript.forzaCarta, 200);
 		}
 		TextShadowed(loginRect[4], "Wack'Attack", guiskin.label, textStyleColor[2]);
 	}
