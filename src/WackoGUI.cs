@@ -1476,10 +1476,10 @@ public class WackoGUI : MonoBehaviour
 		GUI.DrawTexture(defenseRect[2], vsIcon);
 		GUI.DrawTexture(defenseRect[5], powerIcon);
 		GUI.Label(defenseRect[6], multiScript.datiAvversario[1].ToString(), guiskin.customStyles[32]);
-		Rect rect = new Rect();
+		Rect messageRect = new Rect();
 		if (gameStateOpen)
 		{
-			rect = defenseRect[7];
+			messageRect = defenseRect[7];
 			if (!gameStateWaitOtherPlayer)
 			{
 				gameTitleRiassunto = "Sei stato\nWack'Attaccato!";
@@ -1540,16 +1540,16 @@ public class WackoGUI : MonoBehaviour
 			if (gameStateCloseWin)
 			{
 				gameTitleRiassunto = "Bravo, Wacker!";
-				messageGameState = string.Concat("Hai Vinto contro ", multiScript.nomeAmicoNotifica, "!");
+				messageGameState = "Hai Vinto contro " + multiScript.nomeAmicoNotifica + "!";
 			}
 			else
 			{
 				gameTitleRiassunto = "Nooo!";
-				messageGameState = string.Concat("Hai perso contro ", multiScript.nomeAmicoNotifica, "!");
+				messageGameState = "Hai perso contro " + multiScript.nomeAmicoNotifica + "!";
 			}
 			// The closing message moves to the upper half of the share area, making room for the
 			// continue and share buttons.
-			rect = shareButton[1];
+			messageRect = shareButton[1];
 			GUI.DrawTexture(shareButton[0], login[2]);
 			if (GUI.Button(loginRect[4], string.Empty, guiskin.customStyles[1]) && !nGalvalix.isLoading && !showPopup)
 			{
@@ -1560,18 +1560,18 @@ public class WackoGUI : MonoBehaviour
 			if (GUI.Button(loginRect[5], string.Empty, guiskin.customStyles[1]) && !nGalvalix.isLoading && !showPopup)
 			{
 				soundSource.PlayOneShot(audioSound[0]);
-				string str = "Disfatta a Wack’Attack";
-				string str1 = string.Concat("Ho perso contro ", multiScript.nomeAmicoNotifica, " . Se anche tu vuoi giocare, scarica Wack’Attack per iOS e Android e cercami con il nickname ", nLogin.currentUser.username, ". http://qr.studio.example/wackattack/");
+				string shareTitle = "Disfatta a Wack’Attack";
+				string shareText = "Ho perso contro " + multiScript.nomeAmicoNotifica + " . Se anche tu vuoi giocare, scarica Wack’Attack per iOS e Android e cercami con il nickname " + nLogin.currentUser.username + ". http://qr.studio.example/wackattack/";
 				if (gameStateCloseWin)
 				{
-					str = "Ho vinto a Wack’Attack!";
-					str1 = string.Concat(" Ho sconfitto ", multiScript.nomeAmicoNotifica, ". Se anche tu vuoi sfidarmi, scarica Wack’Attack per iOS e Android e cercami con il nickname ", nLogin.currentUser.username, ". http://qr.studio.example/wackattack/");
+					shareTitle = "Ho vinto a Wack’Attack!";
+					shareText = " Ho sconfitto " + multiScript.nomeAmicoNotifica + ". Se anche tu vuoi sfidarmi, scarica Wack’Attack per iOS e Android e cercami con il nickname " + nLogin.currentUser.username + ". http://qr.studio.example/wackattack/";
 				}
-				zSystem.FacebookShare(gameObject, "qr.studio.example/wackattack", str, "Gioca con Wacko's!", str1, "http://qr.studio.example/wackattack/FB_share_app_2.png");
+				zSystem.FacebookShare(gameObject, "qr.studio.example/wackattack", shareTitle, "Gioca con Wacko's!", shareText, "http://qr.studio.example/wackattack/FB_share_app_2.png");
 			}
 			TextShadowed(loginRect[5], "condividi", guiskin.label, textStyleColor[2]);
 		}
-		TextShadowed(rect, messageGameState, guiskin.customStyles[27], textStyleColor[1]);
+		TextShadowed(messageRect, messageGameState, guiskin.customStyles[27], textStyleColor[1]);
 	}
 
 	private void PopupWindow(int windowID)
@@ -1791,7 +1791,7 @@ public class WackoGUI : MonoBehaviour
 		// 25-character name becomes 21 characters; a 21-character name is left unchanged.
 		if (namePlayer.Length >= 22)
 		{
-			namePlayer = string.Concat(namePlayer.Substring(0, 18), "...");
+			namePlayer = namePlayer.Substring(0, 18) + "...";
 		}
 		return namePlayer;
 	}
@@ -1844,13 +1844,13 @@ public class WackoGUI : MonoBehaviour
 				// Step i runs from 0 to 10, so the menu grows in 10% steps, one step per frame.
 				// With a full height of 21% of the screen, step 3 gives 6.3%. When the menu
 				// closes, the same steps run in reverse, ending at zero size.
-				loginRect[10].height = menuHeight * (float)i * 0.1f;
-				loginRect[10].width = menuWidth * (float)i * 0.1f;
+				loginRect[10].height = menuHeight * i * 0.1f;
+				loginRect[10].width = menuWidth * i * 0.1f;
 			}
 			else
 			{
-				loginRect[10].height = menuHeight * (float)(10 - i) * 0.1f;
-				loginRect[10].width = menuWidth * (float)(10 - i) * 0.1f;
+				loginRect[10].height = menuHeight * (10 - i) * 0.1f;
+				loginRect[10].width = menuWidth * (10 - i) * 0.1f;
 			}
 			i++;
 		}
