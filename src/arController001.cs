@@ -27,7 +27,7 @@ public class arController001 : MonoBehaviour {
 	
 	private arGUI arGui;
 	private Vector3 curVel;
-	private int tt;
+	private int passaggi;
 	
 	[Range(300, 500)]
 	public int velocity = 300;
@@ -40,7 +40,7 @@ public class arController001 : MonoBehaviour {
 	private bool audioColla;
 	private bool audioPiume;
 
-	private bool yy;
+	private bool avviato;
 	private float timer;
 	private bool firstStart;
 	
@@ -60,7 +60,7 @@ public class arController001 : MonoBehaviour {
 		if(firstStart == false){firstStart=true;return;}
 		
 		curVel = Vector3.up * velocity;
-		audioPiume = audioColla = moTargetColla.renderer.enabled = yy = false;
+		audioPiume = audioColla = moTargetColla.renderer.enabled = avviato = false;
 		
 		// inizio disabilitato
 		moTargetPiume.gameObject.SetActive(false);
@@ -79,7 +79,7 @@ public class arController001 : MonoBehaviour {
 		animWacko.PlayQueued("Idle");
 		
 		StopCoroutine("AnimaFriend");
-		tt=0;
+		passaggi=0;
 		timer = 0;
 	}
 	
@@ -89,10 +89,10 @@ public class arController001 : MonoBehaviour {
 		timer += Time.deltaTime;
 		
 		// animazione amico viscido e lancio
-		if(timer > 1 && yy==false)
+		if(timer > 1 && avviato==false)
 		{
 			timer = 0;
-			yy = true;
+			avviato = true;
 			StartCoroutine(AnimaFriend());
 		}
 		
@@ -163,12 +163,12 @@ public class arController001 : MonoBehaviour {
 	
 	IEnumerator AnimaFriend(){
 	
-		// tt counts passes: passes 1 and 2 throw glue and feathers, the third calls FinishedAnim
+		// passaggi counts passes: passes 1 and 2 throw glue and feathers, the third calls FinishedAnim
 		// instead of throwing.
-		if(tt==0){yield return new WaitForSeconds(0.5f);}
-		tt++;
+		if(passaggi==0){yield return new WaitForSeconds(0.5f);}
+		passaggi++;
 
-		if(tt>2)
+		if(passaggi>2)
 		{
 			// fissa
 			arGui.FinishedAnim();

@@ -27,7 +27,7 @@ public class arController002 : MonoBehaviour {
 	
 	private Transform meshPos;
 
-	private bool aa,ab, cc=true;
+	private bool aa,ab, riposBloccato=true;
 	
 	private float timer;
 	private bool firstStart;
@@ -56,7 +56,7 @@ public class arController002 : MonoBehaviour {
 		if(!animatorPhon.GetCurrentAnimatorStateInfo(0).IsName("PosIniziale")) // sec animation
 			animatorPhon.SetTrigger("triggerRitornaIdle"); // ritorno posizione iniziale
 		
-		StartCoroutine(culo());
+		StartCoroutine(AttendiPhonInPosizione());
 		
 		// disattivo effetto talco	
 		effettoTalcoPhon.SetActive(false);
@@ -71,9 +71,9 @@ public class arController002 : MonoBehaviour {
 	
 	/// <summary>
 	/// Waits for the dryer to reach "PosIniziale", then hands control from the Animator to the
-	/// legacy Animation; clearing cc lets Update start Ripos about a second later.
+	/// legacy Animation; clearing riposBloccato lets Update start Ripos about a second later.
 	/// </summary>
-	IEnumerator culo(){
+	IEnumerator AttendiPhonInPosizione(){
 		
 		// attendo che il phon si sia riposizionato
 		while(!animatorPhon.GetCurrentAnimatorStateInfo(0).IsName("PosIniziale")) // sec animation
@@ -84,7 +84,7 @@ public class arController002 : MonoBehaviour {
 		// un secondo giusto per dar enfasi al movimento
 		yield return new WaitForSeconds(1);
 		
-		cc=false;
+		riposBloccato=false;
 		
 		// passo da controllo animazioni unity a anim
 		animatorPhon.enabled = false;
@@ -114,10 +114,10 @@ public class arController002 : MonoBehaviour {
 		timer += Time.deltaTime;
 		
 		// timer inizio
-		if(timer > 1 && cc==false)
+		if(timer > 1 && riposBloccato==false)
 		{
 			timer = 0;
-			cc = true;
+			riposBloccato = true;
 			StartCoroutine(Ripos());
 		}
 	}

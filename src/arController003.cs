@@ -26,7 +26,7 @@ public class arController003 : MonoBehaviour {
 	private Vector3 gavR = new Vector3();
 	private Vector3 ragP = new Vector3();
 
-	private bool bb, ok, zz, flagMovimento;
+	private bool arrivata, inVolo, colpita, flagMovimento;
 
 	private Vector3 velocity;
 	private Vector3 pos = new Vector3();
@@ -57,7 +57,7 @@ public class arController003 : MonoBehaviour {
 
 		
 		// re imposto variabili
-		bb= ok= flagMovimento= zz= false;
+		arrivata= inVolo= flagMovimento= colpita= false;
 		
 		// disattivo anim
 		effettoAcqua.SetActive(false);
@@ -133,8 +133,8 @@ public class arController003 : MonoBehaviour {
 			if(timer > 2)
 			{
 				timer = 0;
-				// zz goes true on the hit, which mutes the child's laugh during the burst.
-				if(zz==false){audio.PlayOneShot(risataBambino);} // non intrattenere sul gavettone ^^
+				// colpita goes true on the hit, which mutes the child's laugh during the burst.
+				if(colpita==false){audio.PlayOneShot(risataBambino);} // non intrattenere sul gavettone ^^
 					
 				// assegno 
 				if(index==0){
@@ -158,23 +158,23 @@ public class arController003 : MonoBehaviour {
 		// spodtamento ragazza
 		ragazza.transform.position = Vector3.MoveTowards(ragazza.transform.position, target.transform.position, 80 * Time.deltaTime);
 
-		Vector3 cc = ragazza.transform.position-target.transform.position;
-		// bb makes the arrival branch run only once; ok then drives the balloon in the frames
+		Vector3 distanzaRagazza = ragazza.transform.position-target.transform.position;
+		// arrivata makes the arrival branch run only once; inVolo then drives the balloon in the frames
 		// after.
-		if(cc.sqrMagnitude < 1 && bb==false)
+		if(distanzaRagazza.sqrMagnitude < 1 && arrivata==false)
 		{
 			animWacko.Play("TestataGavettone"); // sec animation
 			audio.PlayOneShot(lancioGavettone);
 			
 			
-			bb = ok = true;
+			arrivata = inVolo = true;
 			
 				animatorCicciona.SetTrigger("triggerIdle");
 			
 			// posizione target
 			pos = new Vector3(ragazza.transform.position.x,ragazza.transform.position.y+20,ragazza.transform.position.z);
 		}
-		else if(ok)
+		else if(inVolo)
 		{
 			// rotazione lancio gavettone
 			gavettone.transform.localEulerAngles = new Vector3(0,0,90);
@@ -183,19 +183,19 @@ public class arController003 : MonoBehaviour {
 			gavettone.transform.position = Vector3.SmoothDamp(gavettone.transform.position, pos, ref velocity, 0.3f);
 		
 			// confronto distanza dalla cicciona e acquisizione colpito
-			Vector3 bb = gavettone.transform.position-pos;
-			// 300 is a squared distance, about 17 units. Cose clears ok on its first step, so it
+			Vector3 distanzaGavettone = gavettone.transform.position-pos;
+			// 300 is a squared distance, about 17 units. Scoppio clears inVolo on its first step, so it
 			// starts only once.
-			if((bb).sqrMagnitude < 300){StartCoroutine(Cose());}
+			if((distanzaGavettone).sqrMagnitude < 300){StartCoroutine(Scoppio());}
 		}
 	}
 	
-	IEnumerator Cose(){
+	IEnumerator Scoppio(){
 		
-		zz= true;
+		colpita= true;
 		
 		gavet.enabled = false;
-		ok = false;
+		inVolo = false;
 		
 		audio.PlayOneShot(gavettoneColpito);
 		

@@ -100,7 +100,7 @@ namespace WackAttackTests
         {
             Start();
             Do("track 1", "wait 2.3", "lose 1", "frames 2", "track 1");
-            Assert.Equal(0, Get<int>(GameObject.Find("RootScene/1/zController").GetComponent<arController001>(), "tt"));
+            Assert.Equal(0, Get<int>(GameObject.Find("RootScene/1/zController").GetComponent<arController001>(), "passaggi"));
             Assert.True(Until(() => Gui.guiAttivo, 20), log);
             Assert.Empty(Host.Errors);
         }
