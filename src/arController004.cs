@@ -21,7 +21,7 @@ public class arController004 : MonoBehaviour {
 	public AudioClip risata;
 	private arGUI arGui;
 	
-	private bool aa;
+	private bool avviato;
 	private bool cammina;
 	private bool gira;
 	
@@ -59,7 +59,7 @@ public class arController004 : MonoBehaviour {
 		// per la prima instanza si crea il GUI
 		if(firstStart == false){firstStart=true;return;}
 
-		aa = cammina = gira = false;
+		avviato = cammina = gira = false;
 			
 		index = 0;
 		timer=0;
@@ -84,12 +84,12 @@ public class arController004 : MonoBehaviour {
 	void Update () {
 	
 		timer += Time.deltaTime;
-		if(timer >1 && aa == false)
+		if(timer >1 && avviato == false)
 		{
 		
 			timer = 0;
 			
-			aa=true;
+			avviato=true;
 			// anim corpo
 			StartCoroutine(GiraFino());
 		}

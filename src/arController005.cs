@@ -23,7 +23,7 @@ public class arController005 : MonoBehaviour {
 	private Quaternion rotcoper = Quaternion.Euler(108, 180, 0);
 	private float dimensioneMollaOrigine = 2;
 	
-	private bool aa, cc, zz;
+	private bool avviato, mollaInScatto, finaleAvviato;
 	
 	private float timer;
 	private bool firstStart;
@@ -48,7 +48,7 @@ public class arController005 : MonoBehaviour {
 
 		
 		timer=0;
-		aa = cc = zz = false;
+		avviato = mollaInScatto = finaleAvviato = false;
 		
 		// gestione anim wacko
 		animWacko["Ride"].speed = -10000;
@@ -76,17 +76,17 @@ public class arController005 : MonoBehaviour {
 		timer += Time.deltaTime;
 		
 		// inizio spostamento
-		if(timer > 1 && aa==false)
+		if(timer > 1 && avviato==false)
 		{
 			timer = 0;
-			aa = cc = true;
+			avviato = mollaInScatto = true;
 			// uscita nemico
 			mostro.animation["EntraScatola"].speed = -1;
 			mostro.animation.Play("EntraScatola");
 			mostro.animation.PlayQueued("IdleMostro");
 		}
 		
-		if(cc)
+		if(mollaInScatto)
 		{
 		    ScattaM();
 		}
@@ -98,13 +98,13 @@ public class arController005 : MonoBehaviour {
 		// Lerping by 10*deltaTime moves a fixed share of the gap each frame, so the stretch starts
 		// fast and slows.
 		molla.transform.localScale = Vector3.Lerp(molla.transform.localScale, scalaFinale, 10*Time.deltaTime);
-		Vector3 mmm = molla.transform.localScale- scalaFinale;
+		Vector3 distanzaScala = molla.transform.localScale- scalaFinale;
 		
-		// zz keeps Finish from starting more than once per enable.
-		if(mmm.sqrMagnitude < 0.1f && zz==false)
+		// finaleAvviato keeps Finish from starting more than once per enable.
+		if(distanzaScala.sqrMagnitude < 0.1f && finaleAvviato==false)
 		{
-			zz = true;
-			cc = false;
+			finaleAvviato = true;
+			mollaInScatto = false;
 			
 			// effetto scatto
 			StartCoroutine(Finish());

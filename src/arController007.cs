@@ -20,7 +20,7 @@ public class arController007 : MonoBehaviour {
 	
 	private arGUI arGui;
 	
-	private bool aa,ab, cc;
+	private bool cammina,attendeArrivo, avviato;
 	
 	private Vector3 posStart;
 	private Quaternion rotStart;
@@ -52,7 +52,7 @@ public class arController007 : MonoBehaviour {
 		uomo.position = posStart;
 		uomo.rotation = rotStart;
 		
-		aa= cc= ab = false;
+		cammina= avviato= attendeArrivo = false;
 		
 		bomboletta1.SetActive(true);
 		bomboletta2.SetActive(false);
@@ -71,27 +71,27 @@ public class arController007 : MonoBehaviour {
 			
 		timer += Time.deltaTime;
 		
-		// cc makes the walk start fire only once per enable, one second after the enable.
-		if(timer > 1 && cc==false)
+		// avviato makes the walk start fire only once per enable, one second after the enable.
+		if(timer > 1 && avviato==false)
 		{
 			timer =0;
-			cc=true;
-			aa=true;
-			ab=true;
+			avviato=true;
+			cammina=true;
+			attendeArrivo=true;
 			animuomo.SetBool("Ilde",false);
 			animuomo.SetTrigger("triggerInizio");
 		}
 		
-		if(aa)
+		if(cammina)
 		{
 			uomo.position = Vector3.MoveTowards(uomo.position, targetuomo.position, 60 * Time.deltaTime);
 		}
 		
-		// ab goes false on Finish's first step, so only one Finish runs even though the man stays
+		// attendeArrivo goes false on Finish's first step, so only one Finish runs even though the man stays
 		// within range.
-		if((uomo.position-targetuomo.position).sqrMagnitude < 0.5f && ab)
+		if((uomo.position-targetuomo.position).sqrMagnitude < 0.5f && attendeArrivo)
 		{
-			aa=true;
+			cammina=true;
 			animuomo.SetTrigger("triggerVittoria");
 			
 			StartCoroutine(Finish());
@@ -100,7 +100,7 @@ public class arController007 : MonoBehaviour {
 	
 	IEnumerator Finish(){
 		
-		ab=false;
+		attendeArrivo=false;
 		
 		// The waits space out the can swap and the foam so they match the man's victory animation.
 		yield return new WaitForSeconds(0.7f);

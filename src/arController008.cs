@@ -16,8 +16,8 @@ public class arController008 : MonoBehaviour {
     arGUI arGui;
     Vector3 posP;
     Quaternion posR;
-    bool aa;
-    bool cc;
+    bool arrivato;
+    bool svegliaAvviata;
     bool flagAlzaBersaglio;
     bool flagBersaglioCammina;
     float timer;
@@ -47,7 +47,7 @@ public class arController008 : MonoBehaviour {
         bersaglio.transform.rotation = posR;
         zzz.SetActive(true);
         timer = timerStart = 0.0f;
-        cc = flagAlzaBersaglio = flagBersaglioCammina = false;
+        svegliaAvviata = flagAlzaBersaglio = flagBersaglioCammina = false;
         sveglia.Stop();
         uomoRender.enabled = true;
         // A huge negative speed runs Ride backwards to its start almost at once, and Idle then
@@ -61,22 +61,22 @@ public class arController008 : MonoBehaviour {
     void Update() {
         timer += Time.deltaTime;
         // Snoring repeats every 4 seconds until the alarm sequence starts.
-        if (timer > 4 && !cc) {
+        if (timer > 4 && !svegliaAvviata) {
             timer = 0.0f;
             audio.PlayOneShot(russare);
         }
         timerStart += Time.deltaTime;
-        if (timerStart > 1.0f && !cc) {
+        if (timerStart > 1.0f && !svegliaAvviata) {
             timerStart = 0.0f;
-            // Clearing aa here arms the arrival check below, so it fires once per run.
-            aa = false;
-            cc = true;
+            // Clearing arrivato here arms the arrival check below, so it fires once per run.
+            arrivato = false;
+            svegliaAvviata = true;
             sveglia.Play();
             StartCoroutine(Move());
         }
         // A squared distance under 1 means within 1 unit of the walk point.
-        if ((bersaglio.transform.position - positionBersaglioCamminata.position).sqrMagnitude < 1.0f && !aa) {
-            aa = true;
+        if ((bersaglio.transform.position - positionBersaglioCamminata.position).sqrMagnitude < 1.0f && !arrivato) {
+            arrivato = true;
             uomoRender.enabled = false;
             animWacko["Ride"].speed = 1.0f;
             animWacko.Play("Ride");

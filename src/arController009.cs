@@ -14,10 +14,10 @@ public class arController009 : MonoBehaviour {
     public Animation sveglia;
     public Animation animWacko;
     arGUI arGui;
-    bool aa;
+    bool trappolaScattata;
     bool flagAlzauomo;
     bool flaguomoCammina;
-    bool cc;
+    bool svegliaAvviata;
     Vector3 posP;
     Quaternion posR;
     float timer;
@@ -41,7 +41,7 @@ public class arController009 : MonoBehaviour {
         uomo.transform.rotation = posR;
         zzz.SetActive(true);
         bam.SetActive(false);
-        flagAlzauomo = flaguomoCammina = cc = aa = false;
+        flagAlzauomo = flaguomoCammina = svegliaAvviata = trappolaScattata = false;
         animWacko["Ride"].speed = -10000.0f;
         animWacko.Play("Ride");
         animWacko.PlayQueued("Idle");
@@ -52,10 +52,10 @@ public class arController009 : MonoBehaviour {
 
     void Update() {
         timer += Time.deltaTime;
-        // After 4 seconds the wake-up sequence starts, and cc keeps it to once per run.
-        if (timer > 4 && !cc) {
+        // After 4 seconds the wake-up sequence starts, and svegliaAvviata keeps it to once per run.
+        if (timer > 4 && !svegliaAvviata) {
             timer = 0.0f;
-            cc = true;
+            svegliaAvviata = true;
             StartCoroutine(Win());
         }
         // Yaw moves toward 50 degrees at 35 degrees per second.
@@ -64,9 +64,9 @@ public class arController009 : MonoBehaviour {
         if (flaguomoCammina) {
             uomo.transform.position = Vector3.MoveTowards(uomo.transform.position, posuomoTarget.position, 60.0f * Time.deltaTime);
             // The trap fires within about 22.4 units of posuomoCamminata, since 22.4 squared is
-            // about 500. The walk itself heads for posuomoTarget, and aa allows only one hit.
-            if ((uomo.transform.position - posuomoCamminata.transform.position).sqrMagnitude <= 500.0f && !aa) {
-                aa = true;
+            // about 500. The walk itself heads for posuomoTarget, and trappolaScattata allows only one hit.
+            if ((uomo.transform.position - posuomoCamminata.transform.position).sqrMagnitude <= 500.0f && !trappolaScattata) {
+                trappolaScattata = true;
                 bam.SetActive(true);
                 animatoruomo.SetTrigger("triggerVittoria");
                 animWacko["Ride"].speed = 1.0f;

@@ -17,8 +17,8 @@ public class arController010 : MonoBehaviour {
     arGUI arGui;
     [HideInInspector]
     public bool spaventati;
-    bool cc;
-    bool ab;
+    bool cammina;
+    bool arrivato;
     Vector3 posIniz = Vector3.zero;
     Quaternion posRot = Quaternion.identity;
     Vector3 sferaPosStart;
@@ -44,7 +44,7 @@ public class arController010 : MonoBehaviour {
         uomo.localPosition = posIniz;
         uomo.localRotation = posRot;
         arancia.transform.position = sferaPosStart;
-        cc = ab = false;
+        cammina = arrivato = false;
         animUomo.SetBool("FineGuarda", false);
         animUomo.SetBool("Spaventato", false);
         animUomo.SetBool("ApriPorta", false);
@@ -73,23 +73,23 @@ public class arController010 : MonoBehaviour {
 
     void FixedUpdate() {
         timer += Time.fixedDeltaTime;
-        // The timer resets when walking starts, and cc turns true after 0.45 s, before the timer
+        // The timer resets when walking starts, and cammina turns true after 0.45 s, before the timer
         // can pass 1 again, so the walk starts once. Inside FixedUpdate, Time.deltaTime equals the
         // fixed step, so the walk runs at 26 units per second.
-        if (timer > 1.0f && !cc) {
+        if (timer > 1.0f && !cammina) {
             timer = 0.0f;
             animUomo.SetBool("Cammina", true);
             StartCoroutine(SoloPerSincronizzareLaCamminata());
         }
-        else if (cc)
+        else if (cammina)
             uomo.position = Vector3.MoveTowards(uomo.position, target.position, 26.0f * Time.deltaTime);
-        // A squared distance under 0.5 means within about 0.71 units. ab makes the door and the
+        // A squared distance under 0.5 means within about 0.71 units. arrivato makes the door and the
         // release happen once per run.
-        if ((uomo.position - target.position).sqrMagnitude < 0.5f && !ab) {
-            ab = true;
+        if ((uomo.position - target.position).sqrMagnitude < 0.5f && !arrivato) {
+            arrivato = true;
             animUomo.SetTrigger("ApriPorta");
             audio.PlayOneShot(apreFrigo);
-            StartCoroutine(Solo());
+            StartCoroutine(ApriAnte());
             // Hands the orange to physics with no drag, a solid collider, gravity and its constant
             // force.
             arancia.rigidbody.drag = 0.0f;
@@ -104,7 +104,7 @@ public class arController010 : MonoBehaviour {
         }
     }
 
-    IEnumerator Solo() {
+    IEnumerator ApriAnte() {
         // After 0.8 s both door clips jump to their midpoint and play the remaining half.
         yield return new WaitForSeconds(0.8f);
         antaDx["AntaDx"].time = antaDx["AntaDx"].length * 0.5f;
@@ -115,7 +115,7 @@ public class arController010 : MonoBehaviour {
 
     IEnumerator SoloPerSincronizzareLaCamminata() {
         yield return new WaitForSeconds(0.45f);
-        cc = true;
+        cammina = true;
     }
 
     /// <summary>
