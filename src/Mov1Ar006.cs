@@ -9,7 +9,7 @@ public class Mov1Ar006 : MonoBehaviour {
 	public Animator anim;
 	
 	private float timer;
-	private int i;
+	private int targetIndex;
 	public arController006 arController;
 	public Transform idrante;
 	public Transform[] target;
@@ -44,7 +44,7 @@ public class Mov1Ar006 : MonoBehaviour {
 		Change(0);
 		
 		timer = 0;
-		i=0;
+		targetIndex=0;
 	}
 	
 	void Update () {
@@ -53,11 +53,11 @@ public class Mov1Ar006 : MonoBehaviour {
 		timer += Time.deltaTime;
 		
 		// With an empty target array the character never moves and splash stays false.
-		if(timer > 1 && i<target.Length)
+		if(timer > 1 && targetIndex<target.Length)
 		{ 
-			// ruoto nella direzione target[i]
+			// ruoto nella direzione target[targetIndex]
 			Quaternion start = transform.localRotation;
-			transform.LookAt(target[i].position);
+			transform.LookAt(target[targetIndex].position);
 			Quaternion end = transform.localRotation;
 	 		// Lerp by Time.deltaTime*5 turns only part of the way each frame, so the turn eases in
 	 		// rather than snapping to the target.
@@ -67,15 +67,15 @@ public class Mov1Ar006 : MonoBehaviour {
 			anim.SetBool("GuardaIntorno1", false);
 			anim.SetBool("Camminata3", true);
 			
-			// lento movimento alla target[i]
-	        transform.position = Vector3.MoveTowards(transform.position, target[i].position, 80 * Time.deltaTime);
+			// lento movimento alla target[targetIndex]
+	        transform.position = Vector3.MoveTowards(transform.position, target[targetIndex].position, 80 * Time.deltaTime);
 
 			// aggiorno destinazione
-			if((transform.position-target[i].position).sqrMagnitude < 0.5f)
+			if((transform.position-target[targetIndex].position).sqrMagnitude < 0.5f)
 			{
 				// Only arriving at the last target sets splash; the else branch clears it on the
-				// next frame once i passes the end.
-				if(i == target.Length-1)
+				// next frame once targetIndex passes the end.
+				if(targetIndex == target.Length-1)
 				{
 					arController.splash = true;
 				}
@@ -84,7 +84,7 @@ public class Mov1Ar006 : MonoBehaviour {
 				anim.SetBool("GuardaIntorno1",true);
 		
 				timer = 0;
-				i++;
+				targetIndex++;
 			}
 		}
 		else
@@ -95,7 +95,7 @@ public class Mov1Ar006 : MonoBehaviour {
 	
 	public void Hit(){
 		
-		// ruoto nella direzione target[i]
+		// ruoto nella direzione target[targetIndex]
 		transform.LookAt(idrante.position);
 		
 		// anim e material
@@ -105,10 +105,10 @@ public class Mov1Ar006 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// mat2 must be a valid index into materials; OnEnable uses 0 and Hit uses 1, so at least two
+	/// materialIndex must be a valid index into materials; OnEnable uses 0 and Hit uses 1, so at least two
 	/// materials are needed.
 	/// </summary>
-	public void Change(int mat2){
-		mat.material = materials[mat2];
+	public void Change(int materialIndex){
+		mat.material = materials[materialIndex];
 	}
 }

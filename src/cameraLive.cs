@@ -17,16 +17,16 @@ public class cameraLive : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Girala per portrait e landscape
-		float wid =  Screen.width / (float) Screen.height;
+		float aspect =  Screen.width / (float) Screen.height;
 		if (Screen.orientation == ScreenOrientation.Portrait || 
         Screen.orientation == ScreenOrientation.PortraitUpsideDown) {
 			transform.localEulerAngles = new Vector3(0, 0, 90);
 			// The quad is rotated 90 degrees in portrait, so the aspect ratio is applied to Y
 			// rather than X.
-			transform.localScale = new Vector3(1f, wid, 1);
+			transform.localScale = new Vector3(1f, aspect, 1);
 		} else {
 			transform.localEulerAngles = Vector3.zero;
-			transform.localScale = new Vector3(wid, 1, 1);
+			transform.localScale = new Vector3(aspect, 1, 1);
 		}
 		
 		// Imposta l'eventMask della camera su 0 (non eventmask) evitando
