@@ -12,7 +12,7 @@ public class ControlelrMousePacco : MonoBehaviour {
 	float timeHold;
 	public bool attivaLuce;
 	float maxHold;
-	Vector3 tempPosizone, tempPosizone2;
+	Vector3 posizioneInizioTocco, posizioneFineTocco;
 	public bool usaMouse;
 	Animation animMouse;
 	public bool wackoFermo;
@@ -40,17 +40,17 @@ public class ControlelrMousePacco : MonoBehaviour {
 		if(!wackoFermo && Time.timeScale != 0){
 			if((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0)){
 				if(Input.touchCount > 0)
-					tempPosizone = Input.GetTouch(0).position;
+					posizioneInizioTocco = Input.GetTouch(0).position;
 				else
-					tempPosizone = Input.mousePosition;
+					posizioneInizioTocco = Input.mousePosition;
 			}
 			if(Input.GetMouseButton(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved)){
-				Vector3 temp;
+				Vector3 posizioneTocco;
 				if(Input.touchCount > 0)
-					temp = Input.GetTouch(0).position;
+					posizioneTocco = Input.GetTouch(0).position;
 				else
-					temp = Input.mousePosition;
-				ray = CameraPrincipale.ScreenPointToRay(temp);
+					posizioneTocco = Input.mousePosition;
+				ray = CameraPrincipale.ScreenPointToRay(posizioneTocco);
 				transform.position = ray.GetPoint(1);
 			}
 			// The light turns off by itself once the hold period plus the three-second maximum has
@@ -62,15 +62,15 @@ public class ControlelrMousePacco : MonoBehaviour {
 				
 			if((Input.touchCount > 0 && Input.GetTouch(0).phase ==  TouchPhase.Ended) || Input.GetMouseButtonUp(0)){
 				if(Input.touchCount > 0)
-					tempPosizone2 = Input.GetTouch(0).position;
+					posizioneFineTocco = Input.GetTouch(0).position;
 				else
-					tempPosizone2 = Input.mousePosition;
+					posizioneFineTocco = Input.mousePosition;
 				// While the light is on, releases are ignored, so swipes and taps have no effect.
 				if(!attivaLuce){
 					// A release farther than the width threshold counts as a swipe: right-to-left
 					// sends 0, left-to-right sends 1.
-					if(Mathf.Abs(tempPosizone.x - tempPosizone2.x) > percentualeScreenW){
-						if(tempPosizone.x > tempPosizone2.x){
+					if(Mathf.Abs(posizioneInizioTocco.x - posizioneFineTocco.x) > percentualeScreenW){
+						if(posizioneInizioTocco.x > posizioneFineTocco.x){
 						gameControllerPacco.spostaWacko(0);
 						AudioSwipe();
 						}else{
@@ -79,8 +79,8 @@ public class ControlelrMousePacco : MonoBehaviour {
 						}
 						gameControllerPacco.NuovoArrivoPrimario();
 						gameControllerPacco.GestioneSemaforo(3);
-					}else if(Mathf.Abs(tempPosizone.x - tempPosizone2.x) < 10){
-						ray = CameraPrincipale.ScreenPointToRay(tempPosizone2);
+					}else if(Mathf.Abs(posizioneInizioTocco.x - posizioneFineTocco.x) < 10){
+						ray = CameraPrincipale.ScreenPointToRay(posizioneFineTocco);
 						// The tap ray checks layer 14 for hazards and then, separately, layer 13
 						// for the character.
 						if(Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << 14)){
@@ -120,8 +120,8 @@ public class ControlelrMousePacco : MonoBehaviour {
 	}
 	
 	public void ResetVariabili(){
-		tempPosizone = Vector3.zero;
-		tempPosizone2 = Vector3.zero;
+		posizioneInizioTocco = Vector3.zero;
+		posizioneFineTocco = Vector3.zero;
 	}
 	public void ResetMouseController(){
 		wackoFermo = false;
