@@ -90,19 +90,19 @@ public class PaccoBomba : MonoBehaviour {
 				//in questo modo non sarà + preso per evitare inclinamento eccessivo
 				bersaglioPrimarioPreso=true;
 
-				Animator temp=other.GetComponent<Animator>();
-				temp.SetBool("Camminata1",false);
-				temp.SetBool("Camminata2",false);
-				temp.SetBool("Camminata3",false);
-				temp.SetBool("NonColpito1",false);
-				temp.SetBool("NonColpito2",false);
-				temp.SetBool("NonColpito3",false);
-				temp.SetBool("Esultanza1",false);
-				temp.SetBool("Esultanza2",false);
-				temp.SetBool("Esultanza3",false);
-				temp.SetBool("GuardaIntorno1",false);
-				temp.SetBool("GuardaIntorno2",false);
-				temp.SetBool("GuardaIntorno3",false);
+				Animator animatorPrimario=other.GetComponent<Animator>();
+				animatorPrimario.SetBool("Camminata1",false);
+				animatorPrimario.SetBool("Camminata2",false);
+				animatorPrimario.SetBool("Camminata3",false);
+				animatorPrimario.SetBool("NonColpito1",false);
+				animatorPrimario.SetBool("NonColpito2",false);
+				animatorPrimario.SetBool("NonColpito3",false);
+				animatorPrimario.SetBool("Esultanza1",false);
+				animatorPrimario.SetBool("Esultanza2",false);
+				animatorPrimario.SetBool("Esultanza3",false);
+				animatorPrimario.SetBool("GuardaIntorno1",false);
+				animatorPrimario.SetBool("GuardaIntorno2",false);
+				animatorPrimario.SetBool("GuardaIntorno3",false);
 
 				gcPacco.AudioSplashPrimario();
 				Bersagliocolpito(other);
