@@ -129,7 +129,7 @@ public class GameControllerPacco : MonoBehaviour {
 	private int camminataRandom;				//Bersaglio primario posiziona animazioni random
 	private Vector3 posizioneWackoOrigine;		//Salva la posizione iniziale del wacko per poterlo resettare sia al replay che al prossimo livello
 	public Animator bambinoAnimator;			//Animator del bambino
-	private int temp;							//Variabile per escludere alcune posizioni random
+	private int indiceIngresso;					//Variabile per escludere alcune posizioni random
 	private guiController guiC;
 	private Quaternion rotazioneLook;
 	
@@ -754,21 +754,21 @@ public class GameControllerPacco : MonoBehaviour {
 		//Se il segno e positvi spawna a destra, altrimenti a sinistra
 		if(Random.Range(-3,3) > 0)
 		{
-			//Temp per escludere la posizione
+			//indiceIngresso per escludere la posizione
 			zTemp = Random.Range(0, zParco); //Range + o -10
-			temp = Random.Range(0,ingressiDx.Length); //Escludo la posizione temp dalla random
+			indiceIngresso = Random.Range(0,ingressiDx.Length); //Escludo la posizione indiceIngresso dalla random
 			// The right-hand branch starts at the right wall using an ingressiSx z, and the index
 			// is drawn from ingressiDx.Length. ingressiSx must be at least as long as ingressiDx.
-			vetBersagliSecondari[nrandom].transform.position = new Vector3(murettoDx.transform.position.x,0,ingressiSx[temp].transform.position.z); //Default
+			vetBersagliSecondari[nrandom].transform.position = new Vector3(murettoDx.transform.position.x,0,ingressiSx[indiceIngresso].transform.position.z); //Default
 			vetBersagliSecondari[nrandom].transform.rotation = Quaternion.Euler(0f,-90f,0f);
-			arrivoSecondari = new Vector3(murettoSx.transform.position.x,0,ingressiSx[temp].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
+			arrivoSecondari = new Vector3(murettoSx.transform.position.x,0,ingressiSx[indiceIngresso].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
 		}else {
-			//Temp per escludere la posizione
+			//indiceIngresso per escludere la posizione
 			zTemp = Random.Range(0, zParco); //Range + o -10
-			temp = Random.Range(0,ingressiDx.Length); //Escludo la posizione temp dalla random
-			vetBersagliSecondari[nrandom].transform.position = new Vector3(murettoSx.transform.position.x,0,ingressiDx[temp].transform.position.z); //Default
+			indiceIngresso = Random.Range(0,ingressiDx.Length); //Escludo la posizione indiceIngresso dalla random
+			vetBersagliSecondari[nrandom].transform.position = new Vector3(murettoSx.transform.position.x,0,ingressiDx[indiceIngresso].transform.position.z); //Default
 			vetBersagliSecondari[nrandom].transform.rotation = Quaternion.Euler(0f,90f,0f);
-			arrivoSecondari = new Vector3(murettoDx.transform.position.x,0,ingressiDx[temp].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
+			arrivoSecondari = new Vector3(murettoDx.transform.position.x,0,ingressiDx[indiceIngresso].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
 		}
 		vetBersagliSecondari[nrandom].SetActive(true);
 		int ncamminata = Random.Range(1,4);
@@ -784,19 +784,19 @@ public class GameControllerPacco : MonoBehaviour {
 		//Se il segno e positvi spawna a destra, altrimenti a sinistra
 		if(Random.Range(-3,3) > 0)
 		{
-			//Temp per escludere la posizione
+			//indiceIngresso per escludere la posizione
 			zTemp = Random.Range(0,zParco); //Range + o -10
-			temp = Random.Range(0,ingressiDx.Length); //Escludo la posizione temp dalla random
-			vetBersagliErrati[nrandom].transform.position = new Vector3(murettoDx.transform.position.x,0,ingressiSx[temp].transform.position.z); //Default
+			indiceIngresso = Random.Range(0,ingressiDx.Length); //Escludo la posizione indiceIngresso dalla random
+			vetBersagliErrati[nrandom].transform.position = new Vector3(murettoDx.transform.position.x,0,ingressiSx[indiceIngresso].transform.position.z); //Default
 			vetBersagliErrati[nrandom].transform.rotation = Quaternion.Euler(0f,-90f,0f);
-			arrivoErrati = new Vector3(murettoSx.transform.position.x,0,ingressiSx[temp].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
+			arrivoErrati = new Vector3(murettoSx.transform.position.x,0,ingressiSx[indiceIngresso].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
 		}else {
-			//Temp per escludere la posizione
+			//indiceIngresso per escludere la posizione
 			zTemp = Random.Range(0,zParco); //Range + o -10
-			temp = Random.Range(0,ingressiDx.Length); //Escludo la posizione temp dalla random
-			vetBersagliErrati[nrandom].transform.position = new Vector3(murettoSx.transform.position.x,0,ingressiDx[temp].transform.position.z); //Default
+			indiceIngresso = Random.Range(0,ingressiDx.Length); //Escludo la posizione indiceIngresso dalla random
+			vetBersagliErrati[nrandom].transform.position = new Vector3(murettoSx.transform.position.x,0,ingressiDx[indiceIngresso].transform.position.z); //Default
 			vetBersagliErrati[nrandom].transform.rotation = Quaternion.Euler(0f,90f,0f);
-			arrivoErrati = new Vector3(murettoDx.transform.position.x,0,ingressiDx[temp].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
+			arrivoErrati = new Vector3(murettoDx.transform.position.x,0,ingressiDx[indiceIngresso].transform.position.z); //Appena fuori dal parco, gli faccio svolgere una camminata
 		}
 		vetBersagliErrati[nrandom].SetActive(true);
 		int ncamminata = Random.Range(1,4);
