@@ -39,7 +39,7 @@ public class ControllerGioco7 : MonoBehaviour {
 	private GameObject[] arrayTasti, arrayLaser, arraySpugna, arrayCarta;
 	private GameObject contenitorePosizione, tasti, contenitoreLaser, contenitoreSpugna, contenitoreCartaIgienica, poof, vasca;
 	private Animator animatorBambino, animatorUomo;
-	private Vector3 velocity, velocity2,velocity3, parabolaWackos, starters, enders, posUomoIniziale, obiettivoVasca, targetSpugna, targetCarta, targetAccendiTelecamera;
+	private Vector3 velocitySpugna, velocityCarta,velocityVittoria, parabolaWackos, starters, enders, posUomoIniziale, obiettivoVasca, targetSpugna, targetCarta, targetAccendiTelecamera;
 	private float posizioneInizialeRiga, posizioneInizialeColonna, spostamentoSuRiga, spostamentosuColonna, swipeVerticale, swipeOrizzontale, proxSpostamentoTelecamera,
 	proxLaser, proxSpugna, tempoAccensioneTelecamera, timeWackosBloccatoUpdate, proxCarta, moduloV, moduloO,yColp;
 
@@ -157,9 +157,9 @@ public class ControllerGioco7 : MonoBehaviour {
 		// width so it keeps the same shape.
 		tappetoGUI.pixelInset = new Rect(Screen.width * 0.5f - Screen.width * 0.4f, Screen.width * 0.5f, Screen.width * 0.8f, Screen.width * 0.35f);
 		
-		GUIText temp = tappetoGUI.transform.Find("Text").guiText.GetComponent<GUIText>();
-		temp.pixelOffset = new Vector2 (tappetoGUI.pixelInset.center.x , tappetoGUI.pixelInset.center.y);
-		guiScript.ShadowText(tappetoGUI, temp.pixelOffset, Screen.width * 0.075f);
+		GUIText testoTappeto = tappetoGUI.transform.Find("Text").guiText.GetComponent<GUIText>();
+		testoTappeto.pixelOffset = new Vector2 (tappetoGUI.pixelInset.center.x , tappetoGUI.pixelInset.center.y);
+		guiScript.ShadowText(tappetoGUI, testoTappeto.pixelOffset, Screen.width * 0.075f);
 		tappetoGUI.gameObject.SetActive(false);
 		
 		gestMovimento.animation.Stop();
@@ -390,15 +390,15 @@ public class ControllerGioco7 : MonoBehaviour {
 			arrayLaser[contLaser].transform.eulerAngles = new Vector3(90,0,0);
 			
 			int rigaLaser = Random.Range(0, riga);
-			Vector3  rif;
+			Vector3  partenza;
 			
 			if (posLaser == 0) {
-				rif = new Vector3(matrice[rigaLaser, 0].transform.position.x - 1, matrice[rigaLaser, 0].transform.position.y - 0.5f, matrice[rigaLaser, 0].transform.position.z);
+				partenza = new Vector3(matrice[rigaLaser, 0].transform.position.x - 1, matrice[rigaLaser, 0].transform.position.y - 0.5f, matrice[rigaLaser, 0].transform.position.z);
 			} else {
-				rif = new Vector3(matrice[rigaLaser, colonna - 1].transform.position.x + 1, matrice[rigaLaser, colonna- 1].transform.position.y - 0.5f, matrice[rigaLaser, colonna - 1].transform.position.z);
+				partenza = new Vector3(matrice[rigaLaser, colonna - 1].transform.position.x + 1, matrice[rigaLaser, colonna- 1].transform.position.y - 0.5f, matrice[rigaLaser, colonna - 1].transform.position.z);
 			}
 			
-			InizializzaLaser(rif, posLaser);
+			InizializzaLaser(partenza, posLaser);
 			contLaser ++;
 			// The six lasers are reused in a ring; a seventh live laser would take over the oldest
 			// one.
@@ -408,22 +408,22 @@ public class ControllerGioco7 : MonoBehaviour {
 		}
 	}
 	
-	private void InizializzaLaser(Vector3 pos, int posLaser) {
-		arrayLaser [contLaser].transform.position = pos;
+	private void InizializzaLaser(Vector3 partenza, int posLaser) {
+		arrayLaser [contLaser].transform.position = partenza;
 		arrayLaser [contLaser].rigidbody.AddForce(Vector3.up * (velLaser - 1), ForceMode.Impulse);
 		StartCoroutine(MuoviLaser(posLaser, arrayLaser [contLaser]));
 	}
 	
-	private IEnumerator MuoviLaser(int posLaser, GameObject rif) {
+	private IEnumerator MuoviLaser(int posLaser, GameObject laserLanciato) {
 		// The laser rises first, then half a second later it is stopped and pushed sideways toward
 		// the opposite edge from where it started.
 		yield return new WaitForSeconds(0.5f);
 
-		rif.rigidbody.velocity = Vector3.zero;
+		laserLanciato.rigidbody.velocity = Vector3.zero;
 		if (posLaser == 0) {
-			rif.rigidbody.AddRelativeForce(-1 * Vector3.right * (-velLaser), ForceMode.Impulse);
+			laserLanciato.rigidbody.AddRelativeForce(-1 * Vector3.right * (-velLaser), ForceMode.Impulse);
 		} else {
-			rif.rigidbody.AddRelativeForce(-1 * Vector3.right * (velLaser), ForceMode.Impulse);
+			laserLanciato.rigidbody.AddRelativeForce(-1 * Vector3.right * (velLaser), ForceMode.Impulse);
 		}
 	}
 	
@@ -454,7 +454,7 @@ public class ControllerGioco7 : MonoBehaviour {
 				targetSpugna = new Vector3(matrice[rigaSpugna,colonnaSpugna].transform.position.x, 0, matrice[rigaSpugna,colonnaSpugna].transform.position.z);
 			}
 			
-			velocity = Vector3.up * costParabola;
+			velocitySpugna = Vector3.up * costParabola;
 			animatorBambino.SetTrigger("triggerTiroSpugna");
 			primaVolta2 = false;
 			StartCoroutine(CambiaPadreSpugna());
@@ -485,7 +485,7 @@ public class ControllerGioco7 : MonoBehaviour {
 			TrovaColonna();
 			// Launch speed grows with the distance from the last column, e.g. colonna 6,
 			// colonnaCarta 1: (costParabola-20)*5/2.5.
-			velocity2 = Vector3.up * (costParabola - 20) * (colonna - colonnaCarta)/2.5f;
+			velocityCarta = Vector3.up * (costParabola - 20) * (colonna - colonnaCarta)/2.5f;
 			
 			// Near columns (0 to 3) aim at row 3, so riga must be at least 4, and they are aimed
 			// lower; far columns aim at row 0.
@@ -572,7 +572,7 @@ public class ControllerGioco7 : MonoBehaviour {
 		if(!saltoVittoria){
 			saltoVittoria = true;
 		}
-		wackos.transform.position = Vector3.SmoothDamp(wackos.transform.position, obiettivoVasca, ref velocity3, 0.7f);
+		wackos.transform.position = Vector3.SmoothDamp(wackos.transform.position, obiettivoVasca, ref velocityVittoria, 0.7f);
 	}
 	
 	private void MuoviWackos() {
@@ -614,9 +614,9 @@ public class ControllerGioco7 : MonoBehaviour {
 				matrice[i,j].renderer.enabled = false;				
 				matrice[i,j].transform.parent = contenitorePosizione.transform;
 				
-				Vector3 temp = matrice[i,j].transform.localPosition;
+				Vector3 posLocale = matrice[i,j].transform.localPosition;
 				
-				matrice[i,j].transform.localPosition = new Vector3 (temp.x, 0, temp.z);
+				matrice[i,j].transform.localPosition = new Vector3 (posLocale.x, 0, posLocale.z);
 				
 				tempX += spostamentosuColonna;
 			}
@@ -684,23 +684,23 @@ public class ControllerGioco7 : MonoBehaviour {
 			
 			if (pos[tempRiga, tempColonna]){
 				pos[tempRiga, tempColonna] = false;
-				Vector3 temp = new Vector3(matrice[tempRiga, tempColonna].transform.position.x, 
+				Vector3 posTasto = new Vector3(matrice[tempRiga, tempColonna].transform.position.x, 
 				                           matrice[tempRiga, tempColonna].transform.position.y - 0.25f,
 				                           matrice[tempRiga, tempColonna].transform.position.z);
 				
-				arrayTasti[count].transform.position = temp;
+				arrayTasti[count].transform.position = posTasto;
 				count++;
 			}
 		}
 	}
 	
 	//Muove il bersaglio dal punto ATColonna della matrice verso un punto esterno ed opposto rispetto alla posizione iniziale
-	private void MuoviBersaglio(bool val, Vector3 position){
+	private void MuoviBersaglio(bool sconfitta, Vector3 position){
 		uomo.transform.position = Vector3.MoveTowards(uomo.transform.position, position, 6.5f * Time.deltaTime);
 		
 		if ((uomo.transform.position-position).sqrMagnitude < 0.01f && basta){
 			basta = false;
-			if (val) {
+			if (sconfitta) {
 				animatorUomo.SetTrigger("triggerSconfitta");
 				animatorBambino.SetTrigger("triggerSconfitta");
 			} else {
@@ -710,7 +710,7 @@ public class ControllerGioco7 : MonoBehaviour {
 	}
 	
 	private void LanciaSpugna(){
-		arraySpugna[contSpugna].transform.position = Vector3.SmoothDamp(arraySpugna[contSpugna].transform.position, targetSpugna, ref velocity, timeCadutaSpugna);
+		arraySpugna[contSpugna].transform.position = Vector3.SmoothDamp(arraySpugna[contSpugna].transform.position, targetSpugna, ref velocitySpugna, timeCadutaSpugna);
 		if ((arraySpugna[contSpugna].transform.position - targetSpugna).sqrMagnitude < 0.2f) {
 			arraySpugna[contSpugna].transform.position = new Vector3(400,0,400);		
 			bloccato = true;
@@ -726,7 +726,7 @@ public class ControllerGioco7 : MonoBehaviour {
 	}
 	
 	private void LanciaCarta(){
-		arrayCarta[contCarta].transform.position = Vector3.SmoothDamp(arrayCarta[contCarta].transform.position, targetCarta, ref velocity2, timeSmoCarta * (colonna - colonnaCarta)/3);
+		arrayCarta[contCarta].transform.position = Vector3.SmoothDamp(arrayCarta[contCarta].transform.position, targetCarta, ref velocityCarta, timeSmoCarta * (colonna - colonnaCarta)/3);
 		
 		// The hit check uses the tile position, not targetCarta, which is lowered by yColp.
 		if((arrayCarta[contCarta].transform.position - (matrice[rigaCarta, colonnaCarta]).transform.position).sqrMagnitude < 1f){
@@ -887,9 +887,9 @@ public class ControllerGioco7 : MonoBehaviour {
 		flagAccendiTelecamera2 = false;
 	}
 	
-	private IEnumerator DisattivaRenderer(int riga, int colonna){
+	private IEnumerator DisattivaRenderer(int rigaCella, int colonnaCella){
 		yield return new WaitForSeconds(1f);
-		matrice[riga,colonna].renderer.enabled = false;
+		matrice[rigaCella,colonnaCella].renderer.enabled = false;
 	}
 
 
@@ -905,8 +905,8 @@ public class ControllerGioco7 : MonoBehaviour {
 		this.bloccato = bloccato;
 	}
 	
-	public void SuoniWackos(AudioClip t) {
-		wackos.audio.clip = t;
+	public void SuoniWackos(AudioClip suono) {
+		wackos.audio.clip = suono;
 		wackos.audio.Play();
 	}
 
@@ -1035,8 +1035,8 @@ public class ControllerGioco7 : MonoBehaviour {
 		PlaySuoniZController(livelloSuperato);
 	}
 	
-	public void PlaySuoniZController(AudioClip t) {
-		audio.PlayOneShot(t);
+	public void PlaySuoniZController(AudioClip suono) {
+		audio.PlayOneShot(suono);
 	}	
 	
 	public void RestartGame() {
@@ -1052,9 +1052,9 @@ public class ControllerGioco7 : MonoBehaviour {
 		playerScript.ResetWacko();	
 		guiScript.SetTimer(0);
 
-		// velocity3 is the SmoothDamp velocity for the victory jump into the tub and starts with
+		// velocityVittoria is the SmoothDamp velocity for the victory jump into the tub and starts with
 		// an upward kick.
-		velocity3 = Vector3.up * 45;
+		velocityVittoria = Vector3.up * 45;
 
 		basta = true;
 		puoiSaltare = true;
