@@ -169,9 +169,8 @@ public class SocialBehave : MonoBehaviour {
 		FB_APIResult evt = e.data as FB_APIResult;
 		
 		if(evt.IsSucceeded) {
-            // The score is read for the app id the Facebook SDK was initialised with and is cast
-            // to int.
-            int currentPlayerScore = (int)SPFacebook.instance.GetCurrentPlayerIntScoreByAppId(FB.AppId);
+            // The score is read for the app id the Facebook SDK was initialised with.
+            int currentPlayerScore = SPFacebook.instance.GetCurrentPlayerIntScoreByAppId(FB.AppId);
 			fbUserScore = currentPlayerScore; 
 			callBackObj.SendMessage("FacebookUserScoreSuccess", fbUserScore);
 		} else {
